@@ -1,0 +1,20 @@
+using UnityEngine;
+using AlvoDex.Map;
+/// <summary>
+/// Has no behaviour; attaching it changes nothing at runtime.
+/// </summary>
+public class DestroyAfter : MonoBehaviour
+{
+    // Start is called before the first frame update
+    void Start()
+    {
+
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+
+    }
+    
+}

@@ -1,0 +1,47 @@
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class Timer : MonoBehaviour
+{
+    public bool isTimerStart;
+    float timeStart;
+    public Text TimerText;
+    public Text tryAgainText;
+    TimeSpan mytime;
+    public GetData getdata;
+    public Color tryColor;
+    // Start is called before the first frame update
+    void Start()
+    {
+        isTimerStart = false;
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        // Shows the time left as whole seconds, e.g. 75.9 s is shown as 01:15.
+        if(Time.time < timeStart&&isTimerStart)
+        {
+            mytime = TimeSpan.FromSeconds((int)( timeStart - Time.time));
+            TimerText.text = mytime.ToString(@"mm\:ss");
+        }      
+        // A listener is added only once per countdown because isTimerStart is cleared, but every
+        // new countdown adds another one.
+        if(Time.time > timeStart && isTimerStart)
+        {
+            isTimerStart = false;
+            TimerText.gameObject.SetActive(false);
+            getdata.tryAgainObj.transform.GetChild(0).GetComponent<Text>().color = tryColor;
+            getdata.tryAgainObj.GetComponent<Button>().onClick.AddListener(() => getdata.TrayAgain());
+        }
+    }
+
+    public void StartTimer()
+    {
+        // The countdown length is fixed at 120 seconds.
+        timeStart = Time.time + (120);
+        isTimerStart = true;
+        TimerText.gameObject.SetActive(true);
+    }
+}
