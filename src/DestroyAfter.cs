@@ -1,5 +1,4 @@
 using UnityEngine;
-using AlvoDex.Map;
 /// <summary>
 /// Has no behaviour; attaching it changes nothing at runtime.
 /// </summary>

@@ -122,7 +122,7 @@ public class InAppPayment : MonoBehaviour
                 termsButton[i].GetComponent<Image>().sprite=termesOnSprite;
                 termsButton[i].GetComponent<Button>().onClick.RemoveAllListeners();
                 termsButton[i].GetComponent<Button>().onClick.AddListener(()=>{
-                    GetComponent<SceenLoader>().LoadingSceen(sceenNames[temp]);
+                    GetComponent<ChangeScene>().LoadLevel(sceenNames[temp]);
                     GetComponent<ChechFirst>().CloseDorShow();
                 });
             }else{
@@ -354,7 +354,7 @@ public class InAppPayment : MonoBehaviour
                 termsButton[i].GetComponent<Image>().sprite=termesOnSprite;
                 termsButton[i].GetComponent<Button>().onClick.RemoveAllListeners();
                 termsButton[i].GetComponent<Button>().onClick.AddListener(()=>{
-                    GetComponent<SceenLoader>().LoadingSceen(sceenNames[temp]);
+                    GetComponent<ChangeScene>().LoadLevel(sceenNames[temp]);
                     GetComponent<ChechFirst>().CloseDorShow();
                 });
             }

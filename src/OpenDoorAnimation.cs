@@ -21,4 +21,9 @@ public class OpenDoorAnimation : MonoBehaviour
         opened = !opened;
         animator.SetBool("Open", opened);
     }
+
+    public bool isWindowOpen()
+    {
+        return opened;
+    }
 }

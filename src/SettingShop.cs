@@ -2,9 +2,7 @@ using System.Collections.Generic;
 using UnityEngine.UI;
 using System.Text;
 using AlvoDex.Game;
-using AlvoDex.Map;
 using AlvoDex.Utility;
-using Unity.Notifications.Android;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 

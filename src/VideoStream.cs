@@ -5,7 +5,6 @@ using RenderHeads.Media.AVProVideo;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;
-using UnityEngine.UIElements;
 
 
 public class VideoStream : MonoBehaviour

@@ -326,7 +326,7 @@ namespace AlvoDex.TruckPuzzles
             }
             // While waiting, the truck leaves only once both the window and the door report
             // closed. The opening dialogue is not replayed.
-            if (emptyingState == emptyBinTypes.WaitForWindow && !windowGO.GetComponent<garbageWindowController>().isWindowOpen() && !doorGO.GetComponent<garbageWindowController>().isWindowOpen())
+            if (emptyingState == emptyBinTypes.WaitForWindow && !windowGO.GetComponent<OpenDoorAnimation>().isWindowOpen() && !doorGO.GetComponent<OpenDoorAnimation>().isWindowOpen())
             {
                 emptyingState = emptyBinTypes.Finish;
                 StartCoroutine(TruckGoHome(false));
@@ -425,7 +425,7 @@ namespace AlvoDex.TruckPuzzles
             {
                 yield return StartCoroutine(Utility.AudioManager.instance.playDialog(dialogues[7]));
             }
-            if (!windowGO.GetComponent<garbageWindowController>().isWindowOpen() && !doorGO.GetComponent<garbageWindowController>().isWindowOpen())
+            if (!windowGO.GetComponent<OpenDoorAnimation>().isWindowOpen() && !doorGO.GetComponent<OpenDoorAnimation>().isWindowOpen())
             {
                 emptyingState = emptyBinTypes.Finish;
                 // Picks one of the two alternating praise clips, dialogues[8] or dialogues[9].

@@ -299,7 +299,7 @@ namespace AlvoDex.TruckPuzzles {
                     break;
                 }
             }
-            if (Time.time - lastFactorySetTime >= ManagersParent.startHelpTime && hasSetCount != truckPieces.Length) {
+            if (Time.time - lastFactorySetTime >= startHelpTime && hasSetCount != truckPieces.Length) {
                 tractorPartsPostions[toHelpIndex] = truckPieces[toHelpIndex].gameObject.transform.position;
                 helpUserInFactory = true;
             }

@@ -65,7 +65,7 @@ namespace AlvoDex.Utility {
             return audioSources[2];
         }
 
-        public void PlaySFXClip(AudioClip clip, bool stopCurrentClip) {
+        public void PlaySFXClip(AudioClip clip, bool stopCurrentClip = false) {
             if (!mute) {
                 if (clip == null) {
                     return;
@@ -139,9 +139,9 @@ namespace AlvoDex.Utility {
             }
         }
 
-        public void resetAllAudio(bool disableBackground = true) {
+        public void resetAllAudio(bool resetBackground = true) {
             if (!mute) {
-                StopAll(disableBackground);
+                StopAll(resetBackground);
                 isDialogPlaying = false;
                 isCongPunishPlaying = false;
             }
