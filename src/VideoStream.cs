@@ -65,6 +65,10 @@ public class VideoStream : MonoBehaviour
             // A failed open goes straight to the next scene, as if the video had finished.
             EndVideo();
         }
+        else
+        {
+            StartVideo();
+        }
     }
     private void Update()
     {

@@ -171,6 +171,9 @@ namespace Engine
                 if (b.gameObject.activeInHierarchy) Send(b, "OnApplicationFocus", focus);
         }
 
+        /// <summary>Ends the run as the player does on quit: PlayerPrefs are written to disk.</summary>
+        public static void Quit() => PlayerPrefs.Save();
+
         // ---- internals ------------------------------------------------------------------------
 
         internal static List<MonoBehaviour> Behaviours() =>

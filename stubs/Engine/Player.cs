@@ -250,10 +250,16 @@ namespace UnityEngine.SceneManagement
 {
     public enum LoadSceneMode { Single }
 
+    /// <summary>A scene, loaded by name or by asset path; its name is the path's file name.</summary>
     public struct Scene
     {
-        public Scene(string name) { this.name = name; }
+        public Scene(string nameOrPath)
+        {
+            path = nameOrPath;
+            name = nameOrPath.EndsWith(".unity") ? System.IO.Path.GetFileNameWithoutExtension(nameOrPath) : nameOrPath;
+        }
         public string name { get; }
+        public string path { get; }
     }
 
     public static class SceneManager

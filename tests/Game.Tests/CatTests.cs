@@ -110,6 +110,5 @@ public class CatTests : GameTest
         Assert.Contains("Mouse", cat.cat2.GetComponent<Animator>().Triggers);
         Host.Click(cat.nextAnimalButton);
         Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "2-Turkey", 3f));
-        Assert.Empty(Host.Errors);
     }
 }

@@ -24,10 +24,13 @@ public abstract class GameTest : IDisposable
         DragParent.partInMove = false;
     }
 
+    /// <summary>Fails the test if the game threw while it ran.</summary>
     public virtual void Dispose()
     {
+        string[] errors = Host.Errors.ToArray();
         Host.Reset();
         if (Directory.Exists(dataPath)) Directory.Delete(dataPath, true);
+        Assert.Empty(errors);
     }
 
     public static AudioClip Clip(string name, float seconds = 1f) => AudioClip.Create(name, (int)(seconds * 1000), 1, 1000, false);

@@ -52,6 +52,5 @@ public class SettingsTests : GameTest
         Assert.True(toy.enabled);
         Assert.Contains(FirebaseAnalytics.Events, e => e.name == "setting_music" && (double)e.value == 0.4f);
         Assert.Contains(FirebaseAnalytics.Events, e => e.name == "setting_dialogue" && (double)e.value == 0.15f);
-        Assert.Empty(Host.Errors);
     }
 }
