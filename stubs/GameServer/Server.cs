@@ -237,7 +237,13 @@ namespace GameServer
                 ["package_title"] = TermNames[term - 1],
                 ["package_price"] = "150000",
                 ["package_description"] = "اشتراک یک ساله " + TermNames[term - 1],
-                ["package"] = new JsonObject { ["terms"] = new JsonArray(new JsonObject { ["term"] = new JsonObject { ["term_number"] = term } }) },
+                // Each package holds its term and the next one as a gift.
+                ["package"] = new JsonObject
+                {
+                    ["terms"] = new JsonArray(
+                        new JsonObject { ["term"] = new JsonObject { ["term_number"] = term } },
+                        new JsonObject { ["term"] = new JsonObject { ["term_number"] = term % 4 + 1 } })
+                },
                 ["has_payment"] = paid
             };
         }).ToArray());

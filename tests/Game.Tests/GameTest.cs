@@ -24,10 +24,34 @@ public abstract class GameTest : IDisposable
         DragParent.partInMove = false;
     }
 
+    protected GameServer.Server server;
+
+    /// <summary>Starts the server stand-in on a free loopback port and points the game at it.</summary>
+    protected GameServer.Server UseServer()
+    {
+        server = GameServer.Server.Start("--urls", "http://127.0.0.1:0");
+        Environment.SetEnvironmentVariable("GAME_SERVER", server.Url);
+        return server;
+    }
+
+    /// <summary>An account made on the server through its own requests, as another device would.</summary>
+    protected string Account(string phone, string pin)
+    {
+        using var http = new System.Net.Http.HttpClient { BaseAddress = new Uri(server.Url) };
+        string Get(string path) => http.GetStringAsync(path).Result;
+        Get("/api/verification_code?phone_number=" + phone);
+        string code = server.CodeSentTo(phone);
+        Get("/api/verifcode?phone_number=" + phone + "&code=" + code);
+        Get("/api/register?phone_number=" + phone + "&password=" + pin + "&code=" + code);
+        return server.FindUser(phone).Token;
+    }
+
     /// <summary>Fails the test if the game threw while it ran.</summary>
     public virtual void Dispose()
     {
         string[] errors = Host.Errors.ToArray();
+        Environment.SetEnvironmentVariable("GAME_SERVER", null);
+        server?.Stop();
         Host.Reset();
         if (Directory.Exists(dataPath)) Directory.Delete(dataPath, true);
         Assert.Empty(errors);

@@ -14,18 +14,10 @@ public class SignInTests : GameTest
 {
     const string Phone = "09123456789", Pin = "2468";
     const string Wrong = "شماره موبایل خود را صحیح وارد کنید";
-    readonly Server server = Server.Start("--urls", "http://127.0.0.1:0");
     SignInScene scene;
     GetData d;
 
-    public SignInTests() => Environment.SetEnvironmentVariable("GAME_SERVER", server.Url);
-
-    public override void Dispose()
-    {
-        Environment.SetEnvironmentVariable("GAME_SERVER", null);
-        server.Stop();
-        base.Dispose();
-    }
+    public SignInTests() => UseServer();
 
     /// <summary>Lays out the first scene and taps the splash's Start.</summary>
     void Open()
@@ -53,22 +45,12 @@ public class SignInTests : GameTest
     string Popup => scene.popup.popupobj.activeInHierarchy ? scene.popup.countentText.text : null;
     string SceneName => SceneManager.GetActiveScene().name;
 
-    /// <summary>An account made on the server through its own requests, as another device would.</summary>
-    string Account(string phone = Phone, string pin = Pin)
-    {
-        using var http = new HttpClient { BaseAddress = new Uri(server.Url) };
-        string Get(string path) => http.GetStringAsync(path).Result;
-        Get("/api/verification_code?phone_number=" + phone);
-        string code = server.CodeSentTo(phone);
-        Get("/api/verifcode?phone_number=" + phone + "&code=" + code);
-        Get("/api/register?phone_number=" + phone + "&password=" + pin + "&code=" + code);
-        return server.FindUser(phone).Token;
-    }
+    string Account() => Account(Phone, Pin);
 
     /// <summary>An account saved on this device by an earlier run.</summary>
     void Saved(string phone = Phone)
     {
-        string token = Account(phone);
+        string token = Account(phone, Pin);
         PlayerPrefs.SetString("ph", phone);
         PlayerPrefs.SetString("to", token);
     }

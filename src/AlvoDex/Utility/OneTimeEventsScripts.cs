@@ -137,9 +137,8 @@ namespace AlvoDex.Utility
             }
 
 
-            // Deactivates the prefab asset reference, not the clone; the clone is re-aligned to
-            // this object before being shown again.
-            prefab.SetActive(false);
+            // The clone is hidden, re-aligned to this object and shown again.
+            clone.SetActive(false);
             clone.transform.position = transform.position;
             clone.transform.rotation = transform.rotation;
             
