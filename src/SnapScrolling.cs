@@ -40,7 +40,7 @@ public class SnapScrolling : MonoBehaviour
         panCount = panPrefab.Length;
         contentRect = GetComponent<RectTransform>();
 
-        instPans = new GameObject[panCount];
+        instPans = panPrefab;
         panPos = new Vector2[panCount];
         panScale = new Vector2[panCount];
 

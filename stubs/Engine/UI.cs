@@ -21,8 +21,12 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction call) => calls.Add(call);
         public void RemoveAllListeners() => calls.Clear();
         public void Invoke() { foreach (UnityAction c in calls.ToArray()) c(); }
-        internal override UnityEventBase Copy(Func<object, object> map) =>
-            new UnityEvent { calls = calls.ConvertAll(c => (UnityAction)map(c)) };
+        internal override UnityEventBase Copy(Func<object, object> map)
+        {
+            var copy = (UnityEvent)Activator.CreateInstance(GetType());
+            copy.calls = calls.ConvertAll(c => (UnityAction)map(c));
+            return copy;
+        }
     }
 
     public class UnityEvent<T0> : UnityEventBase
@@ -31,8 +35,12 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction<T0> call) => calls.Add(call);
         public void RemoveAllListeners() => calls.Clear();
         public void Invoke(T0 arg) { foreach (UnityAction<T0> c in calls.ToArray()) c(arg); }
-        internal override UnityEventBase Copy(Func<object, object> map) =>
-            new UnityEvent<T0> { calls = calls.ConvertAll(c => (UnityAction<T0>)map(c)) };
+        internal override UnityEventBase Copy(Func<object, object> map)
+        {
+            var copy = (UnityEvent<T0>)Activator.CreateInstance(GetType());
+            copy.calls = calls.ConvertAll(c => (UnityAction<T0>)map(c));
+            return copy;
+        }
     }
 }
 

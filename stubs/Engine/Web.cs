@@ -121,13 +121,17 @@ namespace UnityEngine
 
     public class WWW : IDisposable
     {
+        readonly int startFrame = Engine.Host.frame;
+        bool finished;
+        string failure;
+
         public WWW(string url)
         {
             Uri target = UnityWebRequest.Local(url);
             if (target == null)
             {
-                error = "Cannot resolve destination host";
-                isDone = true;
+                failure = "Cannot resolve destination host";
+                finished = true;
                 return;
             }
             UnityWebRequest.Track(Task.Run(async () =>
@@ -137,15 +141,16 @@ namespace UnityEngine
                     using HttpResponseMessage reply = await UnityWebRequest.client.GetAsync(target);
                     bytes = await reply.Content.ReadAsByteArrayAsync();
                     bytesDownloaded = bytes.Length;
-                    if ((int)reply.StatusCode >= 400) error = (int)reply.StatusCode + " " + reply.ReasonPhrase;
+                    if ((int)reply.StatusCode >= 400) failure = (int)reply.StatusCode + " " + reply.ReasonPhrase;
                 }
-                catch (Exception e) { error = e.Message; }
-                isDone = true;
+                catch (Exception e) { failure = e.Message; }
+                finished = true;
             }));
         }
 
-        public bool isDone { get; private set; }
-        public string error { get; private set; }
+        /// <summary>Done from the frame after the request, as the host's frame waits for it.</summary>
+        public bool isDone => finished && Engine.Host.frame > startFrame;
+        public string error => isDone ? failure : null;
         public byte[] bytes { get; private set; } = new byte[0];
         public int bytesDownloaded { get; private set; }
         public void Dispose() { }
