@@ -107,10 +107,26 @@ namespace UnityEngine
             }
             if (type.Namespace == "UnityEngine.UI" && !(transform is RectTransform)) Host.MakeRect(this);
             var c = (Component)Activator.CreateInstance(type);
+            if (c is MonoBehaviour) SerializedDefaults(c);
             c.gameObject = this;
             components.Add(c);
             Host.Added(c);
             return c;
+        }
+
+        /// <summary>As Unity's serializer does, a script's serialized strings, arrays and lists start
+        /// empty, never null.</summary>
+        static void SerializedDefaults(Component c)
+        {
+            for (Type t = c.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
+                foreach (var f in t.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
+                {
+                    if (f.IsInitOnly || f.IsNotSerialized || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || f.GetValue(c) != null) continue;
+                    Type ft = f.FieldType;
+                    if (ft == typeof(string)) f.SetValue(c, "");
+                    else if (ft.IsArray) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
+                    else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(ft));
+                }
         }
 
         public T GetComponent<T>() => components.Where(c => !c.destroyed).OfType<T>().FirstOrDefault();

@@ -54,7 +54,7 @@ namespace AlvoDex.AlphabetPuzzle.Game
             if (isAlphabet) iconSpriteRenderer.sprite = iconSprite;
 
             if (clips != null)
-                index = Random.Range(0, clips.Length - 1);
+                index = Random.Range(0, clips.Length);
 
 
             if (em.enabled) em.enabled = false;

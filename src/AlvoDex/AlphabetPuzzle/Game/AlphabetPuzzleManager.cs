@@ -876,7 +876,7 @@ namespace AlvoDex.AlphabetPuzzle.Game
                 yield return new WaitForSeconds(sentenceSoundClip.length);
 
                 // The SFX source is stopped and cleared after the sentence so the clip cannot play
-                // again when PlayAll resumes audio after a pause.
+                // again later.
                 Utility.AudioManager.instance.SFXAudioSource().Stop();
                 Utility.AudioManager.instance.SFXAudioSource().clip = null;
                 
@@ -995,7 +995,7 @@ namespace AlvoDex.AlphabetPuzzle.Game
             }
             else
             {
-                Utility.AudioManager.instance.PlayAll();
+                Utility.AudioManager.instance.UnpauseAll();
             }
         }
 
