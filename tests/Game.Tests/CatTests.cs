@@ -12,6 +12,8 @@ public class CatTests : GameTest
 {
     CatManager cat;
     GameObject[] yarnPlaces, mousePlaces;
+    HandHelper hand;
+    GameObject yarnSpot;
 
     void LayOutCatScene()
     {
@@ -48,6 +50,16 @@ public class CatTests : GameTest
             cat.thirdDialogue = Clip("third");
             cat.fourthDialogue = Clip("fourth");
             cat.fifthDialogue = Clip("fifth", 2f);
+            HelpingSystem help = Obj("Helper").AddComponent<HelpingSystem>();
+            help.myManager = cat;
+            help.functionalityType = HelperFunctionality.Cat;
+            GameObject handObj = Sprite("Hand", Vector3.zero);
+            handObj.AddComponent<Animator>();
+            help.myHandHelper = hand = handObj.AddComponent<HandHelper>();
+            yarnSpot = Sprite("YarnSpot", yarnPlaces[0].transform.position, act2.transform);
+            DragHelper blink = cat.yarn[0].AddComponent<DragHelper>();
+            blink.inRightPlace = yarnSpot;
+            blink.functionalityType = HelperFunctionality.Cat;
         });
     }
 
@@ -110,5 +122,32 @@ public class CatTests : GameTest
         Assert.Contains("Mouse", cat.cat2.GetComponent<Animator>().Triggers);
         Host.Click(cat.nextAnimalButton);
         Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "2-Turkey", 3f));
+    }
+
+    [Fact]
+    public void J25_TheHandShowsTheIdleYarnHidesWhileItIsDraggedAndTheSpotBlinksAfterMisses()
+    {
+        LayOutCatScene();
+        Assert.True(Host.RunUntil(() => cat.act2Button.gameObject.activeSelf, 10f));
+        Host.Click(cat.act2Button);
+        GameObject yarn = cat.yarn[0];
+        Assert.True(Host.RunUntil(() => yarn.activeInHierarchy && yarn.GetComponent<DragScriptInCat>().hasStarted, 10f));
+        SpriteRenderer handSprite = hand.GetComponent<SpriteRenderer>();
+        Assert.False(handSprite.enabled);
+        Assert.True(Host.RunUntil(() => handSprite.enabled, 6f));
+        Assert.Equal(yarn.transform.position, hand.transform.position);
+
+        Host.Press(Host.ToScreen(yarn.transform.position));
+        Host.Step();
+        Host.Step();
+        Assert.False(handSprite.enabled);
+        Host.Release();
+        Host.Step();
+        Assert.Equal(1, yarn.GetComponent<DragScriptInCat>().wrongCounter);
+        Host.Run(0.25f);
+        Assert.Equal(1f, yarnSpot.GetComponent<SpriteRenderer>().color.a);
+        Host.Drag(yarn.transform.position, yarn.transform.position + new Vector3(3, 3, 0));
+        Host.Run(0.25f);
+        Assert.True(yarnSpot.GetComponent<SpriteRenderer>().color.a < 1f);
     }
 }

@@ -24,9 +24,9 @@ namespace AlvoDex.Utility
             }
             if (clips.Length > 0)
             {
-                // The int Random.Range excludes its max, so the last clip is never chosen. With
-                // one clip, Range(0,0) returns 0.
-                index = Random.Range(0, clips.Length - 1);
+                // The int Random.Range excludes its max, so any clip, the last included, can be
+                // chosen.
+                index = Random.Range(0, clips.Length);
             }
 
         }

@@ -194,9 +194,9 @@ namespace AlvoDex.AnimalFarm.Game {
                 clouds.GetComponent<Animator>().enabled = true;
                 yield return new WaitForSeconds(START_WAIT);
             }
-            if (!AudioManager.instance.mute && mainMusic != null) {
+            if (!AudioManager.instance.mute && rainSfx != null) {
                 // The rain sound goes out on the music source, so it replaces mainMusic until Act2
-                // starts that again. It is only played when mainMusic is set.
+                // starts that again.
                 AudioManager.instance.PlayBackgroundMusic(rainSfx);
             }
             rain.gameObject.SetActive(true);
