@@ -24,7 +24,7 @@ public class RotateControl : MonoBehaviour
         for (int i = 0; i < pictures.Length; i++)
         {
             float angle = angles[rand];
-            pictures[i].rotation = new Quaternion(0.0f, 0.0f, angle, 0f);
+            pictures[i].rotation = Quaternion.Euler(0.0f, 0.0f, angle);
         }
         winText.SetActive(false);
         youWin = false;

@@ -128,7 +128,7 @@ public class TruckLightWheelController : MonoBehaviour
         if (lightState == 0)
         {
             lightHalo.gameObject.GetComponent<SpriteRenderer>().enabled = true;
-            if (backRedLight.Length != 0)
+            if (backLightHalo.Length != 0)
             {
                 for (int i = 0; i < backLightHalo.Length; i++)
                 {

@@ -12,7 +12,7 @@ public class rabbitController : MonoBehaviour
     {
         if (myIcecreamManager != null)
         {
-            myIcecreamManager.disableRabbitHelp(false);
+            StartCoroutine(myIcecreamManager.disableRabbitHelp(false));
         }
         if (bigIcecreamGo != null)
         {

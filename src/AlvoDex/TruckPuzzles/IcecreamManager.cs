@@ -72,9 +72,10 @@ namespace AlvoDex.TruckPuzzles
             {
                 Camera2.SetActive(false);
             }
+            icecreamTruckPartsPostions = new Vector3[icecreamTruckParts.Length];
+            icecreamTruckCorrectPositions = new Vector3[icecreamTruckParts.Length];
             // Must run before checkForHelpingSystem first runs; it fills
-            // icecreamTruckCorrectPositions, which has to be at least as long as
-            // icecreamTruckParts.
+            // icecreamTruckCorrectPositions.
             SetPositionsForHelpingSystem();
         }
 
@@ -178,8 +179,6 @@ namespace AlvoDex.TruckPuzzles
             // hint turns on; it stays on until the next lock.
             if (Time.time - lastFactorySetTime >= startHelpTime && hasSetCount != icecreamTruckParts.Length)
             {
-                // Requires icecreamTruckPartsPostions to be at least as long as
-                // icecreamTruckParts; it is not sized here.
                 icecreamTruckPartsPostions[toHelpIndex] = icecreamTruckParts[toHelpIndex].gameObject.transform.position;
                 helpUserInFactory = true;
             }

@@ -96,18 +96,9 @@ namespace AlvoDex.Utility
 
             if (sceneKind == SceneKind.TruckPuzzles)
             {
-                ManagersParent managerParentTemp = FindObjectOfType<ManagersParent>();
-                // The explicit casts require the found ManagersParent to be TruckterManager in
-                // "3-Truckter" and Truck_Manager elsewhere. A different subtype throws
-                // InvalidCastException.
-                if (scene.name != "3-Truckter")
-                {
-                    manager = (Truck_Manager)managerParentTemp;
-                }
-                if (scene.name == "3-Truckter")
-                {
-                    manager = (TruckterManager)managerParentTemp;
-                }
+                // The scene's manager is taken as found, whichever truck it runs; only its
+                // truckKind is read.
+                manager = FindObjectOfType<ManagersParent>();
 
                 // roller2 starts hidden. AlignTruck shows it and hides roller1, so roller2 appears
                 // only in the three ranges that call AlignTruck.

@@ -143,9 +143,7 @@ namespace AlvoDex.Utility
                 // change scale to better ui dragging ux
                 if (scaleItUp)
                 {
-                    // timer grows by Time.time, which is seconds since startup, so the lerp factor
-                    // passes 1 almost at once and the scale jumps to rightScale.
-                    timer += Time.time;
+                    timer += Time.deltaTime;
                     gameObject.transform.localScale = Vector3.Lerp(startScale, Vector3.one * rightScale, timer * 2);
                     // Exact Vector3 equality; it holds once the lerp factor clamps at 1.
                     if (gameObject.transform.localScale == Vector3.one * rightScale)
@@ -157,9 +155,8 @@ namespace AlvoDex.Utility
 
                 if (scaleItDown)
                 {
-                    timer += Time.time;
-                    // Lerps from the current scale with the same fast-growing timer, so it reaches
-                    // startScale in a few frames.
+                    timer += Time.deltaTime;
+                    // Lerps from the current scale, so it eases toward startScale.
                     gameObject.transform.localScale = Vector3.Lerp(gameObject.transform.localScale, startScale, timer * 4);
                     if (gameObject.transform.localScale == startScale)
                     {
