@@ -180,4 +180,280 @@ public class TruckTests : GameTest
         Assert.True(Played("siren"));
         Assert.True(Host.RunUntil(() => Scene == "2-4- TruckPuzzles", 4f));
     }
+
+    [Fact]
+    public void J29_AnIceCreamIsChosenBittenAndItsStickThrownAway()
+    {
+        IcecreamManager shop = null;
+        GameObject shopCamera = null, cartCamera = null, bin = null, bigIcecream = null;
+        rabbitController rabbit = null;
+        Button chooseFirst = null;
+        GameObject part = null;
+        Host.Layout("2-IcecreamTruck", () =>
+        {
+            AudioHub();
+            Settings();
+            shopCamera = MainCamera().gameObject;
+            cartCamera = Obj("CartCamera");
+            Camera cart = cartCamera.AddComponent<Camera>();
+            cart.tag = "MainCamera";
+            cart.transform.position = new Vector3(0, 0, -10);
+            shop = Obj("IcecreamManager").AddComponent<IcecreamManager>();
+            shop.startHelpTime = 3f;
+            shop.mainCamera = shopCamera;
+            shop.Camera2 = cartCamera;
+            shop.blackArea = Obj("BlackArea");
+            shop.blackArea.AddComponent<Animator>();
+            shop.dialogues = new[] { Clip("biteIt"), Clip("thanks") };
+            shop.tableIcecreams = new[] { Sprite("TablePink", new Vector3(-3, -3, 0), collider: true), Sprite("TableBlue", new Vector3(3, -3, 0), collider: true) };
+            shop.onTablePinkIcecream = shop.tableIcecreams[0];
+            bin = Obj("Bin", cartCamera.transform);
+            bin.transform.position = new Vector3(6, -3, 0);
+            GameObject star = Obj("Star", null, false);
+            shop.Icecreams = Enumerable.Range(0, 2).Select(n =>
+            {
+                GameObject cone = Sprite("Icecream" + n, new Vector3(0, 1, 0), cartCamera.transform, collider: true);
+                cone.GetComponent<BoxCollider2D>().size = new Vector2(3, 3);
+                IcecreamBites bites = cone.AddComponent<IcecreamBites>();
+                bites.clip = Clip("bite");
+                bites.dialogues = new[] { Clip("yummy"), Clip("stickToBin") };
+                bites.frames = Enumerable.Range(0, 4).Select(f => Sprite("Frame" + f, new Vector3(0, 1, 0), cone.transform)).ToArray();
+                GameObject stick = bites.frames[3];
+                stick.AddComponent<BoxCollider2D>();
+                TruckDrag drag = stick.AddComponent<TruckDrag>();
+                drag.rightPlace = bin;
+                drag.starEffect = star;
+                return cone;
+            }).ToArray();
+            shop.trashes = shop.Icecreams.Select(c => c.GetComponent<IcecreamBites>().frames[3]).ToArray();
+            shop.Rabbit = Sprite("Rabbit", new Vector3(-6, 3, 0), collider: true);
+            rabbit = shop.Rabbit.AddComponent<rabbitController>();
+            rabbit.myIcecreamManager = shop;
+            bigIcecream = Obj("BigIcecream", null, false);
+            rabbit.bigIcecreamGo = bigIcecream;
+            part = Sprite("TruckPart", new Vector3(7, 3, 0));
+            part.AddComponent<TruckDrag>().starEffect = star;
+            shop.icecreamTruckParts = new[] { part };
+            shop.icecreamTruckCorrects = new[] { Obj("PartPlace") };
+            chooseFirst = Btn("ChoosePink", null, () => shop.GoToTrash(1));
+        });
+        Host.Step();
+        Assert.False(cartCamera.activeSelf);
+        Assert.True(Host.RunUntil(() => shop.helpUserInFactory, 4f));
+        Assert.Equal(part.transform.position, shop.icecreamTruckPartsPostions[0]);
+
+        shop.enableHelpForRabbit = true;
+        Host.Step();
+        Host.TapWorld(shop.Rabbit.transform.position);
+        Assert.False(shop.enableHelpForRabbit);
+        Assert.True(bigIcecream.activeSelf);
+
+        Host.Click(chooseFirst);
+        Assert.True(Host.RunUntil(() => cartCamera.activeSelf, 2f));
+        Assert.False(shopCamera.activeSelf);
+        IcecreamBites cone = shop.Icecreams[0].GetComponent<IcecreamBites>();
+        Assert.True(cone.gameObject.activeSelf);
+        Assert.False(shop.Icecreams[1].activeSelf);
+        Assert.True(Host.RunUntil(() => cone.GetComponent<Collider2D>().enabled, 3f));
+        for (int bite = 0; bite < 3; bite++)
+        {
+            Assert.True(Host.RunUntil(() => cone.GetComponent<Collider2D>().enabled && cone.enabled, 3f), "bite " + bite);
+            Host.TapWorld(cone.transform.position);
+            Assert.True(cone.frames[bite + 1].activeSelf);
+            Assert.False(cone.frames[bite].activeSelf);
+        }
+        Assert.Equal(3, AudioSource.Log.Count(e => e.clip == "bite"));
+        GameObject stick = cone.frames[3];
+        Assert.True(Host.RunUntil(() => stick.GetComponent<TruckDrag>().enabled && stick.GetComponent<Collider2D>().enabled, 3f));
+        Assert.False(cone.GetComponent<Collider2D>().enabled);
+        Host.Drag(stick.transform.position, bin.transform.position);
+        Assert.True(stick.GetComponent<TruckDrag>().locked);
+        Assert.True(Host.RunUntil(() => shopCamera.activeSelf, 5f));
+        Assert.False(cartCamera.activeSelf);
+        Assert.True(Played("thanks"));
+        Assert.True(shop.tableIcecreams[0].GetComponent<Collider2D>().enabled);
+    }
+
+    [Fact]
+    public void J30_FourLogsGoOntoTheTrailerByHandOrByTheMachineThenTheTractorLeaves()
+    {
+        TruckterManager tractor = null;
+        LimbersDragManager crane = null;
+        GameObject[] logs = null;
+        Host.Layout("3-Truckter", () =>
+        {
+            MainCamera();
+            AudioHub();
+            Settings();
+            tractor = Obj("Manager").AddComponent<TruckterManager>();
+            tractor.truckKind = TruckKind.Trucktor;
+            Factory(tractor, 1, new[] { 1, 1, 1, 1 });
+            GameObject trailer = Obj("Trailer", tractor.act1.transform);
+            tractor.limberRightPlaces = Enumerable.Range(0, 4).Select(i => Obj("Slot" + i, trailer.transform).transform).ToArray();
+            for (int i = 0; i < 4; i++) tractor.limberRightPlaces[i].position = new Vector3(1 + i, 0, 0);
+            crane = Obj("Logs", tractor.act1.transform).AddComponent<LimbersDragManager>();
+            crane.TRM = tractor;
+            crane.limberspos = Enumerable.Range(0, 4).Select(i => Obj("Drop" + i, trailer.transform)).ToArray();
+            for (int i = 0; i < 4; i++) crane.limberspos[i].transform.position = new Vector3(1 + i, 0.5f, 0);
+            GameObject liftTo = Obj("Bed", trailer.transform);
+            liftTo.transform.position = new Vector3(2.5f, 0, 0);
+            logs = Enumerable.Range(0, 4).Select(i =>
+            {
+                GameObject log = Sprite("Log" + i, new Vector3(-7 + 1.5f * i, -3, 0), crane.transform, collider: true);
+                LimberDrag drag = log.AddComponent<LimberDrag>();
+                drag.index = i;
+                drag.limberDragManager = crane;
+                drag.rightPlace = liftTo;
+                return log;
+            }).ToArray();
+            crane.limberes = logs;
+            tractor.limbers = logs;
+            crane.limberClick = Enumerable.Range(0, 4).Select(i => Btn("Crane" + i, tractor.act1.transform).gameObject).ToArray();
+            for (int i = 0; i < 4; i++)
+            {
+                int index = i;
+                crane.limberClick[i].GetComponent<Button>().onClick.AddListener(() => crane.machinStart(index));
+                crane.limberClick[i].SetActive(false);
+            }
+            crane.limberBoxObj = Enumerable.Range(0, 4).Select(i => Obj("Box" + i, tractor.act1.transform)).ToArray();
+            crane.Mask = Obj("Mask", tractor.act1.transform);
+            crane.Mask.AddComponent<Image>().enabled = false;
+            crane.machin = Obj("Crane", tractor.act1.transform);
+            crane.machinAnime = crane.machin.AddComponent<Animator>();
+            crane.machinPos = new Vector3(-8, 4, 0);
+            crane.machin.transform.position = crane.machinPos;
+            crane.uppos = Obj("Up", tractor.act1.transform);
+            crane.uppos.transform.position = new Vector3(0, 3, 0);
+            crane.clip = Clip("crane");
+            crane.woodClip = Clip("thud");
+            crane.audioSource1 = crane.gameObject.AddComponent<AudioSource>();
+            crane.audioSource2 = crane.gameObject.AddComponent<AudioSource>();
+            GameObject tractorBody = Animated("Tractor", new Vector3(-2, 0, 0), tractor.act1.transform);
+            EngineOnScript engine = Sprite("Engine", new Vector3(-2, -1, 0), tractor.act1.transform, collider: true).AddComponent<EngineOnScript>();
+            engine.truck = tractorBody;
+            engine.targetPosition = new[] { Obj("Parked", tractor.act1.transform), Obj("Away", tractor.act1.transform) };
+            engine.targetPosition[1].transform.localPosition = new Vector3(20, 0, 0);
+            tractor.engine = engine.gameObject;
+            tractor.truckBody = tractorBody;
+        });
+        Host.Step();
+        Host.Run(1.5f);
+        PlaceAll(tractor.truckPieces);
+        Assert.True(Host.RunUntil(() => tractor.act1.activeSelf, 15f));
+        Assert.True(Host.RunUntil(() => crane.limberClick[0].activeSelf && logs[0].GetComponent<LimberDrag>().hasStarted, 10f));
+
+        Host.Drag(logs[0].transform.position, new Vector3(0, 3, 0));
+        Assert.False(logs[0].GetComponent<LimberDrag>().locked);
+        Host.Run(0.5f);
+        for (int i = 0; i < 2; i++)
+        {
+            Host.Drag(logs[i].transform.position, new Vector3(2.5f, 0, 0));
+            Assert.True(logs[i].GetComponent<LimberDrag>().locked);
+            Host.Run(0.5f);
+            Assert.Equal(i + 1, tractor.limberCount);
+            Assert.Equal(1 + i, logs[i].transform.position.x, 2);
+        }
+        for (int i = 2; i < 4; i++)
+        {
+            Host.Click(crane.limberClick[i].GetComponent<Button>());
+            Assert.True(crane.ismashinStart);
+            Assert.True(Host.RunUntil(() => !crane.ismashinStart, 8f));
+            Host.Step();
+            Assert.Equal(i + 1, tractor.limberCount);
+        }
+        Assert.True(Host.RunUntil(() => logs[0].transform.parent == tractor.truckBody.transform, 6f));
+        Assert.Contains("TruckEnter", tractor.truckBody.GetComponent<Animator>().Triggers);
+        Assert.True(Host.RunUntil(() => Scene == "2-4- TruckPuzzles", 6f));
+    }
+
+    [Fact]
+    public void J31_BinsAreLiftedEmptiedAndReturnedThenTheTruckLeavesOnceShut()
+    {
+        GarbageTruckManager garbage = null;
+        GameObject[] bins = null, lifts = null, homes = null;
+        OpenDoorAnimation window = null, door = null;
+        GameObject red = null, green = null;
+        Host.Layout("4-GarbageTruck", () =>
+        {
+            MainCamera();
+            AudioHub();
+            Settings();
+            garbage = Obj("Manager").AddComponent<GarbageTruckManager>();
+            garbage.truckKind = TruckKind.GarbageTruck;
+            Factory(garbage, 1, new[] { 1, 1, 1, 1 });
+            garbage.engineSound = Clip("engine");
+            Transform act1 = garbage.act1.transform;
+            garbage.emptyBin = Obj("EmptyBin", act1);
+            garbage.redButtonHalo = Obj("RedHalo", act1);
+            garbage.greenButtonHalo = Obj("GreenHalo", act1);
+            GameObject lift = Obj("Lift", act1);
+            lift.transform.position = new Vector3(0, -2, 0);
+            lifts = new[] { lift };
+            homes = Enumerable.Range(0, 3).Select(i => Obj("Home" + i, act1)).ToArray();
+            bins = Enumerable.Range(0, 3).Select(i =>
+            {
+                GameObject bin = Animated("Bin" + i, new Vector3(-7 + 2 * i, 3, 0), act1, collider: true);
+                bin.GetComponent<Animator>().enabled = false;
+                homes[i].transform.position = new Vector3(4 + 1.5f * i, 3, 0);
+                bin.AddComponent<binDrag>().rightPlace = new[] { lift, homes[i] };
+                return bin;
+            }).ToArray();
+            garbage.recyleBins = bins;
+            garbage.rightPlaceBins = homes;
+            red = Sprite("RedButton", new Vector3(-4, -4, 0), act1, collider: true);
+            red.AddComponent<GarbageTruckButton>().garbageTruckManager = garbage;
+            red.GetComponent<GarbageTruckButton>().isRedButton = true;
+            green = Sprite("GreenButton", new Vector3(-2, -4, 0), act1, collider: true);
+            green.AddComponent<GarbageTruckButton>().garbageTruckManager = garbage;
+            window = Animated("Window", new Vector3(6, -2, 0), act1, collider: true).AddComponent<OpenDoorAnimation>();
+            door = Animated("Door", new Vector3(8, -2, 0), act1, collider: true).AddComponent<OpenDoorAnimation>();
+            garbage.windowGO = window.gameObject;
+            garbage.doorGO = door.gameObject;
+            GameObject truckBody = Animated("GarbageTruck", new Vector3(2, -2, 0), act1);
+            EngineOnScript engine = Sprite("Engine", new Vector3(2, -4, 0), act1, collider: true).AddComponent<EngineOnScript>();
+            engine.myType = EngineOnScript.EngineType.Garbage;
+            engine.truck = truckBody;
+            engine.truckBody = truckBody;
+            engine.Wheels = Animated("Wheels", new Vector3(2, -3, 0), act1);
+            engine.targetPosition = new[] { Obj("Parked", act1), Obj("Away", act1) };
+            garbage.engine = engine.gameObject;
+        });
+        Host.Step();
+        Host.Run(1.5f);
+        PlaceAll(garbage.truckPieces);
+        Assert.True(Host.RunUntil(() => garbage.act1.activeSelf, 15f));
+        Vector3 offset = new Vector3(0.8f, 0.8f, 0);
+
+        for (int i = 0; i < 3; i++)
+        {
+            GameObject bin = bins[i];
+            Host.Drag(bin.transform.position, lifts[0].transform.position - offset);
+            Assert.Equal(1, bin.GetComponent<binDrag>().rightPlaceIndex);
+            Host.Step();
+            Assert.Equal(GarbageTruckManager.emptyBinTypes.WaitForRed, garbage.emptyingState);
+            Assert.True(garbage.redButtonHalo.activeSelf);
+            Host.TapWorld(green.transform.position);
+            Assert.Equal(GarbageTruckManager.emptyBinTypes.WaitForRed, garbage.emptyingState);
+            Host.TapWorld(red.transform.position);
+            Assert.Equal(GarbageTruckManager.emptyBinTypes.GoingUp, garbage.emptyingState);
+            Assert.True(Host.RunUntil(() => garbage.emptyingState == GarbageTruckManager.emptyBinTypes.WaitForGreen, 12f));
+            Assert.True(bin.GetComponent<Animator>().enabled);
+            Host.TapWorld(green.transform.position);
+            Assert.True(Host.RunUntil(() => garbage.emptyingState == GarbageTruckManager.emptyBinTypes.binTowardrightPlace, 8f));
+            Assert.Equal(lifts[0].transform.position, bin.transform.position);
+            if (i == 2) Host.TapWorld(window.transform.position);
+            Host.Drag(bin.transform.position, homes[i].transform.position - offset);
+            Assert.Equal(2, bin.GetComponent<binDrag>().rightPlaceIndex);
+            Host.Step();
+        }
+        Assert.True(window.isWindowOpen());
+        Assert.True(Host.RunUntil(() => garbage.emptyingState == GarbageTruckManager.emptyBinTypes.WaitForWindow, 5f));
+        Assert.True(Host.RunUntil(() => Played("line10"), 3f));
+        Host.Run(3f);
+        Assert.Equal("4-GarbageTruck", Scene);
+        Host.TapWorld(window.transform.position);
+        Assert.False(window.GetComponent<Animator>().GetBool("Open"));
+        Assert.True(Host.RunUntil(() => garbage.engine.GetComponent<EngineOnScript>().Wheels.GetComponent<Animator>().Triggers.Contains("Engine"), 8f));
+        Assert.True(Host.RunUntil(() => Scene == "2-4- TruckPuzzles", 12f));
+    }
 }
