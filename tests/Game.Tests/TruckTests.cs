@@ -456,4 +456,157 @@ public class TruckTests : GameTest
         Assert.True(Host.RunUntil(() => garbage.engine.GetComponent<EngineOnScript>().Wheels.GetComponent<Animator>().Triggers.Contains("Engine"), 8f));
         Assert.True(Host.RunUntil(() => Scene == "2-4- TruckPuzzles", 12f));
     }
+
+    [Fact]
+    public void J32_TruckToysAnswerATapAndTheTilePictureIsWonWhenAllTilesAreUpright()
+    {
+        EngineOnScript engine = null;
+        TruckLightWheelController redLight = null, whiteLight = null, wheels = null;
+        truckLightManager headLight = null;
+        GameObject ball = null, homeBall = null, bear = null, tree = null, treeFallen = null, balloon = null, balloonLetter = null;
+        GameObject eater = null, big = null, hood = null, rabbit = null, activator = null, activated = null, radio = null, lamp = null;
+        RotateControl tiles = null;
+        Host.Layout("2-IcecreamTruck", () =>
+        {
+            MainCamera();
+            AudioHub();
+            GameObject truck = Animated("Truck", new Vector3(0, 0, 5));
+            engine = Sprite("Engine", new Vector3(-8, 4, 0), collider: true).AddComponent<EngineOnScript>();
+            engine.truck = truck;
+            engine.lights = new[] { Sprite("Beam", new Vector3(0, 0, 5)) };
+            engine.targetPosition = new[] { Obj("Parked") };
+            GameObject Halo(string name) => Sprite(name, new Vector3(0, 0, 5));
+            GameObject backLamp = Sprite("BackLamp", new Vector3(-4, 4, 0), collider: true);
+            redLight = Sprite("RedLight", new Vector3(-6, 4, 0), collider: true).AddComponent<TruckLightWheelController>();
+            redLight.lightHalo = Halo("RedHalo");
+            redLight.backRedLight = new[] { backLamp };
+            redLight.frontRedLight = redLight.gameObject;
+            redLight.backLightHalo = new[] { Halo("BackHalo") };
+            whiteLight = Sprite("WhiteLight", new Vector3(-2, 4, 0), collider: true).AddComponent<TruckLightWheelController>();
+            whiteLight.functionController = TruckLightWheelController.truckLightType.whiteLight;
+            whiteLight.lightHalo = Halo("WhiteHalo");
+            whiteLight.backLightHalo = new[] { Halo("WhiteBackHalo") };
+            wheels = Sprite("Wheels", new Vector3(0, 4, 0), collider: true).AddComponent<TruckLightWheelController>();
+            wheels.functionController = TruckLightWheelController.truckLightType.wheels;
+            wheels.leftWheel = Animated("LeftWheel", new Vector3(0, 0, 5));
+            wheels.rightWheel = Animated("RightWheel", new Vector3(0, 0, 5));
+            wheels.leftWheel.GetComponent<Animator>().enabled = false;
+            headLight = Sprite("HeadLight", new Vector3(2, 4, 0), collider: true).AddComponent<truckLightManager>();
+            headLight.lightHalo = Obj("HeadHalo");
+            ball = Animated("Ball", new Vector3(4, 4, 0), collider: true);
+            ball.AddComponent<BallScriptInTruck>();
+            homeBall = Animated("HomeBall", new Vector3(6, 4, 0), collider: true);
+            homeBall.AddComponent<BallScript>().functionality = BallScript.ballType.inTruck;
+            bear = Animated("Bear", new Vector3(8, 4, 0), collider: true);
+            bear.AddComponent<BearTruckController>();
+            bear.GetComponent<Animator>().enabled = false;
+            treeFallen = Obj("Leaves", null, false);
+            tree = Sprite("Tree", new Vector3(-8, 1, 0), collider: true);
+            tree.AddComponent<TreeController>().prefab = treeFallen;
+            balloon = Sprite("Balloon", new Vector3(-6, 1, 0), collider: true);
+            BaloonsScript pop = balloon.AddComponent<BaloonsScript>();
+            pop.pSystem = Obj("Confetti");
+            pop.pSystem.AddComponent<ParticleSystem>();
+            balloonLetter = Sprite("Letter", new Vector3(0, 0, 5));
+            pop.letter = balloonLetter.GetComponent<SpriteRenderer>();
+            eater = Sprite("Icecream", new Vector3(-4, 1, 0), collider: true);
+            eater.AddComponent<icecreamEater>().iceSprites = Enumerable.Range(0, 3).Select(i => new Sprite("lick" + i)).ToArray();
+            eater.GetComponent<icecreamEater>().clip = Clip("lick");
+            hood = Sprite("Hood", new Vector3(-2, 1, 0));
+            hood.AddComponent<BoxCollider2D>().enabled = false;
+            big = Sprite("BigIcecream", new Vector3(-2, 1, 0), collider: true);
+            bigIcecreamFraming framing = big.AddComponent<bigIcecreamFraming>();
+            framing.icecreamFrames = Enumerable.Range(0, 20).Select(i => new Sprite("frame" + i)).ToArray();
+            framing.sprRenderer = big.GetComponent<SpriteRenderer>();
+            framing.hoodGo = hood;
+            rabbit = Sprite("Rabbit", new Vector3(0, 1, 0), collider: true);
+            rabbitIcecreamAudio ask = rabbit.AddComponent<rabbitIcecreamAudio>();
+            ask.BigIceCreamGO = big;
+            ask.yellowIceAudio = Clip("yellowPlease");
+            ask.blueIceAudio = Clip("bluePlease");
+            activated = Obj("Sign", null, false);
+            activator = Sprite("Switch", new Vector3(2, 1, 0), collider: true);
+            activator.AddComponent<OnClickActivate>();
+            radio = Sprite("Radio", new Vector3(4, 1, 0), collider: true);
+            radio.AddComponent<OnClickPlay>().clip = Clip("song", 5f);
+            lamp = Sprite("Lamp", new Vector3(6, 1, 0), collider: true);
+            lamp.AddComponent<OnTouchLight>();
+            tiles = Obj("Puzzle").AddComponent<RotateControl>();
+            tiles.angles = new[] { 90f, 90f, 90f };
+            tiles.winText = Obj("WinText");
+            tiles.pictures = Enumerable.Range(0, 12).Select(i =>
+            {
+                GameObject tile = Sprite("Tile" + i, new Vector3(-5.5f + i, -3, 0), collider: true);
+                tile.AddComponent<TouchRotate>();
+                return tile.transform;
+            }).ToArray();
+        });
+        Host.Step();
+        activator.GetComponent<OnClickActivate>().activateThis = activated;
+        SpriteRenderer Renderer(GameObject go) => go.GetComponent<SpriteRenderer>();
+        string[] Triggers(GameObject go) => go.GetComponent<Animator>().Triggers.ToArray();
+        void Tap(GameObject go) => Host.TapWorld(go.transform.position);
+
+        Assert.True(Host.RunUntil(() => engine.GetComponent<Collider2D>().enabled, 8f));
+        Tap(engine.gameObject);
+        Assert.Contains("Engine", Triggers(engine.truck));
+        Assert.True(Renderer(engine.lights[0]).enabled);
+        Tap(redLight.gameObject);
+        Assert.False(Renderer(redLight.lightHalo).enabled);
+        Tap(redLight.gameObject);
+        Assert.True(Renderer(redLight.lightHalo).enabled);
+        Assert.True(Renderer(redLight.backLightHalo[0]).enabled);
+        Tap(whiteLight.gameObject);
+        Tap(whiteLight.gameObject);
+        Assert.True(Renderer(whiteLight.lightHalo).enabled);
+        Assert.True(Renderer(whiteLight.backLightHalo[0]).enabled);
+        Tap(wheels.gameObject);
+        Assert.True(wheels.leftWheel.GetComponent<Animator>().enabled);
+        Tap(headLight.gameObject);
+        Tap(headLight.gameObject);
+        Assert.True(headLight.lightHalo.activeSelf);
+        Tap(ball);
+        Assert.Contains("Jump", Triggers(ball));
+        Assert.False(ball.GetComponent<Collider2D>().enabled);
+        Tap(homeBall);
+        Assert.Equal("BallAnimation_Icecream", homeBall.GetComponent<Animator>().CurrentState);
+        Tap(bear);
+        Assert.True(bear.GetComponent<Animator>().enabled);
+        Tap(tree);
+        Assert.True(treeFallen.activeSelf);
+        Assert.False(tree.activeSelf);
+        Tap(balloon);
+        Assert.False(balloonLetter.activeSelf);
+        Assert.True(balloon.GetComponent<BaloonsScript>().pSystem.GetComponent<ParticleSystem>().emission.enabled);
+        Tap(eater);
+        Tap(eater);
+        Assert.Equal("lick2", Renderer(eater).sprite.name);
+        Tap(rabbit);
+        Assert.True(Played("yellowPlease"));
+        Tap(big);
+        Assert.Equal("frame1", Renderer(big).sprite.name);
+        Tap(activator);
+        Assert.True(activated.activeSelf);
+        Tap(radio);
+        Assert.True(Played("song"));
+        Tap(lamp);
+        Assert.True(Renderer(lamp).enabled);
+
+        Host.Run(4f);
+        Assert.Equal("lick0", Renderer(eater).sprite.name);
+        Assert.True(ball.GetComponent<Collider2D>().enabled);
+        Assert.False(wheels.leftWheel.GetComponent<Animator>().enabled);
+        Assert.True(balloonLetter.activeSelf);
+        Assert.False(bear.GetComponent<Animator>().enabled);
+
+        Assert.False(tiles.winText.activeSelf);
+        foreach (Transform tile in tiles.pictures.Take(11))
+            for (int turn = 0; turn < 3; turn++) Tap(tile.gameObject);
+        Assert.False(tiles.winText.activeSelf);
+        for (int turn = 0; turn < 3; turn++) Tap(tiles.pictures[11].gameObject);
+        Assert.True(tiles.winText.activeSelf);
+        Assert.True(RotateControl.youWin);
+        Tap(tiles.pictures[0].gameObject);
+        Assert.Equal(0f, tiles.pictures[0].rotation.z);
+    }
 }
