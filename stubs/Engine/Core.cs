@@ -6,7 +6,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Engine;
-using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
@@ -63,7 +62,6 @@ namespace UnityEngine
     {
         internal readonly List<Component> components = new List<Component>();
         internal bool activeField = true;
-        internal string sceneName;
         public string tag = "Untagged";
         public int layer;
 
@@ -71,7 +69,6 @@ namespace UnityEngine
         public GameObject(string name, params Type[] components)
         {
             this.name = name;
-            sceneName = Host.activeScene;
             bool rect = components.Any(t => t == typeof(RectTransform));
             transform = rect ? new RectTransform() : new Transform();
             transform.gameObject = this;
@@ -84,7 +81,6 @@ namespace UnityEngine
         public GameObject gameObject => this;
         public bool activeSelf => activeField;
         public bool activeInHierarchy => activeField && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
-        public Scene scene => new Scene(sceneName);
 
         public void SetActive(bool value)
         {
@@ -145,7 +141,7 @@ namespace UnityEngine
             found.AddRange(go.GetComponents<T>());
             foreach (Transform child in go.transform.children.ToList()) Collect(child.gameObject, found, includeInactive);
         }
-        public T GetComponentInParent<T>()
+        internal T GetComponentInParent<T>()
         {
             for (Transform t = transform; t != null; t = t.parent)
             {
@@ -154,8 +150,6 @@ namespace UnityEngine
             }
             return default;
         }
-
-        public bool CompareTag(string value) => tag == value;
 
         public static GameObject Find(string name) =>
             Host.objects.FirstOrDefault(g => !g.destroyed && g.activeInHierarchy && g.name == name);
@@ -172,8 +166,6 @@ namespace UnityEngine
         public T[] GetComponents<T>() => gameObject.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
-        public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
-        public bool CompareTag(string value) => gameObject.tag == value;
     }
 
     public class Behaviour : Component
@@ -231,7 +223,6 @@ namespace UnityEngine
             co.methodName = methodName;
             return co;
         }
-        public void StopCoroutine(Coroutine routine) { if (routine != null) { routine.done = true; coroutines.Remove(routine); } }
         public void StopAllCoroutines()
         {
             foreach (Coroutine co in coroutines) co.done = true;

@@ -12,8 +12,7 @@ namespace UnityEngine
     public abstract class Collider2D : Behaviour
     {
         public bool isTrigger;
-        public Vector2 offset;
-        public Rigidbody2D attachedRigidbody => GetComponentInParent<Rigidbody2D>();
+        internal Rigidbody2D attachedRigidbody => gameObject.GetComponentInParent<Rigidbody2D>();
         internal abstract Vector3 Extents { get; }
         public Bounds bounds
         {
@@ -21,7 +20,7 @@ namespace UnityEngine
             {
                 Vector3 s = transform.lossyScale;
                 Vector3 e = Extents;
-                return new Bounds(transform.TransformPoint(offset), new Vector3(Math.Abs(e.x * s.x), Math.Abs(e.y * s.y), 0) * 2f);
+                return new Bounds(transform.position, new Vector3(Math.Abs(e.x * s.x), Math.Abs(e.y * s.y), 0) * 2f);
             }
         }
         internal bool Live => enabled && !destroyed && gameObject.activeInHierarchy;

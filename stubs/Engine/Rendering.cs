@@ -37,7 +37,7 @@ namespace UnityEngine
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX, flipY;
+        public bool flipY;
     }
 
     public class ParticleSystemRenderer : Renderer { }
