@@ -307,10 +307,17 @@ public class MapTests : GameTest
         UpTruckAnimationsTruck truck = null;
         playTruckSFX horn = null;
         GameObject apple = null, owlTemplate = null;
+        GameManager.Instance.AnimationState = 2;
         Host.Layout("2- TermsMenu", () =>
         {
             MainCamera();
             AudioHub();
+            doors = Obj("Shop").AddComponent<AnimationManager>();
+            doors.DorAnime = Obj("Doors").AddComponent<Animator>();
+            doors.DorObj = Enumerable.Range(0, 8).Select(i => Obj("Door" + i, doors.DorAnime.transform)).ToArray();
+            doors.MaskUi = Obj("Mask");
+            doors.MaskUi.AddComponent<Image>().enabled = false;
+            doors.clip = Clip("doorCreak");
             flower = Toy<FlowerScript>("flower", new Vector3(-7, 3, 0));
             flower.clip = Clip("flowerSong");
             giraffe = Toy<GirafeScript>("giraffe", new Vector3(-5, 3, 0));
@@ -420,16 +427,8 @@ public class MapTests : GameTest
         horn.PlayClip();
         Assert.Equal(1, AudioSource.Log.Count(e => e.clip == "honk"));
         Assert.Equal(2, AudioSource.Log.Count(e => e.clip == "engine"));
-    }
 
-    [Fact]
-    public void J15_TheDoorTransitionShowsOneDoorPair()
-    {
-        ShopState(30, 0, 0, 0);
-        GameManager.Instance.AnimationState = 2;
-        LayOutMap(firstVisit: false);
         Assert.Equal(new[] { 2, 6 }, Enumerable.Range(0, 8).Where(i => doors.DorObj[i].activeSelf));
-        doors.clip = Clip("doorCreak");
         GameManager.Instance.firstTimeDoorInt = 1;
         doors.PlayDoorSound();
         Assert.Equal(3f, AudioManager.instance.SFXAudioSource().pitch);

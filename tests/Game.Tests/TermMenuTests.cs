@@ -106,7 +106,9 @@ public class TermMenuTests : GameTest
         UseServer();
         AppCheckBundles();
         server.Stop();
+        GameManager.Instance.termsSizes[0] = 0;
         LayOutAlphabetMenu();
+        Assert.Equal("حجم: نامشخص", download.size.GetComponent<Text>().text);
         Host.Click(download.downloadButton);
         Host.Run(0.1f);
         Assert.True(download.warningNote.activeSelf);

@@ -11,6 +11,9 @@ namespace AlvoDex.Utility
     [DisallowMultipleComponent]
     public class SetLayer : MonoBehaviour
     {
+        private const int DRAG_LAYER = 50;
+        private const float RETURN_SPEED = 3f;
+
         public int parentLayer;
         public int childlayer;
         [HideInInspector]
@@ -23,8 +26,6 @@ namespace AlvoDex.Utility
         public Vector3 pos;
         [HideInInspector]
         public Vector3 cancelPos;
-        public int dragLayer = 50;
-        public float returnSpeed = 3f;
         SpriteRenderer parentRenderer;
         SpriteRenderer childRenderer;
         float returnTimer;
@@ -39,13 +40,13 @@ namespace AlvoDex.Utility
 
         void Update()
         {
-            int raise = isDraged ? dragLayer : 0;
+            int raise = isDraged ? DRAG_LAYER : 0;
             parentRenderer.sortingOrder = parentLayer + raise;
             childRenderer.sortingOrder = childlayer + raise;
 
             if (isCancel)
             {
-                returnTimer += Time.deltaTime * returnSpeed;
+                returnTimer += Time.deltaTime * RETURN_SPEED;
                 transform.position = Vector3.Lerp(cancelPos, pos, returnTimer);
                 if (isRotation)
                 {
