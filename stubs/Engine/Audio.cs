@@ -2,7 +2,6 @@
 // AudioSource plays for the clip's length on unscaled time, pauses, resumes and stops, and every
 // clip started is written to AudioSource.Log for tests.
 using System.Collections.Generic;
-using System.Linq;
 
 namespace UnityEngine
 {
@@ -81,8 +80,5 @@ namespace UnityEngine
 
         public void Pause() { Tick(); paused = true; }
         public void UnPause() { Tick(); paused = false; }
-
-        /// <summary>The clips this source is sounding now.</summary>
-        public IEnumerable<AudioClip> Sounding => isPlaying ? voices.Select(v => v.clip).Concat(mainOn ? new[] { clip } : new AudioClip[0]) : Enumerable.Empty<AudioClip>();
     }
 }

@@ -57,22 +57,17 @@ namespace Engine
                 var copy = (Component)memberwise.Invoke(c, null);
                 copy.gameObject = go;
                 if (copy is Behaviour b) { b.awoken = false; b.started = false; }
-                if (copy is MonoBehaviour mb) Reset(mb);
+                if (copy is MonoBehaviour mb)
+                {
+                    mb.coroutines = new List<UnityEngine.Coroutine>();
+                    mb.invokes = new List<(string, float, float)>();
+                }
                 go.components.Add(copy);
                 map[c] = copy;
             }
             foreach (Transform child in s.children.ToList())
                 CopyTree(child.gameObject, map).transform.SetParent(t, false);
             return go;
-        }
-
-        static void Reset(MonoBehaviour mb)
-        {
-            foreach (string f in new[] { "coroutines", "invokes" })
-            {
-                FieldInfo field = typeof(MonoBehaviour).GetField(f, BindingFlags.Instance | BindingFlags.NonPublic);
-                field.SetValue(mb, Activator.CreateInstance(field.FieldType));
-            }
         }
 
         static void Remap(Component c, Dictionary<object, object> map)

@@ -23,7 +23,6 @@ namespace Engine
         internal static readonly List<UnityEngine.Object> pendingDestroy = new List<UnityEngine.Object>();
         internal static string activeScene = "";
         internal static string pendingScene;
-        internal static AsyncOperation pendingSceneOp;
         internal static int frame, layoutDepth;
         static float fixedAccumulator;
         static GameObject mouseTarget;
@@ -302,14 +301,11 @@ namespace Engine
         static void LoadPendingScene()
         {
             string name = pendingScene;
-            AsyncOperation op = pendingSceneOp;
             pendingScene = null;
-            pendingSceneOp = null;
             foreach (GameObject go in objects.ToList())
                 if (go.transform.parentField == null && !go.dontDestroy) DestroyNow(go);
             activeScene = name;
             Layout(() => SceneManager.RaiseLoaded(name));
-            if (op != null) op.isDone = true;
         }
 
         static void MouseEvents()

@@ -22,7 +22,7 @@ namespace UnityEngine.Networking
 
     public class UnityWebRequest : IDisposable
     {
-        public static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
+        static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
         static readonly List<Task> pending = new List<Task>();
 
         readonly string url, method;
@@ -82,7 +82,7 @@ namespace UnityEngine.Networking
         public void Dispose() { }
 
         /// <summary>The URL with GAME_SERVER's scheme, host and port; null when it is unset.</summary>
-        internal static Uri Local(string url)
+        static Uri Local(string url)
         {
             string server = Environment.GetEnvironmentVariable("GAME_SERVER");
             if (string.IsNullOrEmpty(server) || !Uri.TryCreate(url, UriKind.Absolute, out Uri u)) return null;
@@ -90,7 +90,7 @@ namespace UnityEngine.Networking
             return new UriBuilder(u) { Scheme = s.Scheme, Host = s.Host, Port = s.Port }.Uri;
         }
 
-        internal static void Track(Task task)
+        static void Track(Task task)
         {
             lock (pending) pending.Add(task);
         }
@@ -119,40 +119,23 @@ namespace UnityEngine
         public void AddField(string fieldName, string value) => fields.Add(new KeyValuePair<string, string>(fieldName, value ?? ""));
     }
 
+    /// <summary>A GET request that starts when made; done from the frame after it, as the host's
+    /// frame waits for it.</summary>
     public class WWW : IDisposable
     {
         readonly int startFrame = Engine.Host.frame;
-        bool finished;
-        string failure;
+        readonly UnityWebRequest request;
 
         public WWW(string url)
         {
-            Uri target = UnityWebRequest.Local(url);
-            if (target == null)
-            {
-                failure = "Cannot resolve destination host";
-                finished = true;
-                return;
-            }
-            UnityWebRequest.Track(Task.Run(async () =>
-            {
-                try
-                {
-                    using HttpResponseMessage reply = await UnityWebRequest.client.GetAsync(target);
-                    bytes = await reply.Content.ReadAsByteArrayAsync();
-                    bytesDownloaded = bytes.Length;
-                    if ((int)reply.StatusCode >= 400) failure = (int)reply.StatusCode + " " + reply.ReasonPhrase;
-                }
-                catch (Exception e) { failure = e.Message; }
-                finished = true;
-            }));
+            request = UnityWebRequest.Get(url);
+            request.SendWebRequest();
         }
 
-        /// <summary>Done from the frame after the request, as the host's frame waits for it.</summary>
-        public bool isDone => finished && Engine.Host.frame > startFrame;
-        public string error => isDone ? failure : null;
-        public byte[] bytes { get; private set; } = new byte[0];
-        public int bytesDownloaded { get; private set; }
+        public bool isDone => request.isDone && Engine.Host.frame > startFrame;
+        public string error => isDone ? request.error : null;
+        public byte[] bytes => request.downloadHandler.data;
+        public int bytesDownloaded => isDone ? bytes.Length : 0;
         public void Dispose() { }
     }
 

@@ -29,9 +29,7 @@ public class AnimalFarmTests : GameTest
     {
         Host.Layout("2-Turkey", () =>
         {
-            MainCamera();
-            AudioHub();
-            Settings();
+            GameScene();
             turkey = Obj("Manager").AddComponent<TurkeyManager>();
             turkey.startHelpTime = 4f;
             turkey.act1 = Obj("Act1");
@@ -139,9 +137,7 @@ public class AnimalFarmTests : GameTest
         OnTriggerAnimation ears = null, mane = null;
         Host.Layout("3-Donkey", () =>
         {
-            MainCamera();
-            AudioHub();
-            Settings();
+            GameScene();
             donkey = Obj("Manager").AddComponent<DonkeyManager>();
             donkey.curtains = Curtains();
             donkey.donkeyAnimator = Obj("Donkey").AddComponent<Animator>();
@@ -232,9 +228,7 @@ public class AnimalFarmTests : GameTest
         GameObject[] fruits = null, fruitBaskets = null;
         Host.Layout("4-Goat", () =>
         {
-            MainCamera();
-            AudioHub();
-            Settings();
+            GameScene();
             goat = Obj("Manager").AddComponent<GoatManager>();
             goat.act1 = Obj("Act1");
             goat.act2 = Obj("Act2");

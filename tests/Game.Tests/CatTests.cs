@@ -19,9 +19,7 @@ public class CatTests : GameTest
     {
         Host.Layout("1-Cat", () =>
         {
-            MainCamera();
-            AudioHub();
-            Settings();
+            GameScene();
             GameObject act1 = Obj("Act1"), act2 = Obj("Act2");
             GameObject catObj = Obj("Manager");
             cat = catObj.AddComponent<CatManager>();

@@ -21,9 +21,7 @@ public class FirstWordsTests : GameTest
     {
         Host.Layout("Assets/Scenes/AlvoDex/4-First_Words/1-Fruits.unity", () =>
         {
-            MainCamera();
-            AudioHub();
-            Settings();
+            GameScene();
             words = Obj("Manager").AddComponent<FirstWordsManager>();
             words.levelIndex = 0;
             words.timeToLoad = 1f;

@@ -97,6 +97,15 @@ public abstract class GameTest : IDisposable
         return cam;
     }
 
+    /// <summary>What every game scene holds besides its own objects: the main camera, the audio hub
+    /// and the settings panel, laid out in that order so that they start first.</summary>
+    public static void GameScene()
+    {
+        MainCamera();
+        AudioHub();
+        Settings();
+    }
+
     /// <summary>The persistent audio hub: music, SFX and dialogue sources.</summary>
     public static AudioManager AudioHub()
     {

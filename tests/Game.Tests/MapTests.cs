@@ -45,9 +45,7 @@ public class MapTests : GameTest
         WorldTouch.WorldIndex1 = 0;
         Host.Layout("2- TermsMenu", () =>
         {
-            MainCamera();
-            AudioHub();
-            Settings();
+            GameScene();
             GameObject world = Obj("World");
             world.transform.position = new Vector3(0, 2, 0);
             world.transform.localScale = Vector3.one / 108f;

@@ -72,9 +72,7 @@ public class TruckTests : GameTest
     {
         Host.Layout("1-FireTruck", () =>
         {
-            MainCamera();
-            AudioHub();
-            Settings();
+            GameScene();
             fire = Obj("Manager").AddComponent<Truck_Manager>();
             fire.truckKind = TruckKind.FireTruck;
             fire.homeSceneName = "2-4- TruckPuzzles";
@@ -282,9 +280,7 @@ public class TruckTests : GameTest
         GameObject[] logs = null;
         Host.Layout("3-Truckter", () =>
         {
-            MainCamera();
-            AudioHub();
-            Settings();
+            GameScene();
             tractor = Obj("Manager").AddComponent<TruckterManager>();
             tractor.truckKind = TruckKind.Trucktor;
             Factory(tractor, 1, new[] { 1, 1, 1, 1 });
@@ -375,9 +371,7 @@ public class TruckTests : GameTest
         GameObject red = null, green = null;
         Host.Layout("4-GarbageTruck", () =>
         {
-            MainCamera();
-            AudioHub();
-            Settings();
+            GameScene();
             garbage = Obj("Manager").AddComponent<GarbageTruckManager>();
             garbage.truckKind = TruckKind.GarbageTruck;
             Factory(garbage, 1, new[] { 1, 1, 1, 1 });

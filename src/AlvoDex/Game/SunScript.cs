@@ -11,7 +11,6 @@ namespace AlvoDex.Game
     {
         public void SkipAnimation()
         {
-            StopAllCoroutines();
             GetComponent<Animator>().Rebind();
         }
     }
