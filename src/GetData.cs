@@ -1670,11 +1670,8 @@ public class GetData : MonoBehaviour
                             }
                             else
                             {
-                                // "first" and "Beta" both end up calling LoadPhoneNumber, and
-                                // "first" calls it twice.
                                 if (name == "first")
                                 {
-                                    savedata.LoadPhoneNumber();
                                     RootPanel.SetActive(false);
                                 }
                                 if (name == "Pay")
@@ -2068,9 +2065,8 @@ public class GetData : MonoBehaviour
             {
                 specialDataroot.SetActive(false);
                 StartCoroutine(LoadSceen());
-                // Stores the string hash of the notice text. String.GetHashCode is not guaranteed
-                // to be stable across runtimes.
-                PlayerPrefs.SetInt("pData", hasPaymentUserData.GetHashCode());
+                // Stores the notice text itself, so the same notice is known after a restart.
+                PlayerPrefs.SetString("pData", hasPaymentUserData);
             });
             specialText.GetComponent<Text>().text = hasPaymentUserData;
         }

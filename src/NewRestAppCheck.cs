@@ -851,7 +851,7 @@ public class NewRestAppCheck : MonoBehaviour
         getdata.phoneNumberInfo = phoneNumberInfo;
         getdata.passwordInfo = passwordInfo;
 
-        if (!string.IsNullOrEmpty(hasPaymentUserData) && PlayerPrefs.HasKey("pData") && PlayerPrefs.GetInt("pData") == (hasPaymentUserData).GetHashCode())
+        if (!string.IsNullOrEmpty(hasPaymentUserData) && PlayerPrefs.HasKey("pData") && PlayerPrefs.GetString("pData") == hasPaymentUserData)
         {
             getdata.hasPaymentUserData = null;
             getdata.sizeInfoPaym = null;

@@ -162,6 +162,17 @@ namespace Engine
         /// <summary>A finger's click on a Button: nothing happens while it is hidden or not interactable.</summary>
         public static void Click(Button button) => button.OnPointerClick(new PointerEventData(null));
 
+        /// <summary>A finger's press on the next immediate-mode GUI button drawn in the coming frame;
+        /// false when that frame draws none.</summary>
+        public static bool ClickGUI()
+        {
+            GUILayout.press = true;
+            Step();
+            bool pressed = !GUILayout.press;
+            GUILayout.press = false;
+            return pressed;
+        }
+
         /// <summary>Sends OnApplicationFocus to every active script, as when the player leaves and
         /// comes back to the app.</summary>
         public static void Focus(bool focus)

@@ -1,6 +1,7 @@
 // Stand-in for Unity's rendering, animation and immediate-mode GUI. Nothing is drawn: renderers,
 // sprites, materials and the canvas only keep their values; the Animator keeps parameters and the
-// state it was told to play (there are no clips, so no animation events); GUI calls do nothing.
+// state it was told to play (there are no clips, so no animation events); GUI calls draw nothing,
+// and a GUILayout button answers pressed only when the host presses it (Host.ClickGUI).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -96,7 +97,15 @@ namespace UnityEngine
 
     public static class GUILayout
     {
-        public static bool Button(GUIContent content, params GUILayoutOption[] options) => false;
+        /// <summary>Set by the host for one frame: the next button drawn is pressed.</summary>
+        internal static bool press;
+
+        public static bool Button(GUIContent content, params GUILayoutOption[] options)
+        {
+            bool pressed = press;
+            press = false;
+            return pressed;
+        }
         public static GUILayoutOption Width(float width) => new GUILayoutOption();
         public static GUILayoutOption Height(float height) => new GUILayoutOption();
     }

@@ -66,7 +66,7 @@ public class SignInTests : GameTest
 
         Environment.SetEnvironmentVariable("GAME_SERVER", server.Url);
         Click("Popup0");
-        Assert.Contains("app_check", server.Requests);
+        Assert.Single(server.Requests, r => r == "app_check");
         Assert.True(d.phonnumberObj.activeInHierarchy);
         Assert.Equal("پاپیتای فارسی", d.HeaderText.text);
         Assert.Null(Popup);
@@ -277,16 +277,27 @@ public class SignInTests : GameTest
     }
 
     [Fact]
-    public void J7_APaidAccountWithAVideoWatchesItThenGoesHome()
+    public void J7_APaidAccountWithAVideoWatchesItOrClosesItAfterFiveSecondsThenGoesHome()
     {
         server.Texts["videoLink"] = "https://video.example/intro.mp4";
         Saved();
         server.RecordPayment(Phone, 3, 30);
         Open();
-        scene.mediaPlayer.durationMs = 3000;
+        scene.mediaPlayer.durationMs = 20000;
         Assert.Equal("https://video.example/intro.mp4", scene.mediaPlayer.OpenedPath);
         Assert.True(d.videoStream.maskVideo.activeSelf);
         Assert.True(d.videoStream.isPlay);
+        Host.Run(4f);
+        Assert.False(Host.ClickGUI());
+        Host.Run(1.5f);
+        Assert.Equal("0- SignIn", SceneName);
+        Assert.True(Host.ClickGUI());
+        Assert.False(d.videoStream.isPlay);
+        Assert.True(Host.RunUntil(() => SceneName == "1- Home", 3f));
+
+        Host.Reset();
+        Open();
+        scene.mediaPlayer.durationMs = 3000;
         Host.Run(2f);
         Assert.Equal("0- SignIn", SceneName);
         Assert.True(Host.RunUntil(() => SceneName == "1- Home", 5f));
@@ -313,6 +324,17 @@ public class SignInTests : GameTest
         Open();
         Assert.False(d.specialDataroot.activeSelf);
         Assert.True(Host.RunUntil(() => SceneName == "1- Home", 3f));
+
+        // Saved by an earlier run of the game, in another process.
+        Host.Reset();
+        PlayerPrefs.SetString("pData", "جایزه داری!");
+        Open();
+        Assert.False(d.specialDataroot.activeSelf);
+
+        Host.Reset();
+        server.Texts["hasPaymentUserData"] = "یه جایزه‌ی دیگه!";
+        Open();
+        Assert.True(d.specialDataroot.activeSelf);
     }
 
     [Fact]
