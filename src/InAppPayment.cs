@@ -393,6 +393,7 @@ public class InAppPayment : MonoBehaviour
 
     public void ShowServerDown(){
         loadingObj.SetActive(false);
+        serverDownPage.SetActive(true);
     }
 
     public void OnclickInstagam(){

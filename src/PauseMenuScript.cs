@@ -74,5 +74,6 @@ public class PauseMenuScript : MonoBehaviour
         drags.AddRange(FindObjectsOfType<DragScriptInDonkey>());
         drags.AddRange(FindObjectsOfType<TruckDrag>());
         drags.AddRange(FindObjectsOfType<LimberDrag>());
+        drags.AddRange(FindObjectsOfType<binDrag>());
     }
 }

@@ -14,7 +14,7 @@ public class AlphabetTests : GameTest
     GameObject[] outline, balloons;
     GameObject word, wordPlace;
 
-    void LayOutLevel()
+    void LayOutLevel(bool title = false)
     {
         Host.Layout("Assets/Scenes/AlvoDex/1-ABC_Puzzles/1-11.unity", () =>
         {
@@ -96,6 +96,7 @@ public class AlphabetTests : GameTest
             level.sentenceSoundClip = Clip("sentenceSound");
             level.wordClip = Clip("wordLine");
             level.baloonsMusic = Clip("balloonMusic", 60f);
+            if (title) level.titleAnimation = Obj("Title", null, false);
         });
         Host.Step();
     }
@@ -113,6 +114,7 @@ public class AlphabetTests : GameTest
         Assert.True(Mathf.Abs(y - 4.5f) < 0.01f || Mathf.Abs(y + 4.1f) < 0.01f);
         DragOnto(level.letters[0], new Vector3(0, 2.5f, 0));
         Assert.False(level.letters[0].GetComponent<DragScript>().locked);
+        Assert.Contains(AudioSource.Log, e => e.clip == "wrong");
         foreach (int i in new[] { 0, 1 })
         {
             DragOnto(level.letters[i], outline[i].transform.position);
@@ -135,6 +137,8 @@ public class AlphabetTests : GameTest
         Assert.True(level.starsPanel.activeSelf);
         Assert.Equal(level.secondCam, Camera.main);
         Assert.Equal("balloonMusic", AudioManager.instance.MusicAudioSource().clip.name);
+        Host.Run(0.1f);
+        Assert.True(AudioManager.instance.MusicAudioSource().isPlaying);
     }
 
     [Fact]
@@ -160,9 +164,9 @@ public class AlphabetTests : GameTest
     }
 
     [Fact]
-    public void J19_WhenTheBalloonTimeRunsOutThePauseMenuOpensAndOffersRestartOrMenu()
+    public void J19_WhenTheBalloonTimeRunsOutOnATitledLevelThePauseMenuOpensAndOffersRestartOrMenu()
     {
-        LayOutLevel();
+        LayOutLevel(title: true);
         PlayToTheBalloons();
         Host.TapWorld(balloons[0].transform.position);
         int played = AudioSource.Log.Count;

@@ -109,8 +109,10 @@ public class AnimalFarmTests : GameTest
         Host.TapWorld(swatches[(int)Colors.Green].transform.position);
         Assert.Equal(Colors.Green, turkey.choosenColor);
         Assert.Equal(swatches[3].transform.position, swatches[0].brush.transform.position);
+        int wrong = AudioSource.Log.Count(e => e.clip == "wrong");
         Host.TapWorld(pieces[1].transform.position);
         Assert.False(pieces[1].colored);
+        Assert.Equal(wrong + 1, AudioSource.Log.Count(e => e.clip == "wrong"));
         int correct = AudioSource.Log.Count(e => e.clip == "correct");
         Host.TapWorld(pieces[0].transform.position);
         Host.TapWorld(pieces[2].transform.position);

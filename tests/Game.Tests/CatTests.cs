@@ -89,6 +89,7 @@ public class CatTests : GameTest
                 Assert.Equal(home, pieces[i].transform.position);
                 Assert.False(drag.locked);
                 Assert.Equal(1, drag.wrongCounter);
+                Assert.Contains(AudioSource.Log, e => e.clip == "wrong");
                 Host.Run(0.5f);
                 Assert.False(pieces[i + 1].activeSelf);
             }

@@ -228,6 +228,29 @@ public class MapTests : GameTest
         Host.Click(pay.PayButton.GetComponent<Button>());
         Assert.Equal(new[] { "http://pay.example/payment/1" }, Application.OpenedUrls);
 
+        // Back from the payment page while the server answers every request with an error.
+        var failing = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+        failing.Start();
+        System.Threading.Tasks.Task.Run(() =>
+        {
+            while (true)
+                using (var client = failing.AcceptTcpClient())
+                {
+                    var stream = client.GetStream();
+                    stream.Read(new byte[8192], 0, 8192);
+                    stream.Write(Encoding.ASCII.GetBytes("HTTP/1.1 500 Internal Server Error\r\nContent-Length: 0\r\nConnection: close\r\n\r\n"));
+                }
+        });
+        Environment.SetEnvironmentVariable("GAME_SERVER", "http://127.0.0.1:" + ((System.Net.IPEndPoint)failing.LocalEndpoint).Port);
+        Host.Focus(false);
+        Host.Focus(true);
+        Assert.True(Host.RunUntil(() => pay.serverDownPage.activeSelf, 2f));
+        Assert.False(pay.loadingObj.activeSelf);
+        failing.Stop();
+        Environment.SetEnvironmentVariable("GAME_SERVER", server.Url);
+        Host.Click(terms.termsButtons[1]);
+        Host.Click(pay.PayButton.GetComponent<Button>());
+
         server.RecordPayment(phone, 2, 90);
         Host.Focus(false);
         Host.Focus(true);

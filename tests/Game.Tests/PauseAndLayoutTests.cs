@@ -15,6 +15,7 @@ public class PauseAndLayoutTests : GameTest
     {
         PauseMenuScript pause = null;
         DragScriptInCat yarn = null;
+        binDrag bin = null;
         Host.Layout("1-Cat", () =>
         {
             MainCamera();
@@ -24,6 +25,9 @@ public class PauseAndLayoutTests : GameTest
             pause.settingBtn = Obj("SettingButton");
             yarn = Sprite("Yarn", new Vector3(-3, 0, 0), collider: true).AddComponent<DragScriptInCat>();
             yarn.rightPlace = Obj("YarnPlace");
+            bin = Sprite("Bin", new Vector3(3, -2, 0), collider: true).AddComponent<binDrag>();
+            bin.rightPlace = new[] { Obj("Lift"), Obj("BinHome") };
+            bin.rightPlace[0].transform.position = new Vector3(3, 2, 0);
         });
         Host.Step();
         AudioSource music = AudioManager.instance.MusicAudioSource();
@@ -39,11 +43,14 @@ public class PauseAndLayoutTests : GameTest
         Vector3 home = yarn.transform.position;
         Host.Drag(home, home + new Vector3(2, 2, 0));
         Assert.Equal(home, yarn.transform.position);
+        Assert.False(bin.enabled);
+        Host.Drag(bin.transform.position, bin.rightPlace[0].transform.position);
+        Assert.Equal(new Vector3(3, -2, 0), bin.transform.position);
 
         pause.showPauseMenu(false);
         Assert.Equal(1f, Time.timeScale);
         Assert.True(music.isPlaying);
-        Assert.True(yarn.enabled);
+        Assert.True(yarn.enabled && bin.enabled);
         Assert.False(pause.pauseMenu.activeSelf);
 
         pause.showPauseMenu(true);

@@ -70,11 +70,9 @@ namespace AlvoDex.Utility {
                 if (clip == null) {
                     return;
                 }
-                // With stopCurrentClip set to true, the SFX source only stops and the clip is not
-                // played, but clip must still be non-null for the stop to happen.
+                // With stopCurrentClip set to true, the current clip stops before this one plays.
                 if (stopCurrentClip) {
                     SFXAudioSource().Stop();
-                    return;
                 }
                 SFXAudioSource().PlayOneShot(clip);
             }
@@ -192,8 +190,7 @@ namespace AlvoDex.Utility {
             }
         }
         /// <summary>
-        /// Unlike PlayWrong, this one stops the SFX source and plays nothing, because
-        /// stopCurrentClip is true.
+        /// Unlike PlayWrong, this one stops the current SFX clip before the wrong sound plays.
         /// </summary>
         public void PlayWrongSFX() {
             if (!mute) {

@@ -609,8 +609,8 @@ namespace AlvoDex.AlphabetPuzzle.Game
                 {
                     m_Timer += Time.deltaTime;
 
-                    // Music is stopped every frame while the title moves, so music started by
-                    // other code during this time is cut off at once.
+                    // Music is stopped every frame while the title moves; the move ends where
+                    // GoToBaloons hides the title, before the balloon music starts.
                     StopMusic();
 
                     Vector3 pastPos = titleAnimation.transform.position;
@@ -924,6 +924,7 @@ namespace AlvoDex.AlphabetPuzzle.Game
             if(titleAnimation != null)
             {
                 titleAnimation.SetActive(false);
+                moveTitleAnimation = false;
             }
             secondCam.gameObject.SetActive(true);
             // An AudioListener is added when the second camera takes over, since the main camera
