@@ -1,7 +1,7 @@
 using AlvoDex.Utility;
 using UnityEngine;
 
-public class CheckDeviceOp 
+public class CheckDeviceOp : MonoBehaviour
 {
     private static CheckDeviceOp instance;
     public static CheckDeviceOp Instance

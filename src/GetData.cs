@@ -449,17 +449,15 @@ public class GetData : MonoBehaviour
                     string fph;
 
                     // Builds the full number for the code check: Iran puts back the 0 (e.g. 912…
-                    // becomes 0912…); other countries use the prefix text without its first
-                    // character, then the number.
+                    // becomes 0912…); other countries use the prefix text without its "+ ", then
+                    // the number (e.g. "+ 44" and 7911… give 447911…).
                     if (cnSelectedText.text == "Iran")
                     {
                         fph = "0" + phoneNumber;
                     }
                     else
                     {
-                        // Remove(0, 1) only strips the "+", so the space that SelectCountry puts
-                        // after it stays in the result, e.g. "+ 44" gives " 44" before the number.
-                        fph = cmPrifixCountryCod.text.Remove(0, 1) + phoneNumber;
+                        fph = cmPrifixCountryCod.text.Remove(0, 2) + phoneNumber;
                     }
                     StartCoroutine(restClient.VerificationCod(fph, tokenVlue, 1));
                 }
@@ -530,7 +528,7 @@ public class GetData : MonoBehaviour
                         }
                         else
                         {
-                            fph = cmPrifixCountryCod.text.Remove(0, 1) + phoneNumber;
+                            fph = cmPrifixCountryCod.text.Remove(0, 2) + phoneNumber;
                         }
 
                         // A new PIN is set with the full number, the verified code and the new PIN
@@ -564,6 +562,7 @@ public class GetData : MonoBehaviour
         {
             action(true);
         }
+        www.Dispose();
     }
 
     /// <summary>
@@ -948,9 +947,8 @@ public class GetData : MonoBehaviour
             tokenBox.SetActive(false);
             isPaword = true;
             isToken = false;
-            // isRegister is set again here, so the PIN step of the register flow sends Register,
-            // not GetNewPass.
-            isRegister = true;
+            // The PIN step of the register flow sends Register; in forget mode it sends GetNewPass.
+            isRegister = !isForget;
             PhonHandleBtn.GetComponent<Button>().onClick.RemoveAllListeners();
             CodHandleBtn.GetComponent<Button>().onClick.RemoveAllListeners();
             CodHandleBtn.SetActive(true);
@@ -1000,7 +998,7 @@ public class GetData : MonoBehaviour
                 }
                 else
                 {
-                    phoneNumber = cmPrifixCountryCod.text.Remove(0, 1) + phoneNumber;
+                    phoneNumber = cmPrifixCountryCod.text.Remove(0, 2) + phoneNumber;
                 }
                 savedata.SavePhoneNumber(phoneNumber, userToken);
             }
@@ -1249,7 +1247,7 @@ public class GetData : MonoBehaviour
             {
                 if (isConnected)
                 {
-                    StartCoroutine(appcheck.AppCheck(os, cv, osv, deviceModl, data[0], data[1], flag, GetUniqueID(), levelunlockValue, ServerCounter));
+                    StartCoroutine(appcheck.AppCheck(os, cv, osv, deviceModl, Uri.EscapeDataString(data[0]), Uri.EscapeDataString(data[1]), flag, GetUniqueID(), levelunlockValue, ServerCounter));
                 }
                 else
                 {
@@ -1436,7 +1434,7 @@ public class GetData : MonoBehaviour
                 }
                 else
                 {
-                    phoneNumber = cmPrifixCountryCod.text.Remove(0, 1) + phoneNumber;
+                    phoneNumber = cmPrifixCountryCod.text.Remove(0, 2) + phoneNumber;
                 }
                 savedata.SavePhoneNumber(phoneNumber, token);
             }
@@ -2111,8 +2109,8 @@ public class GetData : MonoBehaviour
     }
 
     /// <summary>
-    /// Splits on commas and parses each part with the current culture's number format; a part that
-    /// fails becomes 1.1. Example: "100,x" becomes [100, 1.1].
+    /// Splits on commas and parses each part as an invariant-culture number; a part that fails
+    /// becomes 1.1. Example: "100,x" becomes [100, 1.1].
     /// </summary>
     public float[] DeserializeSizeSpecial(string str)
     {
@@ -2120,7 +2118,7 @@ public class GetData : MonoBehaviour
         float[] floatdata = new float[stringsdata.Length];
         for (int i = 0; i < stringsdata.Length; i++)
         {
-            if (!float.TryParse(stringsdata[i], out floatdata[i]))
+            if (!float.TryParse(stringsdata[i], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out floatdata[i]))
             {
                 floatdata[i] = 1.1f;
             }
@@ -2165,8 +2163,7 @@ public class GetData : MonoBehaviour
     {
         cnImg.GetComponent<Image>().sprite = country.flagCountries[i];
         cnSelectedImg.GetComponent<Image>().sprite = country.flagCountries[i];
-        // The prefix text is "+ " followed by the code; the number-building code drops only the
-        // "+".
+        // The prefix text is "+ " followed by the code; the number-building code drops the "+ ".
         cmPrifixCountryCod.text = "+ " + country.phoneCountry[i];
         cnSelectedText.text = country.countries[i];
 

@@ -120,6 +120,10 @@ public class NewRestAppCheck : MonoBehaviour
                       "&device_model=" + deviceModel + "&phone_number=" + phoneNumber + "&password=" + token + "&level_unlocked=" + levelUnlock + "&store_id=" + (int)storId;
 
             }
+            if (ServerCounter == 6)
+            {
+                url = "http://beta-backup.example/check_beta?app=alvodex&version=" + currentAppVersion;
+            }
         }
         using (UnityWebRequest www = UnityWebRequest.Get(url))
         {
@@ -925,7 +929,7 @@ public class NewRestAppCheck : MonoBehaviour
             }
             if (count == 2)
             {
-                GameManager.Instance.openAnotherTermes[termNumber] = SetGift((JArray)(tmp[i]["package"]["terms"]), i);
+                GameManager.Instance.openAnotherTermes[termNumber] = SetGift((JArray)(tmp[i]["package"]["terms"]), termNumber);
             }
 
             if (hasPayment.Count == 0)
@@ -934,7 +938,7 @@ public class NewRestAppCheck : MonoBehaviour
                 GameManager.Instance.priseTermes[termNumber] = SetPrice(tmp[i]["package_price"].ToString());
                 GameManager.Instance.remindDays[termNumber] = 0;
                 GameManager.Instance.contentTermes[termNumber] = tmp[i]["package_description"].ToString();
-                GameManager.Instance.paymentLink[i] = SetPaymenLinkShop(clientId, (int)tmp[i]["package_id"]);
+                GameManager.Instance.paymentLink[termNumber] = SetPaymenLinkShop(clientId, (int)tmp[i]["package_id"]);
             }
             else if (nowTime != 0)
             {
@@ -942,7 +946,7 @@ public class NewRestAppCheck : MonoBehaviour
                 {
                     GameManager.Instance.isTermsOpen[termNumber] = false;
                     GameManager.Instance.remindDays[termNumber] = 0;
-                    GameManager.Instance.paymentLink[i] = SetPaymenLinkShop(clientId, (int)tmp[i]["package_id"]);
+                    GameManager.Instance.paymentLink[termNumber] = SetPaymenLinkShop(clientId, (int)tmp[i]["package_id"]);
                     GameManager.Instance.priseTermes[termNumber] = SetPrice(tmp[i]["package_price"].ToString());
                     GameManager.Instance.contentTermes[termNumber] = tmp[i]["package_description"].ToString();
                 }
@@ -952,7 +956,7 @@ public class NewRestAppCheck : MonoBehaviour
                     GameManager.Instance.remindDays[termNumber] = cs / 24 / 60 / 60;
                     GameManager.Instance.isTermsOpen[termNumber] = true;
                     checker++;
-                    GameManager.Instance.paymentLink[i] = SetPaymenLinkShop(clientId, (int)tmp[i]["package_id"]);
+                    GameManager.Instance.paymentLink[termNumber] = SetPaymenLinkShop(clientId, (int)tmp[i]["package_id"]);
                     GameManager.Instance.priseTermes[termNumber] = SetPrice(tmp[i]["package_price"].ToString());
                     GameManager.Instance.contentTermes[termNumber] = tmp[i]["package_description"].ToString();
 
@@ -997,19 +1001,19 @@ public class NewRestAppCheck : MonoBehaviour
         string raw1 = last + "\"" + clientId.ToString() + "\"" + las;
         var sendData = System.Convert.ToBase64String(Encoding.UTF8.GetBytes(raw1));
         string testServer = "http://203.0.113.10/~gameapp";
-        if (ServerCounter == 1)
+        if (ServerCounter == 2)
         {
             testServer = "http://203.0.113.10/~gameapp";
         }
-        else if (ServerCounter == 2)
+        else if (ServerCounter == 3)
         {
             testServer = "http://203.0.113.11/~gameapp";
         }
-        else if (ServerCounter == 3)
+        else if (ServerCounter == 4)
         {
             testServer = "http://203.0.113.12/~gameapp";
         }
-        else if (ServerCounter == 4)
+        else if (ServerCounter == 5)
         {
             testServer = "http://203.0.113.13/~gameapp";
         }

@@ -26,8 +26,8 @@ public class Timer : MonoBehaviour
             mytime = TimeSpan.FromSeconds((int)( timeStart - Time.time));
             TimerText.text = mytime.ToString(@"mm\:ss");
         }      
-        // A listener is added only once per countdown because isTimerStart is cleared, but every
-        // new countdown adds another one.
+        // A listener is added only once per countdown because isTimerStart is cleared; whatever
+        // starts a new countdown (SendToken, ResiveForgetCod, TrayAgain) clears the old one.
         if(Time.time > timeStart && isTimerStart)
         {
             isTimerStart = false;

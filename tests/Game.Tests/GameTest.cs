@@ -34,6 +34,39 @@ public abstract class GameTest : IDisposable
         return server;
     }
 
+    /// <summary>How many more requests for a path segment the relay answers with HTTP 500.</summary>
+    protected readonly System.Collections.Concurrent.ConcurrentDictionary<string, int> failing = new System.Collections.Concurrent.ConcurrentDictionary<string, int>();
+    System.Net.HttpListener relay;
+
+    /// <summary>Points the game at a loopback relay in front of the server stand-in: a request whose
+    /// last path segment still has failures left in <see cref="failing"/> gets HTTP 500, as from a
+    /// server that is down; every other request is passed on.</summary>
+    protected void UseRelay()
+    {
+        var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+        probe.Start();
+        string url = "http://127.0.0.1:" + ((System.Net.IPEndPoint)probe.LocalEndpoint).Port + "/";
+        probe.Stop();
+        relay = new System.Net.HttpListener();
+        relay.Prefixes.Add(url);
+        relay.Start();
+        var http = new System.Net.Http.HttpClient();
+        System.Threading.Tasks.Task.Run(async () =>
+        {
+            while (relay.IsListening)
+            {
+                System.Net.HttpListenerContext context = await relay.GetContextAsync();
+                string segment = context.Request.Url.AbsolutePath.TrimEnd('/').Split('/')[^1];
+                if (failing.TryGetValue(segment, out int left) && left > 0 && failing.TryUpdate(segment, left - 1, left))
+                    context.Response.StatusCode = 500;
+                else
+                    await context.Response.OutputStream.WriteAsync(await http.GetByteArrayAsync(server.Url + context.Request.Url.PathAndQuery));
+                context.Response.Close();
+            }
+        });
+        Environment.SetEnvironmentVariable("GAME_SERVER", url.TrimEnd('/'));
+    }
+
     /// <summary>An account made on the server through its own requests, as another device would.</summary>
     protected string Account(string phone, string pin)
     {
@@ -52,6 +85,7 @@ public abstract class GameTest : IDisposable
         string[] errors = Host.Errors.ToArray();
         Environment.SetEnvironmentVariable("GAME_SERVER", null);
         server?.Stop();
+        relay?.Close();
         Host.Reset();
         if (Directory.Exists(dataPath)) Directory.Delete(dataPath, true);
         Assert.Empty(errors);

@@ -228,26 +228,13 @@ public class MapTests : GameTest
         Host.Click(pay.PayButton.GetComponent<Button>());
         Assert.Equal(new[] { "http://pay.example/payment/1" }, Application.OpenedUrls);
 
-        // Back from the payment page while the server answers every request with an error.
-        var failing = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
-        failing.Start();
-        System.Threading.Tasks.Task.Run(() =>
-        {
-            while (true)
-                using (var client = failing.AcceptTcpClient())
-                {
-                    var stream = client.GetStream();
-                    stream.Read(new byte[8192], 0, 8192);
-                    stream.Write(Encoding.ASCII.GetBytes("HTTP/1.1 500 Internal Server Error\r\nContent-Length: 0\r\nConnection: close\r\n\r\n"));
-                }
-        });
-        Environment.SetEnvironmentVariable("GAME_SERVER", "http://127.0.0.1:" + ((System.Net.IPEndPoint)failing.LocalEndpoint).Port);
+        // Back from the payment page while every server answers the shop request with an error.
+        UseRelay();
+        failing["shop"] = 4;
         Host.Focus(false);
         Host.Focus(true);
         Assert.True(Host.RunUntil(() => pay.serverDownPage.activeSelf, 2f));
         Assert.False(pay.loadingObj.activeSelf);
-        failing.Stop();
-        Environment.SetEnvironmentVariable("GAME_SERVER", server.Url);
         Host.Click(terms.termsButtons[1]);
         Host.Click(pay.PayButton.GetComponent<Button>());
 
@@ -269,6 +256,17 @@ public class MapTests : GameTest
         Assert.False(GameManager.Instance.isFirstTime);
         Host.Step();
         Assert.Equal("2-2- AnimalFarm", SceneManager.GetActiveScene().name);
+    }
+
+    [Fact]
+    public void J12_EachTermKeepsItsOwnPaymentLinkWhateverOrderTheServerListsThem()
+    {
+        var check = Add<NewRestAppCheck>("AppCheck");
+        check.ShopData(Newtonsoft.Json.Linq.JArray.Parse(
+            "[{'term_number':2,'package_id':6,'package_price':'150000','package_description':'','has_payment':[]}," +
+            "{'term_number':1,'package_id':5,'package_price':'150000','package_description':'','has_payment':[]}]"), 7);
+        Assert.Equal(check.SetPaymenLinkShop(7, 5), GameManager.Instance.paymentLink[0]);
+        Assert.Equal(check.SetPaymenLinkShop(7, 6), GameManager.Instance.paymentLink[1]);
     }
 
     [Fact]

@@ -194,14 +194,35 @@ public class SignInTests : GameTest
     }
 
     [Fact]
+    public void J2_ANumberAbroadIsRegisteredAndSavedWithItsCountryCode()
+    {
+        Open();
+        Click("CountryHandle");
+        Click("Germany");
+        Click("PhoneBox");
+        Type("1512345678");
+        Click("Enter");
+        Type(server.CodeSentTo("491512345678"));
+        Click("Enter");
+        Type(Pin);
+        Click("Enter");
+        Assert.Equal(Pin, server.FindUser("491512345678").Pin);
+        Assert.Equal("491512345678", PlayerPrefs.GetString("ph"));
+    }
+
+    [Fact]
     public void J3_ARegisteredNumberLogsInWithItsPin()
     {
         Account();
         server.RecordPayment(Phone, 1, 10);
+        // The first four servers are down for the code request, then for the login.
+        UseRelay();
+        failing["verification_code"] = 4;
         Open();
         Click("PhoneBox");
         Type("9123456789");
         Click("Enter");
+        Assert.True(Host.RunUntil(() => d.isLogin, 2f));
         Assert.Equal("ورود", d.HeaderText.text);
         Assert.True(d.isLogin);
         Assert.True(d.paswordBoxObj.activeInHierarchy);
@@ -210,10 +231,11 @@ public class SignInTests : GameTest
         Click("Enter");
         Assert.Equal("شماره یا رمز عبور اشتباه است", Toast);
         for (int i = 0; i < 4; i++) Click("Delete");
+        failing["login"] = 4;
         Type(Pin);
         Click("Enter");
-        Assert.Equal(Phone, PlayerPrefs.GetString("ph"));
         Assert.True(Host.RunUntil(() => SceneName == "1- Home", 3f));
+        Assert.Equal(Phone, PlayerPrefs.GetString("ph"));
     }
 
     [Fact]
@@ -233,6 +255,7 @@ public class SignInTests : GameTest
         Type("1357");
         Click("Enter");
         Assert.Equal("1357", server.FindUser(Phone).Pin);
+        Assert.Single(server.Requests, r => r == "register");
         Assert.Contains("login", server.Requests);
         Assert.Equal(Phone, PlayerPrefs.GetString("ph"));
         Assert.Equal(server.Texts["paymentText"], Popup);

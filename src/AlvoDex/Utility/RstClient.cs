@@ -130,7 +130,8 @@ namespace AlvoDex.Utility
             
 
 
-            prifix = prifix.Remove(0, 1);
+            string typedNumber = phoneNumber, typedPrifix = prifix;
+            prifix = prifix.Remove(0, 2);
             if (country == "Iran")
             {
                 phoneNumber = "0" + phoneNumber;
@@ -148,13 +149,13 @@ namespace AlvoDex.Utility
                     if (www.isNetworkError || www.isHttpError)
                     {
                         ServerCounter++;
-                        if (ServerCounter == 5)
+                        if (ServerCounter > 5)
                         {
                             getdata.ShowServerDown(false);
                         }
                         else
                         {
-                            RequestingCodeFunc(phoneNumber, ServerCounter, prifix, country);
+                            RequestingCodeFunc(typedNumber, ServerCounter, typedPrifix, country);
                         }
 
                     }
@@ -230,7 +231,8 @@ namespace AlvoDex.Utility
 
             logIn = false;
 
-            prifix = prifix.Remove(0, 1);
+            string typedNumber = phoneNumber, typedPrifix = prifix;
+            prifix = prifix.Remove(0, 2);
             if (country == "Iran")
             {
                 phoneNumber = "0" + phoneNumber;
@@ -240,7 +242,7 @@ namespace AlvoDex.Utility
             {
                 phoneNumber = prifix + phoneNumber;
             }
-            using (UnityWebRequest www = UnityWebRequest.Get(url + "login?phone_number=" + phoneNumber + "&password=" + password + "&prifix=" + prifix + "&country=" + country))
+            using (UnityWebRequest www = UnityWebRequest.Get(url + "login?phone_number=" + phoneNumber + "&password=" + Uri.EscapeDataString(password) + "&prifix=" + prifix + "&country=" + country))
             {
                 www.SetRequestHeader("os", os);
                 www.SetRequestHeader("cv", cv);
@@ -253,13 +255,13 @@ namespace AlvoDex.Utility
                     if (www.isNetworkError || www.isHttpError)
                     {
                         ServerCounter++;
-                        if (ServerCounter == 5)
+                        if (ServerCounter > 5)
                         {
                             getdata.ShowServerDown(false);
                         }
                         else
                         {
-                            LogInFunc(phoneNumber, password, os, cv, osv,deviceModel,fireBaseToken, ServerCounter, prifix, country);
+                            LogInFunc(typedNumber, password, os, cv, osv,deviceModel,fireBaseToken, ServerCounter, typedPrifix, country);
                         }
 
                     }
@@ -400,7 +402,8 @@ namespace AlvoDex.Utility
             if (ServerCounter == 5)
                 url = url5;
 
-            prifix = prifix.Remove(0, 1);
+            string typedNumber = phoneNumber, typedPrifix = prifix;
+            prifix = prifix.Remove(0, 2);
             if (country == "Iran")
             {
                 phoneNumber = "0" + phoneNumber;
@@ -410,7 +413,7 @@ namespace AlvoDex.Utility
             {
                 phoneNumber = prifix + phoneNumber;
             }
-            using (UnityWebRequest www = UnityWebRequest.Get(url + "register?phone_number=" + phoneNumber + "&password=" + password + "&code=" + code + "&gender=" + gender + "&prifix=" + prifix + "&country=" + country))
+            using (UnityWebRequest www = UnityWebRequest.Get(url + "register?phone_number=" + phoneNumber + "&password=" + Uri.EscapeDataString(password) + "&code=" + code + "&gender=" + gender + "&prifix=" + prifix + "&country=" + country))
             {
                 www.SetRequestHeader("os", os);
                 www.SetRequestHeader("cv", cv);
@@ -423,13 +426,13 @@ namespace AlvoDex.Utility
                     if (www.isNetworkError || www.isHttpError)
                     {
                         ServerCounter++;
-                        if (ServerCounter == 5)
+                        if (ServerCounter > 5)
                         {
                             getdata.ShowServerDown(false);
                         }
                         else
                         {
-                            RegisterFunc(phoneNumber, password, code, gender, os, cv, osv, deviceModel, fireBaseToken, ServerCounter, prifix, country);
+                            RegisterFunc(typedNumber, password, code, gender, os, cv, osv, deviceModel, fireBaseToken, ServerCounter, typedPrifix, country);
                         }
 
                     }
@@ -600,7 +603,8 @@ namespace AlvoDex.Utility
             if (ServerCounter == 5)
                 url = url5;
 
-            prifix = prifix.Remove(0, 1);
+            string typedNumber = phoneNumber, typedPrifix = prifix;
+            prifix = prifix.Remove(0, 2);
             if (country == "Iran")
             {
                 phoneNumber = "0" + phoneNumber;
@@ -617,13 +621,13 @@ namespace AlvoDex.Utility
                     if (www.isNetworkError || www.isHttpError)
                     {
                         ServerCounter++;
-                        if (ServerCounter == 5)
+                        if (ServerCounter > 5)
                         {
                             getdata.ShowServerDown(false);
                         }
                         else
                         {
-                            GetForgetCodeFunc(phoneNumber, ServerCounter, prifix, country);
+                            GetForgetCodeFunc(typedNumber, ServerCounter, typedPrifix, country);
                         }
 
                     }
@@ -679,14 +683,14 @@ namespace AlvoDex.Utility
             if (ServerCounter == 5)
                 url = url5;
 
-            using (UnityWebRequest www = UnityWebRequest.Get(url + "forget_pass?phone_number=" + phoneNumber + "&code=" + code + "&password=" + password))
+            using (UnityWebRequest www = UnityWebRequest.Get(url + "forget_pass?phone_number=" + phoneNumber + "&code=" + code + "&password=" + Uri.EscapeDataString(password)))
             {
                 {
                     yield return www.SendWebRequest();
                     if (www.isNetworkError || www.isHttpError)
                     {
                         ServerCounter++;
-                        if (ServerCounter == 5)
+                        if (ServerCounter > 5)
                         {
                             getdata.ShowServerDown(false);
                         }
@@ -814,7 +818,7 @@ namespace AlvoDex.Utility
                 if (www.isNetworkError || www.isHttpError)
                 {
                     ServerCounter++;
-                    if (ServerCounter == 5)
+                    if (ServerCounter > 5)
                     {
                         getdata.ShowServerDown(false);
                     }
