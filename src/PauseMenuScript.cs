@@ -22,9 +22,8 @@ public class PauseMenuScript : MonoBehaviour
     /// </summary>
     public void showPauseMenu(bool showEnable)
     {
-        // Drag scripts are gathered on every call and appended to the list, so the list can hold
-        // the same script more than once; enabling or disabling a script twice has the same
-        // effect.
+        // Drag scripts are gathered on every call; the list keeps only those of hidden objects
+        // from earlier calls, so a drag hidden while paused is still turned back on.
         initiateDrags();
         if (showEnable)
         {
@@ -69,6 +68,7 @@ public class PauseMenuScript : MonoBehaviour
 
     void initiateDrags()
     {
+        drags.RemoveAll(dd => dd == null || dd.gameObject.activeInHierarchy);
         drags.AddRange(FindObjectsOfType<DragScriptInCat>());
         drags.AddRange(FindObjectsOfType<DragScriptInGoat>());
         drags.AddRange(FindObjectsOfType<DragScriptInDonkey>());

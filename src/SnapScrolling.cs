@@ -96,7 +96,7 @@ public class SnapScrolling : MonoBehaviour
         {
             return;
         }
-        contentVector.x = Mathf.SmoothStep(contentRect.anchoredPosition.x, panPos[selectedPanID].x, panSpeed);
+        contentVector.x = Mathf.SmoothStep(contentRect.anchoredPosition.x, panPos[selectedPanID].x, panSpeed * Time.fixedDeltaTime);
         contentRect.anchoredPosition = contentVector;
     }
 

@@ -178,12 +178,18 @@ namespace UnityEngine
             get => enabledField;
             set
             {
+                if (destroyed) throw new MissingReferenceException("The object of type '" + GetType().Name + "' has been destroyed but you are still trying to access it.");
                 if (enabledField == value) return;
                 enabledField = value;
                 if (awoken && gameObject.activeInHierarchy) Host.Send(this, value ? "OnEnable" : "OnDisable");
             }
         }
         public bool isActiveAndEnabled => enabledField && gameObject.activeInHierarchy;
+    }
+
+    public class MissingReferenceException : Exception
+    {
+        public MissingReferenceException(string message) : base(message) { }
     }
 
     public class Coroutine : YieldInstruction
@@ -222,6 +228,11 @@ namespace UnityEngine
             var co = StartCoroutine((IEnumerator)m.Invoke(this, null));
             co.methodName = methodName;
             return co;
+        }
+        public void StopCoroutine(string methodName)
+        {
+            foreach (Coroutine co in coroutines.Where(c => c.methodName == methodName)) co.done = true;
+            coroutines.RemoveAll(c => c.methodName == methodName);
         }
         public void StopAllCoroutines()
         {

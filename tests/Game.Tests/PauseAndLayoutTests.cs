@@ -53,6 +53,13 @@ public class PauseAndLayoutTests : GameTest
         Assert.True(yarn.enabled && bin.enabled);
         Assert.False(pause.pauseMenu.activeSelf);
 
+        // A drag that is gone by the time the game resumes is left out.
+        pause.showPauseMenu(true);
+        Object.Destroy(yarn.gameObject);
+        Host.Step();
+        pause.showPauseMenu(false);
+        Assert.True(bin.enabled);
+
         pause.showPauseMenu(true);
         pause.restartLevel("1-Cat");
         Assert.Equal(1f, Time.timeScale);

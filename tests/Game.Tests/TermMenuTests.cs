@@ -106,7 +106,7 @@ public class TermMenuTests : GameTest
         UseServer();
         AppCheckBundles();
         server.Stop();
-        GameManager.Instance.termsSizes[0] = 0;
+        GameManager.Instance.termsSizes = null;
         LayOutAlphabetMenu();
         Assert.Equal("حجم: نامشخص", download.size.GetComponent<Text>().text);
         Host.Click(download.downloadButton);
@@ -150,7 +150,7 @@ public class TermMenuTests : GameTest
             row.AddComponent<RectTransform>();
             snap = row.AddComponent<SnapScrolling>();
             snap.panOffset = 50;
-            snap.panSpeed = 0.3f;
+            snap.panSpeed = 15;
             snap.scaleOffset = 1;
             snap.scaleSpeed = 10;
             snap.scrollRect = row.AddComponent<ScrollRect>();

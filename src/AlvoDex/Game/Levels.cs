@@ -51,7 +51,7 @@ namespace AlvoDex.Game
             }
             if (UpperLevelController.main.termKind == UpperLevelController.Term.Vocabulary)
             {
-                if(GameManager.Instance.termsSizes.Length != 0 && GameManager.Instance.termsSizes != null)
+                if(GameManager.Instance.termsSizes != null && GameManager.Instance.termsSizes.Length != 0)
                 {
                     fileSize = GameManager.Instance.termsSizes[0];
                 }
@@ -62,7 +62,7 @@ namespace AlvoDex.Game
             }
             else if (UpperLevelController.main.termKind == UpperLevelController.Term.AnimalFarm)
             {
-                if (GameManager.Instance.termsSizes.Length != 0 && GameManager.Instance.termsSizes != null)
+                if (GameManager.Instance.termsSizes != null && GameManager.Instance.termsSizes.Length != 0)
                 {
                     fileSize = GameManager.Instance.termsSizes[1];
                 }
@@ -73,7 +73,7 @@ namespace AlvoDex.Game
             }
             else if (UpperLevelController.main.termKind == UpperLevelController.Term.FirstWords)
             {
-                if (GameManager.Instance.termsSizes.Length != 0 && GameManager.Instance.termsSizes != null)
+                if (GameManager.Instance.termsSizes != null && GameManager.Instance.termsSizes.Length != 0)
                 {
                     fileSize = GameManager.Instance.termsSizes[2];
                 }
@@ -84,7 +84,7 @@ namespace AlvoDex.Game
             }
             else if (UpperLevelController.main.termKind == UpperLevelController.Term.TruckPuzzles)
             {
-                if (GameManager.Instance.termsSizes.Length != 0 && GameManager.Instance.termsSizes != null)
+                if (GameManager.Instance.termsSizes != null && GameManager.Instance.termsSizes.Length != 0)
                 {
                     fileSize = GameManager.Instance.termsSizes[3];
                 }
@@ -141,6 +141,7 @@ namespace AlvoDex.Game
             {
                 action(true);
             }
+            www.Dispose();
         }
         public void Download()
         {

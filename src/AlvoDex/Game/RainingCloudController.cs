@@ -69,7 +69,9 @@ namespace AlvoDex.Game
                     timeStamp = 0;
                     drops.gameObject.transform.localPosition = new Vector3(defaultX, defaultY, drops.gameObject.transform.localPosition.z);
                     // The coroutine is started by its name as a string, so renaming startGrowing
-                    // breaks this call without a compile error.
+                    // breaks this call without a compile error. A growth still running from the
+                    // last shower is stopped first, so it cannot end the new one midway.
+                    StopCoroutine("startGrowing");
                     StartCoroutine("startGrowing");
                 }
             }

@@ -59,20 +59,18 @@ namespace AlvoDex.Utility {
         }
 
         public void PlayDoorSound() {
-            if (gamemanager.firstTimeDoorInt != 0) {
+            if (gamemanager.firstTimeDoorInt != 0 && !AudioManager.instance.mute) {
                 StartCoroutine(PlaySound());
             }
         }
 
         IEnumerator PlaySound() {
             
-            // The pitch is raised on the shared SFX source and put back after one clip length, so
-            // other SFX played during that time also play at pitch 3.
+            // The pitch is raised on the shared SFX source and put back once the clip has played;
+            // at pitch 3 that is a third of clip.length.
             AudioManager.instance.SFXAudioSource().pitch = 3.0f;
             AudioManager.instance.SFXAudioSource().PlayOneShot(clip);
-            // At pitch 3 the clip ends in about a third of clip.length, so the pitch stays raised
-            // longer than the sound itself plays.
-            yield return new WaitForSeconds(clip.length);
+            yield return new WaitForSeconds(clip.length / 3.0f);
             AudioManager.instance.SFXAudioSource().pitch = 1.0f;
         }
     }

@@ -65,11 +65,10 @@ namespace AlvoDex.Utility
             }
 
             em.enabled = true;
-            // The collider stays on for the first second, so taps in that time start overlapping
-            // runs.
+            // The collider goes off at once, so a tap cannot start an overlapping run.
+            m_Collider.enabled = false;
             yield return new WaitForSeconds(1f);
 
-            m_Collider.enabled = false;
             yield return new WaitForSeconds(1.5f);
             if (!AudioManager.instance.mute && clip != null)
             {
@@ -78,7 +77,7 @@ namespace AlvoDex.Utility
 
             em.enabled = false;
 
-            // Tapping stays disabled for 4.5 s after the effect stops, 6 s from the start in all.
+            // Tapping stays disabled for 4.5 s after the effect stops, 7 s from the start in all.
             yield return new WaitForSeconds(4.5f);
             m_Collider.enabled = true;
         }
