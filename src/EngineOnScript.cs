@@ -98,15 +98,14 @@ public class EngineOnScript : MonoBehaviour
         }
         StartCoroutine(turnOnLights());
         m_Collider.enabled = false;
-        // Moves in 140 equal steps. Each position is target minus i steps, so the last position is
-        // one step short of the target. From x 0 to target 14, step is 0.1 and the truck stops at
-        // 13.9.
+        // Moves in 140 equal steps. Each position is target minus i steps, down to the target
+        // itself. From x 0 to target 14, step is 0.1 and the truck stops at 14.
         float frameCount = 140;
         float step = (tempTarget.gameObject.transform.localPosition.x - truck.gameObject.transform.localPosition.x) / frameCount;
 
 
 
-        for (int i = (int)frameCount; i > 0; i--)
+        for (int i = (int)frameCount; i >= 0; i--)
         {
 
             truck.gameObject.transform.localPosition = new Vector3(tempTarget.gameObject.transform.localPosition.x - i * step, truck.gameObject.transform.localPosition.y, truck.gameObject.transform.localPosition.z);

@@ -18,13 +18,16 @@ public class OnDragRotate : MonoBehaviour
     void Start()
     {
         startZ = this.gameObject.transform.localEulerAngles.z;
-        // Allows 20 degrees either side of the start angle. C# % keeps the sign, so a start of 10
-        // gives -10 and 30.
+        // The start angle is mapped into -180 to 180 like the dragged angle below, then 20 degrees
+        // either side of it are allowed, so a start of 350 gives -30 and 10.
+        if (startZ > 180){
+            startZ -= 360;
+        }
         minZ = (startZ - 20) % 360;
         maxZ = (startZ + 20) % 360;
         resetWaterActive = false;
         touchStarted = false;
-        myCollider = this.gameObject.GetComponent<BoxCollider2D>();
+        myCollider = this.gameObject.GetComponent<Collider2D>();
         audioSource = this.gameObject.GetComponent<AudioSource>();
         if (waterSplash != null){
             waterSplash.Stop();

@@ -41,6 +41,9 @@ public class icecreamEater : MonoBehaviour
         }
 
         if (sprIndex == iceSprites.Length -1){
+            // Only the reset of the latest tap stays pending, so an earlier one cannot undo new
+            // progress.
+            StopAllCoroutines();
             StartCoroutine(showIceCream());
         }
     }

@@ -79,7 +79,7 @@ public class PauseAndLayoutTests : GameTest
     }
 
     /// <summary>A truck scene's factory objects under ScreenManager, at a screen size.</summary>
-    static ScreenManager TruckScreen(int width, int height, out GameObject[] objects)
+    static ScreenManager TruckScreen(int width, int height, out GameObject[] objects, TruckKind kind = TruckKind.GarbageTruck)
     {
         Screen.width = width;
         Screen.height = height;
@@ -88,7 +88,7 @@ public class PauseAndLayoutTests : GameTest
         Host.Layout("4-GarbageTruck", () =>
         {
             GarbageTruckManager manager = Obj("Manager").AddComponent<GarbageTruckManager>();
-            manager.truckKind = TruckKind.GarbageTruck;
+            manager.truckKind = kind;
             manager.enabled = false;
             screen = Obj("Screen").AddComponent<ScreenManager>();
             screen.sceneKind = ScreenManager.SceneKind.TruckPuzzles;
@@ -98,6 +98,8 @@ public class PauseAndLayoutTests : GameTest
             screen.roller1 = Obj("Roller1");
             screen.roller2 = Obj("Roller2");
             screen.actTruck = Obj("ActTruck");
+            screen.actTruck.transform.position = new Vector3(10, 0, 0);
+            screen.actObject = Enumerable.Range(0, 6).Select(i => Obj("ActObject" + i, screen.actTruck.transform)).ToArray();
             screen.factoryTruckRightPlace = Obj("RightPlace").transform;
             screen.factoryTruckRightPlace.position = new Vector3(1, 1, 0);
             screen.factoryTruckScale = new[] { Vector3.one * 0.9f, Vector3.one * 0.8f };
@@ -162,6 +164,9 @@ public class PauseAndLayoutTests : GameTest
         Host.Reset();
         TruckScreen(1480, 1080, out truck);
         Assert.Equal(Vector3.zero, truck[2].transform.position);
+        Host.Reset();
+        ScreenManager icecream = TruckScreen(2048, 1536, out truck, TruckKind.IcecreamTruck);
+        Assert.Equal(65f, icecream.actObject[5].transform.localPosition.x);
 
         Host.Reset();
         ScreenManager cat = FarmScreen("1-Cat", 2048, 1536);

@@ -81,7 +81,11 @@ public class TruckTests : GameTest
             fire.fireTruckWhole = Animated("FireTruck", new Vector3(0, -2, 0), fire.act1.transform);
             ladder = Animated("Ladder", new Vector3(-4, 0, 0), fire.act1.transform, collider: true).AddComponent<OnTouchRotate>();
             ladder.clip = Clip("ladder");
-            nozzle = Sprite("Nozzle", new Vector3(-2, 0, 0), fire.act1.transform, collider: true).AddComponent<OnDragRotate>();
+            // The nozzle is round and hangs tilted a little clockwise.
+            GameObject round = Sprite("Nozzle", new Vector3(-2, 0, 0), fire.act1.transform);
+            round.AddComponent<CircleCollider2D>();
+            round.transform.localEulerAngles = new Vector3(0, 0, 355);
+            nozzle = round.AddComponent<OnDragRotate>();
             nozzle.gameObject.AddComponent<AudioSource>();
             nozzle.clip = Clip("spray");
             ladder.abPash = nozzle.gameObject;
@@ -163,12 +167,13 @@ public class TruckTests : GameTest
         Assert.True(nozzle.waterSplash.isPlaying);
         Assert.True(Played("spray"));
         Vector3 at = nozzle.transform.position;
+        float aim = nozzle.transform.localEulerAngles.z;
         for (int i = 1; i <= 3; i++)
         {
             Host.Move(Host.ToScreen(at + new Vector3(0, 0.1f * i, 0)));
             Host.Step();
         }
-        Assert.NotEqual(0f, nozzle.transform.localEulerAngles.z);
+        Assert.NotEqual(aim, nozzle.transform.localEulerAngles.z);
         Assert.True(Host.RunUntil(() => flames.transform.localScale.x < 0.9f, 3f));
         Host.Release();
         Host.Step();
@@ -349,7 +354,13 @@ public class TruckTests : GameTest
             Assert.Equal(i + 1, tractor.limberCount);
             Assert.Equal(1 + i, logs[i].transform.position.x, 2);
         }
-        for (int i = 2; i < 4; i++)
+        // Reset while two logs were never moved: the placed two glide back before the count clears.
+        tractor.ResetLimbers();
+        Host.Step();
+        Assert.Equal(2, tractor.limberCount);
+        Assert.True(Host.RunUntil(() => tractor.limberCount == 0, 3f));
+        Assert.Equal(logs[0].GetComponent<LimberDrag>().startPos, logs[0].transform.position);
+        for (int i = 0; i < 4; i++)
         {
             Host.Click(crane.limberClick[i].GetComponent<Button>());
             Assert.True(crane.ismashinStart);
@@ -588,6 +599,15 @@ public class TruckTests : GameTest
 
         Host.Run(4f);
         Assert.Equal("lick0", Renderer(eater).sprite.name);
+        // A tap on the last lick just before it resets leaves no second reset pending.
+        Tap(eater);
+        Tap(eater);
+        Host.Run(1.9f);
+        Tap(eater);
+        Assert.True(Host.RunUntil(() => Renderer(eater).sprite.name == "lick0", 3f));
+        Tap(eater);
+        Host.Run(2.5f);
+        Assert.Equal("lick1", Renderer(eater).sprite.name);
         Assert.True(ball.GetComponent<Collider2D>().enabled);
         Assert.False(wheels.leftWheel.GetComponent<Animator>().enabled);
         Assert.True(balloonLetter.activeSelf);

@@ -39,7 +39,7 @@ namespace AlvoDex.TruckPuzzles
         public GameObject blackArea;
         
         [Header("Home Scene Name")]
-        public string homeSceneName;
+        public string homeSceneName = "2-4- TruckPuzzles";
         [Header("SoundEffects")]
         public AudioClip mainMusic;
         public AudioSource ASource;
@@ -514,10 +514,10 @@ namespace AlvoDex.TruckPuzzles
         public void LoadHomeScene()
         {
             Utility.AudioManager.instance.resetAllAudio(true);
-            if (!string.IsNullOrEmpty("2-4- TruckPuzzles"))
+            if (!string.IsNullOrEmpty(homeSceneName))
             {
                 ChangeVolumeSetting(true);
-                SceneManager.LoadScene("2-4- TruckPuzzles");
+                SceneManager.LoadScene(homeSceneName);
             }
         }
         IEnumerator PlaySFX()

@@ -32,7 +32,7 @@ namespace AlvoDex.TruckPuzzles {
         [Range(2f, 5f)]
         public float lerpVelocity = 2f;
         [Header("Home Scene Name")]
-        public string homeSceneName;
+        public string homeSceneName = "2-4- TruckPuzzles";
         [Header("SoundEffects")]
         public AudioClip mainMusic;
         public AudioSource ASource;
@@ -227,8 +227,8 @@ namespace AlvoDex.TruckPuzzles {
             }
 
             // Reset glides every limber back to startPos over about 2 s of limberTimer, with
-            // gravity off. Counters and lock flags are cleared as soon as any one limber lands
-            // exactly on its start.
+            // gravity off. Counters and lock flags are cleared once every limber is back on its
+            // start.
             if (resetLimbers) {
                 limberTimer += Time.deltaTime;
                 foreach (GameObject L in limbers) {
@@ -239,7 +239,7 @@ namespace AlvoDex.TruckPuzzles {
                     LD.gameObject.transform.position = Vector3.Lerp(LD.gameObject.transform.position, LD.startPos,
                         limberTimer * 0.5f);
 
-                    if (LD.gameObject.transform.position == LD.startPos) {
+                    if (System.Array.TrueForAll(limbers, l => l.transform.position == l.GetComponent<LimberDrag>().startPos)) {
                         foreach (GameObject L1 in limbers) {
                             LimberDrag LD1 = L1.GetComponent<LimberDrag>();
                             resetLimbers = false;
@@ -346,9 +346,7 @@ namespace AlvoDex.TruckPuzzles {
         }
 
         public void LoadHomeScene() {
-            // The scene name is a non-empty constant, so this check always passes and the
-            // homeSceneName field is not used.
-            const string homeScene = "2-4- TruckPuzzles";
+            string homeScene = homeSceneName;
             if (!string.IsNullOrEmpty(homeScene)) {
                 ChangeVolumeSetting(true);
                 SceneManager.LoadScene(homeScene);

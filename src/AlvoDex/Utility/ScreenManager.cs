@@ -122,7 +122,7 @@ namespace AlvoDex.Utility
                     // position the first one produced.
                     if (manager.truckKind==TruckKind.IcecreamTruck)
                     {
-                        actObject[5].transform.localPosition =new Vector3(actObject[5].transform.position.x+65, actObject[5].transform.position.y, actObject[5].transform.position.z);
+                        actObject[5].transform.localPosition =new Vector3(actObject[5].transform.localPosition.x+65, actObject[5].transform.localPosition.y, actObject[5].transform.localPosition.z);
                     }
                 }
                 else if (resolution >= 1.59f && resolution <= 1.65)
@@ -130,7 +130,7 @@ namespace AlvoDex.Utility
                     AlignTruck(.75f, factoryTruckScale[0], actTruckScale[0], new float[] { 1.3f, 0 }, new float[] { 0, .35f });
                     if (manager.truckKind == TruckKind.IcecreamTruck)
                     {
-                        actObject[5].transform.localPosition = new Vector3(actObject[5].transform.position.x + 65, actObject[5].transform.position.y, actObject[5].transform.position.z);
+                        actObject[5].transform.localPosition = new Vector3(actObject[5].transform.localPosition.x + 65, actObject[5].transform.localPosition.y, actObject[5].transform.localPosition.z);
                     }
                 }
                 else if (resolution >= 2.16f && resolution <= 2.17f)
@@ -366,7 +366,7 @@ namespace AlvoDex.Utility
                     actObject[2].transform.position = new Vector3(actObject[2].transform.position.x + -2, actObject[2].transform.position.y, actObject[2].transform.position.z);
                     actObject[3].transform.localScale = actObject[3].transform.localScale * actScale;
                     actObject[4].transform.localScale = actObject[4].transform.localScale * actScale;
-                    actObject[5].transform.localPosition = new Vector3(actObject[5].transform.position.x+65, actObject[5].transform.position.y, actObject[5].transform.position.z);
+                    actObject[5].transform.localPosition = new Vector3(actObject[5].transform.localPosition.x+65, actObject[5].transform.localPosition.y, actObject[5].transform.localPosition.z);
                     break;
                 case TruckKind.Trucktor:
                     // These offsets are in local units, and their bounds match the AlignTruck

@@ -107,6 +107,12 @@ namespace AlvoDex.Utility
 
             startSortingOrder = spRenderer.sortingOrder;
             gameObject.transform.localPosition = startPos;
+            // The right place is read here too, so a piece dropped on it before StartDrag's wait
+            // ends snaps onto it rather than onto the world origin.
+            if (rightPlace != null)
+            {
+                rightPosition = rightPlace.transform.position;
+            }
             // hasStarted is already true here, so input works before StartDrag finishes its 2 s
             // wait.
             hasStarted = true;
@@ -184,9 +190,8 @@ namespace AlvoDex.Utility
                                 rigidBody.freezeRotation = true;
                                 spRenderer.sortingOrder = 50;
                                 rigidBody.velocity = new Vector2(0, 0);
-                                // Compared to Vector3.one, not rightScale, so a piece already at
-                                // unit scale is never scaled.
-                                if (gameObject.transform.localScale != Vector3.one)
+                                // A piece already at its drag size, rightScale, is not scaled.
+                                if (gameObject.transform.localScale != Vector3.one * rightScale)
                                 {
                                     scaleItUp = true;
                                 }
@@ -203,7 +208,7 @@ namespace AlvoDex.Utility
                                 locked = false;
                                 transform.position = Camera.main.ScreenToWorldPoint(Input.mousePosition);
                                 transform.position = new Vector3(transform.position.x, transform.position.y, 0);
-                                if (gameObject.transform.localScale != Vector3.one)
+                                if (gameObject.transform.localScale != Vector3.one * rightScale)
                                 {
                                     scaleItUp = true;
                                 }
