@@ -112,6 +112,15 @@ public class AlphabetTests : GameTest
         Host.Run(5.1f);
         float y = level.letters[0].transform.position.y;
         Assert.True(Mathf.Abs(y - 4.5f) < 0.01f || Mathf.Abs(y + 4.1f) < 0.01f);
+        // A touch that starts off the letters and lifts over one leaves it as it was; a letter
+        // dropped onto another that lies nearer the camera is sent back like any wrong drop.
+        Vector3 size = level.letters[1].transform.localScale;
+        Host.Drag(level.letters[1].transform.position + new Vector3(0, 3, 0), level.letters[1].transform.position);
+        Assert.Equal(size, level.letters[1].transform.localScale);
+        level.letters[0].transform.position += new Vector3(0, 0, -0.1f);
+        DragOnto(level.letters[1], level.letters[0].transform.position);
+        Assert.Equal(size, level.letters[1].transform.localScale);
+        Assert.True(level.letters[0].GetComponent<DragScript>().enabled);
         DragOnto(level.letters[0], new Vector3(0, 2.5f, 0));
         Assert.False(level.letters[0].GetComponent<DragScript>().locked);
         Assert.Contains(AudioSource.Log, e => e.clip == "wrong");

@@ -126,6 +126,10 @@ public class FirstWordsTests : GameTest
         Host.Run(0.5f);
         Assert.Equal(new Vector3(5.490705f, 3.064781f, 100), top.transform.position);
         Assert.False(top.GetComponent<SetLayer>().isCancel);
+        // A tap on empty space is no drop.
+        int misses = AudioSource.Log.Count(e => e.clip == "wrong");
+        Host.TapWorld(new Vector3(0, -2, 0));
+        Assert.Equal(misses, AudioSource.Log.Count(e => e.clip == "wrong"));
         for (int i = 8; i >= 0; i--)
         {
             GameObject card = words.cardList[i];

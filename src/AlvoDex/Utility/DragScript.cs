@@ -164,10 +164,9 @@ namespace AlvoDex.Utility
                         }
                         break;
                     case TouchPhase.Ended:
-                        // The release only counts when the finger is still over this item's
-                        // collider at the moment it lifts; if it is elsewhere, nothing is restored
-                        // and only touchStarted is cleared.
-                        if (m_Collider == Physics2D.OverlapPoint(touchPos))
+                        // The release counts for the item whose drag began, whatever else lies
+                        // under the finger; any other item only clears touchStarted.
+                        if (touchStarted)
                         {
                             if(animator!=null)
                             {
@@ -295,13 +294,17 @@ namespace AlvoDex.Utility
                         }
                         touchStarted = false;
                         break;
-                    // Canceled tests the slot checks without requiring the finger to be over the
-                    // collider, and it does not undo the 1.5x scale.
+                    // Canceled, like Ended, counts only for the item whose drag began, and undoes
+                    // the 1.5x scale.
                     case TouchPhase.Canceled:
+                        if (!touchStarted)
+                            break;
                         if (animator != null)
                         {
                             animator.SetBool("Moving", false);
                         }
+                        gameObject.transform.localScale = gameObject.transform.localScale / 1.5f;
+                        bool nearFirst = Mathf.Abs(transform.position.x - rightPlace.transform.position.x) <= offsetX && Mathf.Abs(transform.position.y - rightPlace.transform.position.y) <= offsetY;
                         if(rightPlace2==null)
                         {
                             if (Mathf.Abs(transform.position.x - rightPlace.transform.position.x) <= offsetX && Mathf.Abs(transform.position.y - rightPlace.transform.position.y) <= offsetY)
@@ -351,7 +354,9 @@ namespace AlvoDex.Utility
                             {
                                 AudioManager.instance.DialogueSource().PlayOneShot(letterClip);
                             }
-                            transform.position = rightPosition;
+                            // As on release, the second slot takes the item and hands the twin this
+                            // item's first slot.
+                            transform.position = nearFirst ? rightPosition : rightPlace2.transform.position;
                             rigidBody.velocity = Vector2.zero;
                             m_Collider.enabled = false;
                             spRenderer.sortingOrder = startSortingOrder;
@@ -361,7 +366,7 @@ namespace AlvoDex.Utility
                             {
                                 script.enabled = true;
                             }
-                            duplicates[0].GetComponent<DragScript>().rightPlace2 = null;
+                            duplicates[0].GetComponent<DragScript>().rightPlace2 = nearFirst ? null : rightPlace;
                         }
                         else
                         {

@@ -57,10 +57,9 @@ namespace AlvoDex.Utility
         }
         public void PlayChewing()
         {
-            if (clips.Length > 0)
+            // The chewing sound is always clips[1], so it plays only when there are two clips.
+            if (clips.Length > 1)
             {
-                // The chewing sound is always clips[1], so this needs at least two clips even
-                // though the guard only checks for one.
                 AudioManager.instance.PlaySFXClip(clips[1], false);
             }
 

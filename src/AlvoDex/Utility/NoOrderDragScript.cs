@@ -188,6 +188,9 @@ namespace AlvoDex.Utility
                             }
                             break;
                         case TouchPhase.Ended:
+                            // Only the card whose drag began takes the release.
+                            if (!touchStarted)
+                                break;
                             if (animator != null)
                                 animator.SetBool("Moving", false);
 
@@ -269,6 +272,8 @@ namespace AlvoDex.Utility
                         // A cancelled touch is handled like a release, so a drop that the system
                         // cancels can still count as correct.
                         case TouchPhase.Canceled:
+                            if (!touchStarted)
+                                break;
                             if (animator != null)
                                 animator.SetBool("Moving", false);
 

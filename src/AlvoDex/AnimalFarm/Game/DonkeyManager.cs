@@ -120,6 +120,8 @@ namespace AlvoDex.AnimalFarm.Game
 
         void Update()
         {
+            // A reminder waits while another dialogue plays rather than being skipped by it.
+            dialogIsPlaying = AudioManager.instance.getIsDialogPlaying();
             if (!dialogIsPlaying)
             {
                 // Reminders come 20 s (blower) and 30 s (comb) after the tools appear. Each one

@@ -272,10 +272,9 @@ namespace AlvoDex.FirstWords.Game
 
                 //Create GameObject Card 
                 GameObject Cards_obj = Instantiate(card, cards.gameObject.transform); //Instantiant Card UI / Prefab
-                // This moves the prefab itself rather than the instance. Each later card spawns
-                // cardShuffleX and cardShuffleY further down-left, so with 35 the third card
-                // starts 70 units off the first, and the offset keeps adding up.
-                card.transform.position = new Vector3(card.transform.position.x - cardShuffleX, card.transform.position.y - cardShuffleY, card.transform.position.z);
+                // Each later card spawns cardShuffleX and cardShuffleY further down-left, so with
+                // 35 the third card starts 70 units off the first. The prefab itself stays put.
+                Cards_obj.transform.position = new Vector3(Cards_obj.transform.position.x - cardShuffleX * i, Cards_obj.transform.position.y - cardShuffleY * i, Cards_obj.transform.position.z);
 
                 Cards_obj.transform.eulerAngles = new Vector3(Cards_obj.transform.eulerAngles.x, 0, UnityEngine.Random.Range(-10f, 10f));
                 cardList.Add(Cards_obj);  //Add Cards_obj  in list
