@@ -265,7 +265,7 @@ public class InAppPayment : MonoBehaviour
         if(ServerCounter == 4){
             currentUrl=url4;
         }
-        using (UnityWebRequest wwww = UnityWebRequest.Get(currentUrl + "shop?phone_number="+phonnumber+"&password="+token)) {
+        using (UnityWebRequest wwww = UnityWebRequest.Get(currentUrl + "shop?phone_number="+System.Uri.EscapeDataString(phonnumber)+"&password="+System.Uri.EscapeDataString(token))) {
             wwww.SetRequestHeader("os", os);
             wwww.SetRequestHeader("cv", cv);
             wwww.SetRequestHeader("osv", osv);
