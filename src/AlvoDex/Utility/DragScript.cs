@@ -307,7 +307,7 @@ namespace AlvoDex.Utility
                         bool nearFirst = Mathf.Abs(transform.position.x - rightPlace.transform.position.x) <= offsetX && Mathf.Abs(transform.position.y - rightPlace.transform.position.y) <= offsetY;
                         if(rightPlace2==null)
                         {
-                            if (Mathf.Abs(transform.position.x - rightPlace.transform.position.x) <= offsetX && Mathf.Abs(transform.position.y - rightPlace.transform.position.y) <= offsetY)
+                            if (nearFirst)
                             {
                                 if(soundClip.Length > 0)
                                 {
@@ -343,7 +343,7 @@ namespace AlvoDex.Utility
                                 }
                             }
                         }
-                        else if((Mathf.Abs(transform.position.x - rightPlace.transform.position.x) <= offsetX && Mathf.Abs(transform.position.y - rightPlace.transform.position.y) <= offsetY)||
+                        else if(nearFirst ||
                             (Mathf.Abs(transform.position.x - rightPlace2.transform.position.x) <= offsetX && Mathf.Abs(transform.position.y - rightPlace2.transform.position.y) <= offsetY))
                         {
                             if(soundClip.Length > 0)
