@@ -196,15 +196,15 @@ public class GetData : MonoBehaviour
 
         // Screens with aspect between 1.3 and 1.4 (4:3 is about 1.333) enlarge the first two
         // splash children by 10% and 20%.
-        float Aspect = (float)Screen.width / (float)Screen.height;
-        if (Aspect > 1.3f && Aspect < 1.4f)
+        float aspect = (float)Screen.width / Screen.height;
+        if (aspect > 1.3f && aspect < 1.4f)
         {
             //for ipad 4:3
-            rootSplash.transform.GetChild(0).transform.localScale = new Vector3(1.1f, 1.1f, 1.1f);
-            rootSplash.transform.GetChild(1).transform.localScale = new Vector3(1.2f, 1.2f, 1.2f);
+            rootSplash.transform.GetChild(0).localScale = new Vector3(1.1f, 1.1f, 1.1f);
+            rootSplash.transform.GetChild(1).localScale = new Vector3(1.2f, 1.2f, 1.2f);
         }
 
-        vrsionText.text = "Version " + (cv);
+        vrsionText.text = "Version " + cv;
     }
 
     //lick Functions
@@ -446,20 +446,20 @@ public class GetData : MonoBehaviour
             {
                 if (isConnected)
                 {
-                    string fph;
+                    string fullNumber;
 
                     // Builds the full number for the code check: Iran puts back the 0 (e.g. 912…
                     // becomes 0912…); other countries use the prefix text without its "+ ", then
                     // the number (e.g. "+ 44" and 7911… give 447911…).
                     if (cnSelectedText.text == "Iran")
                     {
-                        fph = "0" + phoneNumber;
+                        fullNumber = "0" + phoneNumber;
                     }
                     else
                     {
-                        fph = cmPrifixCountryCod.text.Remove(0, 2) + phoneNumber;
+                        fullNumber = cmPrifixCountryCod.text.Remove(0, 2) + phoneNumber;
                     }
-                    StartCoroutine(restClient.VerificationCod(fph, tokenVlue, 1));
+                    StartCoroutine(restClient.VerificationCod(fullNumber, tokenVlue, 1));
                 }
                 else
                 {
@@ -521,19 +521,19 @@ public class GetData : MonoBehaviour
                 {
                     if (isConnected)
                     {
-                        string fph;
+                        string fullNumber;
                         if (cnSelectedText.text == "Iran")
                         {
-                            fph = "0" + phoneNumber;
+                            fullNumber = "0" + phoneNumber;
                         }
                         else
                         {
-                            fph = cmPrifixCountryCod.text.Remove(0, 2) + phoneNumber;
+                            fullNumber = cmPrifixCountryCod.text.Remove(0, 2) + phoneNumber;
                         }
 
                         // A new PIN is set with the full number, the verified code and the new PIN
                         // together.
-                        StartCoroutine(restClient.GetNewPass(fph, tokenVlue, paswordStr, 1));
+                        StartCoroutine(restClient.GetNewPass(fullNumber, tokenVlue, paswordStr, 1));
                     }
                     else
                     {
@@ -1937,25 +1937,25 @@ public class GetData : MonoBehaviour
     /// </summary>
     public IEnumerator LoadSceen()
     {
-        int Rand = UnityEngine.Random.Range(0, SplashDialogClip.Length);
+        int clipIndex = UnityEngine.Random.Range(0, SplashDialogClip.Length);
         audiomanager.DialogueSource().clip = null;
         audiomanager.MusicAudioSource().clip = null;
         audiomanager.DialogueSource().Stop();
         audiomanager.MusicAudioSource().Stop();
-        foreach (Animator Anim in animators)
+        foreach (Animator animator in animators)
         {
-            Anim.SetTrigger("Move");
+            animator.SetTrigger("Move");
         }
         audiomanager.MusicAudioSource().PlayOneShot(musicClip);
-        audiomanager.DialogueSource().PlayOneShot(SplashDialogClip[Rand]);
-        float TiT = SplashDialogClip[Rand].length;
+        audiomanager.DialogueSource().PlayOneShot(SplashDialogClip[clipIndex]);
+        float dialogueLength = SplashDialogClip[clipIndex].length;
         RootPanel.SetActive(false);
         if (!string.IsNullOrEmpty(phoneNumber))
         {
             GameManager.Instance.phonnumber = phoneNumber;
         }
         // The wait uses the clip length so the scene change happens after the dialogue ends.
-        yield return new WaitForSeconds(TiT);
+        yield return new WaitForSeconds(dialogueLength);
         // An analytics failure is logged and the scene load still goes ahead.
         try
         {
@@ -2181,13 +2181,13 @@ public class GetData : MonoBehaviour
         // A number longer than the new limit is cut to the first cmLimitedDigit digits.
         if (cmLimitedDigit < phoneNumber.Length)
         {
-            string tempr = null;
-            for (int i2 = 0; i2 < cmLimitedDigit; i2++)
+            string cutNumber = null;
+            for (int digit = 0; digit < cmLimitedDigit; digit++)
             {
-                tempr = tempr + phoneNumber[i2];
+                cutNumber = cutNumber + phoneNumber[digit];
             }
-            phoneNumber = tempr;
-            phoneNumberText.text = tempr;
+            phoneNumber = cutNumber;
+            phoneNumberText.text = cutNumber;
         }
         cnListView.SetActive(false);
     }
