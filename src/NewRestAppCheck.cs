@@ -581,8 +581,7 @@ public class NewRestAppCheck : MonoBehaviour
         string sizeInfoNotpaym = null;
         string sizeInfoPaym = null;
         string sizeInfo = null;
-        string jregAnotherDevice = null;
-        string isok = null;
+        string videoLink = null;
         string phoneNumberInfo = null;
         string passwordInfo = null;
         string instagramLink = null;
@@ -640,7 +639,7 @@ public class NewRestAppCheck : MonoBehaviour
             }
             if (keys[i] == "videoLink")
             {
-                jregAnotherDevice = jarray[i]["value"].ToString();
+                videoLink = jarray[i]["value"].ToString();
             }
             if (keys[i] == "phone_number_info")
                 phoneNumberInfo = jarray[i]["value"].ToString();///forgot password phoneNumber 
@@ -655,7 +654,7 @@ public class NewRestAppCheck : MonoBehaviour
 
 
         SetUserDatainfo(infoRole, force, ban, paymentText, hasPaymentUserData, sizeInfoPaym, sizeInfoNotpaym, sizeInfo, notHasPaymentUserData, phoneNumberInfo, passwordInfo, instagramLink, telegramLink);
-        return jregAnotherDevice;
+        return videoLink;
     }
     public void SetBundle(JArray bundels)
     {
@@ -663,7 +662,7 @@ public class NewRestAppCheck : MonoBehaviour
         {
             return;
         }
-        var id = new string[bundels.Count];
+        var downloaded = new string[bundels.Count];
 
 
      
@@ -676,31 +675,31 @@ public class NewRestAppCheck : MonoBehaviour
             var localPackage = PlayerPrefs.GetString("package_id").Split(',');
             for (var i = 0; i < localPackage.Length; i++)
             {
-                id[i] = localPackage[i];
+                downloaded[i] = localPackage[i];
 
             }
-            string[] csid2 = new string[bundels.Count];//for int id
+            string[] serverId = new string[bundels.Count];//for int id
             for (var i = 0; i < bundels.Count; i++)
             {
-                csid2[i] = bundels[i]["id"].ToString();
+                serverId[i] = bundels[i]["id"].ToString();
 
             }
 
             for (var i = 0; i < localId.Length; i++)
             {
-                int res1, res2;
-                if (int.TryParse(csid2[i], out res1) && int.TryParse(localId[i], out res2))
+                int serverVersion, localVersion;
+                if (int.TryParse(serverId[i], out serverVersion) && int.TryParse(localId[i], out localVersion))
                 {
-                    if (id[i] == 1.ToString())
+                    if (downloaded[i] == "1")
                     {
-                        if (res1 > res2)
+                        if (serverVersion > localVersion)
                         {
-                            id[i] = 0.ToString();
+                            downloaded[i] = "0";
                             GameManager.Instance.downloaded[i] = 0;
                         }
                         else
                         {
-                            id[i] = 1.ToString();
+                            downloaded[i] = "1";
                             GameManager.Instance.downloaded[i] = 1;
                         }
                     }
@@ -711,30 +710,30 @@ public class NewRestAppCheck : MonoBehaviour
         else
         {
             PlayerPrefs.SetString("package_id", 0 + "," + 0 + "," + 0 + "," + 0);
-            for (var i = 0; i < id.Length; i++)
+            for (var i = 0; i < downloaded.Length; i++)
             {
-                id[i] = 0.ToString();
+                downloaded[i] = "0";
                 GameManager.Instance.downloaded[i] = 0;
             }
 
         }
-        string iD = null;
-        string cs = null;
+        string downloadedList = null;
+        string bundleIdList = null;
         for (var i = 0; i < 4; i++)
         {
             if (i != 3)
             {
-                iD += id[i] + ",";
-                cs += bundels[i]["id"].ToString() + ",";
+                downloadedList += downloaded[i] + ",";
+                bundleIdList += bundels[i]["id"].ToString() + ",";
             }
             else
             {
-                iD += id[i];
-                cs += bundels[i]["id"].ToString();
+                downloadedList += downloaded[i];
+                bundleIdList += bundels[i]["id"].ToString();
             }
         }
-        PlayerPrefs.SetString("package_id", iD);
-        PlayerPrefs.SetString("id", cs);
+        PlayerPrefs.SetString("package_id", downloadedList);
+        PlayerPrefs.SetString("id", bundleIdList);
 
 
 
@@ -745,13 +744,13 @@ public class NewRestAppCheck : MonoBehaviour
 
         for (var i = 0; i < bundels.Count; i++)
         {
-            string cs2 = null;
-            string cs4 = null;
-            float cs5 = 0f;
+            string link = null;
+            string termName = null;
+            float size = 0f;
 
             try
             {
-                cs2 = (bundels[i]["android_link"]).ToString();
+                link = bundels[i]["android_link"].ToString();
             }
             catch (System.Exception)
             {
@@ -759,7 +758,7 @@ public class NewRestAppCheck : MonoBehaviour
 
             try
             {
-                cs5 = (float)(bundels[i]["android_size"]);
+                size = (float)bundels[i]["android_size"];
             }
             catch (System.Exception)
             {
@@ -769,16 +768,16 @@ public class NewRestAppCheck : MonoBehaviour
 
             try
             {
-                cs4 = bundels[i]["name"].ToString();
+                termName = bundels[i]["name"].ToString();
             }
             catch (System.Exception)
             {
 
             }//for terms name
 
-            GameManager.Instance.termsLinks[i] = cs2;
-            GameManager.Instance.termsNames[i] = cs4;
-            GameManager.Instance.termsSizes[i] = cs5;
+            GameManager.Instance.termsLinks[i] = link;
+            GameManager.Instance.termsNames[i] = termName;
+            GameManager.Instance.termsSizes[i] = size;
         }
 
     }
@@ -803,22 +802,22 @@ public class NewRestAppCheck : MonoBehaviour
         string[] levelunlocked = new string[4];
         for (int i = 0; i < parameter.Count; i++)
         {
-            if (parameter[i]["package_id"].ToString() == 1.ToString())
+            if (parameter[i]["package_id"].ToString() == "1")
             {
                 levelunlocked[0] = levelunlocked[0] + parameter[i]["level_id"].ToString() + ",";
 
             }
-            if (parameter[i]["package_id"].ToString() == 2.ToString())
+            if (parameter[i]["package_id"].ToString() == "2")
             {
                 levelunlocked[1] = levelunlocked[1] + parameter[i]["level_id"].ToString() + ",";
 
             }
-            if (parameter[i]["package_id"].ToString() == 3.ToString())
+            if (parameter[i]["package_id"].ToString() == "3")
             {
                 levelunlocked[2] = levelunlocked[2] + parameter[i]["level_id"].ToString() + ",";
 
             }
-            if (parameter[i]["package_id"].ToString() == 4.ToString())
+            if (parameter[i]["package_id"].ToString() == "4")
             {
                 levelunlocked[3] = levelunlocked[3] + parameter[i]["level_id"].ToString() + ",";
 
