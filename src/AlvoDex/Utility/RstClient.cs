@@ -326,7 +326,7 @@ namespace AlvoDex.Utility
                             catch (Exception e) { }
                             try
                             {
-                                level_unlocked = (logInData["result"]["data"]["level_unlocked"]).ToString(); ;
+                                level_unlocked = (logInData["result"]["data"]["level_unlocked"]).ToString();
                             }
                             catch (Exception e)
                             {
@@ -832,29 +832,28 @@ namespace AlvoDex.Utility
                 {
                     string json = Encoding.UTF8.GetString(www.downloadHandler.data);
 
-                    JObject tempOb = new JObject();
-                    tempOb = JObject.Parse(json);
+                    JObject verifyData = JObject.Parse(json);
 
 
                     try
                     {
-                        status = (bool)(tempOb["status"]["is_success"]);
+                        status = (bool)(verifyData["status"]["is_success"]);
                     }
                     catch (Exception e) { }
                     try
                     {
-                        status_msg = (tempOb["status"]["status_message"]).ToString();
+                        status_msg = (verifyData["status"]["status_message"]).ToString();
                     }
                     catch (Exception e) { }
                     try
                     {
-                        statusCod = (int)(tempOb["status"]["status_code"]);
+                        statusCod = (int)(verifyData["status"]["status_code"]);
                     }
                     catch (Exception e) { }
 
-                    string status2 = SetJsonArray(status_msg);
+                    string message = SetJsonArray(status_msg);
 
-                    getdata.ReciveVerificationCod(status, statusCod, status2);
+                    getdata.ReciveVerificationCod(status, statusCod, message);
                 }
             }
            
