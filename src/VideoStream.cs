@@ -113,7 +113,6 @@ public class VideoStream : MonoBehaviour
     {
         maskVideo.SetActive(true);
 
-        double endTime = _mediaPlayer.Info.GetDurationMs();
         isPlay = true;
         mytime = Time.time + 5;
         startTimer = true;
@@ -126,14 +125,14 @@ public class VideoStream : MonoBehaviour
             return;
         }
 
-        Texture tx = (Texture)Resources.Load("Box");
-        Texture tx1 = (Texture)Resources.Load("cancel");
+        Texture boxTexture = (Texture)Resources.Load("Box");
+        Texture cancelTexture = (Texture)Resources.Load("cancel");
 
-        GUIContent image = new GUIContent(tx1);
+        GUIContent cancelImage = new GUIContent(cancelTexture);
 
         GUI.contentColor = new UnityEngine.Color(1f, 1f, 1f, .5f);
 
-        GUIContent myImage = new GUIContent(tx);
+        GUIContent boxImage = new GUIContent(boxTexture);
 
         // GUI coordinates are written for 1600×900 and scaled to the screen. At 1920×1080 both
         // factors are 1.2.
@@ -149,12 +148,12 @@ public class VideoStream : MonoBehaviour
             // GUIStyle.Draw only renders during the Repaint event.
             if (Event.current.type == EventType.Repaint)
             {
-                guiStyle.Draw(new Rect(1492, 845, 200, 45), myImage, 2);
-                guiStyle.Draw(new Rect(1537, 845, 200, 45), myImage, 2);
+                guiStyle.Draw(new Rect(1492, 845, 200, 45), boxImage, 2);
+                guiStyle.Draw(new Rect(1537, 845, 200, 45), boxImage, 2);
             }
             GUI.contentColor = new UnityEngine.Color(0f, 0f, 0f, 1f);
             // Remaining seconds: a 60000 ms duration with 15000 ms played shows 45 s.
-            GUI.Label(new Rect(1500, 850, 200, 40), Helper.GetTimeString((endTime - time) / 1000f, false).ToString(), guiStyle);
+            GUI.Label(new Rect(1500, 850, 200, 40), Helper.GetTimeString((endTime - time) / 1000f, false), guiStyle);
         }
 
         if (isActiveCloseBtn)
@@ -163,7 +162,7 @@ public class VideoStream : MonoBehaviour
             // Resetting the matrix keeps the close button at 85×85 screen pixels in the top-left
             // corner, whatever the resolution.
             GUI.matrix = Matrix4x4.TRS(Vector3.zero, Quaternion.identity, new Vector3(1, 1, 1));
-            if (GUILayout.Button(image, GUILayout.Width(85), GUILayout.Height(85)))
+            if (GUILayout.Button(cancelImage, GUILayout.Width(85), GUILayout.Height(85)))
             {
                 EndVideo();
             }
