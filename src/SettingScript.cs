@@ -35,7 +35,7 @@ public class SettingScript : MonoBehaviour
 
     public AudioManager audioManager;
     List<Collider2D> colliders = new List<Collider2D>();
-    Scene sce;
+    Scene openedScene;
     public bool ismusicOff;
     public Text roolContent;
     public Text phonnumbertext;
@@ -48,7 +48,7 @@ public class SettingScript : MonoBehaviour
     /// </summary>
     private void Start()
     {
-        string ph = GameManager.Instance.phonnumber;
+        string phoneNumber = GameManager.Instance.phonnumber;
         if (instance == null)
         {
             instance = this;
@@ -59,13 +59,13 @@ public class SettingScript : MonoBehaviour
             Destroy(gameObject);
         }
         roolContent.text = GameManager.Instance.infoRole;
-        if (!string.IsNullOrEmpty(ph))
+        if (!string.IsNullOrEmpty(phoneNumber))
         {
             // Numbers starting with 0 are shown with the +98 prefix, e.g. "0912..." becomes "+98
             // 912..."; other numbers leave the text unchanged.
-            if (ph[0]=='0')
+            if (phoneNumber[0]=='0')
             {
-                phonnumbertext.text = "+98 " + ph.Remove(0, 1);
+                phonnumbertext.text = "+98 " + phoneNumber.Remove(0, 1);
             }
         }
         versionText.text = "Version " + Application.version;
@@ -176,7 +176,7 @@ public class SettingScript : MonoBehaviour
         if(isShopOn)
             return;
 
-        sce = SceneManager.GetActiveScene();
+        openedScene = SceneManager.GetActiveScene();
         settingPanel.SetActive(true);
         setingBtn.GetComponent<Button>().interactable = false;
         colliders.AddRange(FindObjectsOfType<Collider2D>());
@@ -185,7 +185,7 @@ public class SettingScript : MonoBehaviour
 
         // This scene name must match the build scene exactly for WordMove to stop while settings
         // are open.
-        if (sce.name == "2- TermsMenu")
+        if (openedScene.name == "2- TermsMenu")
         {
             FindObjectOfType<WordMove>().isSetingUp = true;
         }
@@ -208,9 +208,9 @@ public class SettingScript : MonoBehaviour
             coli.enabled = true;
         colliders.Clear();
 
-        // Uses the scene recorded at open; if the panel is closed without having been opened, sce
-        // holds a default Scene.
-        if (sce.name == "2- TermsMenu")
+        // Uses the scene recorded at open; if the panel is closed without having been opened,
+        // openedScene holds a default Scene.
+        if (openedScene.name == "2- TermsMenu")
         {
             FindObjectOfType<WordMove>().isSetingUp = false;
         }

@@ -5,10 +5,10 @@ using UnityEngine.UI;
 public class Timer : MonoBehaviour
 {
     public bool isTimerStart;
-    float timeStart;
+    float endTime;
     public Text TimerText;
     public Text tryAgainText;
-    TimeSpan mytime;
+    TimeSpan timeLeft;
     public GetData getdata;
     public Color tryColor;
     // Start is called before the first frame update
@@ -21,14 +21,14 @@ public class Timer : MonoBehaviour
     void Update()
     {
         // Shows the time left as whole seconds, e.g. 75.9 s is shown as 01:15.
-        if(Time.time < timeStart&&isTimerStart)
+        if(Time.time < endTime&&isTimerStart)
         {
-            mytime = TimeSpan.FromSeconds((int)( timeStart - Time.time));
-            TimerText.text = mytime.ToString(@"mm\:ss");
+            timeLeft = TimeSpan.FromSeconds((int)( endTime - Time.time));
+            TimerText.text = timeLeft.ToString(@"mm\:ss");
         }      
         // A listener is added only once per countdown because isTimerStart is cleared; whatever
         // starts a new countdown (SendToken, ResiveForgetCod, TrayAgain) clears the old one.
-        if(Time.time > timeStart && isTimerStart)
+        if(Time.time > endTime && isTimerStart)
         {
             isTimerStart = false;
             TimerText.gameObject.SetActive(false);
@@ -40,7 +40,7 @@ public class Timer : MonoBehaviour
     public void StartTimer()
     {
         // The countdown length is fixed at 120 seconds.
-        timeStart = Time.time + (120);
+        endTime = Time.time + (120);
         isTimerStart = true;
         TimerText.gameObject.SetActive(true);
     }
