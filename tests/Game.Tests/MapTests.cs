@@ -42,7 +42,7 @@ public class MapTests : GameTest
     void LayOutMap(bool firstVisit, bool rabbitFound = false)
     {
         GameManager.Instance.isFirstTime = firstVisit;
-        WorldTouch.WorldIndex1 = 0;
+        WorldTouch.WorldIndex = 0;
         Host.Layout("2- TermsMenu", () =>
         {
             GameScene();
@@ -193,7 +193,7 @@ public class MapTests : GameTest
         Host.Release();
         Assert.True(Host.RunUntil(() => move.X == -100, 3f));
         Assert.Equal(-1869f, container.transform.localPosition.x);
-        Assert.Equal(1, WorldTouch.WorldIndex1);
+        Assert.Equal(1, WorldTouch.WorldIndex);
         Assert.True(move.sunBtn.GetComponent<Button>().interactable);
         Assert.Equal("Sun_Start_Fade", move.sunAnime.CurrentState);
 
@@ -204,7 +204,7 @@ public class MapTests : GameTest
         Host.Release();
         Assert.True(Host.RunUntil(() => move.X == -100, 3f));
         Assert.Equal(0f, container.transform.localPosition.x);
-        Assert.Equal(0, WorldTouch.WorldIndex1);
+        Assert.Equal(0, WorldTouch.WorldIndex);
     }
 
     [Fact]

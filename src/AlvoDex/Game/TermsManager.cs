@@ -58,7 +58,7 @@ namespace AlvoDex.Game
                 termsContainer.GetComponent<WorldTouch>().enabled = true;
                 // The counter is raised right after the prompt starts, so the prompt plays once
                 // until the first-visit branch resets the counter to 0.
-                if (GameManager.Instance.findRabbitCounter == 0 && rabbit.gameObject.GetComponent<RabitScript>().hasBeenFound == false)
+                if (GameManager.Instance.findRabbitCounter == 0 && rabbit.GetComponent<RabitScript>().hasBeenFound == false)
                 {
                     StartCoroutine(PlayRabbit());
                     GameManager.Instance.findRabbitCounter++;
@@ -116,7 +116,7 @@ namespace AlvoDex.Game
                     termsContainer.GetComponent<WorldTouch>().enabled = true;
                     // The glide ends at the first section, so the section index is reset to match
                     // it.
-                    WorldTouch.WorldIndex1 = 0;
+                    WorldTouch.WorldIndex = 0;
                     GameManager.Instance.firstTimeDoorInt ++;
                     moveCamera = false;
                 }
@@ -132,7 +132,7 @@ namespace AlvoDex.Game
             GameManager.Instance.isFirstTime = true;
             Resources.UnloadUnusedAssets();
             SceneManager.UnloadSceneAsync(SceneManager.GetActiveScene().name);
-            UnityEngine.SceneManagement.SceneManager.LoadScene("1- Home");
+            SceneManager.LoadScene("1- Home");
         }
     }
 }

@@ -28,7 +28,7 @@ namespace AlvoDex.Game
         float Rightpos;
         float Leftpos;
         bool left = false;
-        Vector3 pos1, pos2, pos3;
+        Vector3 pressPoint, startPosition, pointerPoint;
         public Vector3 pos4;
         // Start is called before the first frame update
         void Start()
@@ -37,7 +37,7 @@ namespace AlvoDex.Game
             // ratio.
             yfixed = transform.position.y;
             Rightpos = transform.position.x;
-            float aspect = ((float)Screen.width / (float)Screen.height);
+            float aspect = (float)Screen.width / Screen.height;
             Leftpos = -51.916f;
             // 16:10 and 3:2 match only when the width/height division gives exactly 1.6f or 1.5f.
             // Other unmatched ratios keep the default. For example, 1024x768 gives 1.333 and falls
@@ -74,14 +74,14 @@ namespace AlvoDex.Game
             // the container follows the finger's world-space delta.
             if (Input.GetMouseButtonDown(0) && !isSetingUp)
             {
-                pos1 = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-                pos2 = transform.position;
+                pressPoint = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+                startPosition = transform.position;
             }
 
             if (Input.GetMouseButton(0) && !isSetingUp)
             {
-                pos3 = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-                pos4 = pos2 + (pos3 - pos1);
+                pointerPoint = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+                pos4 = startPosition + (pointerPoint - pressPoint);
                 // A move past either limit is rejected rather than clamped, so the container stays
                 // at its last in-range x.
                 if (pos4.x < Rightpos && pos4.x > Leftpos)
@@ -102,7 +102,7 @@ namespace AlvoDex.Game
             // frame at 60 fps. Within 100 it snaps exactly onto the target.
             if (Mathf.Abs(x - transform.localPosition.x) > 100)
             {
-                sun.gameObject.SetActive(false);
+                sun.SetActive(false);
                 if (transform.localPosition.x > x)
                 {
                     transform.localPosition -= new Vector3(Time.smoothDeltaTime * 4000, 0, 0);
@@ -119,7 +119,7 @@ namespace AlvoDex.Game
                 transform.localPosition = new Vector3(x, transform.localPosition.y, transform.localPosition.z);
                 // Clearing X stops the slide until WorldTouch sets a new target.
                 X = -100;
-                sun.gameObject.SetActive(true);
+                sun.SetActive(true);
                 musicSun.SetActive(false);
                 // The sun is switched off, rescaled and switched on with its animator re-enabled,
                 // so Sun_Start_Fade plays from its start.
@@ -135,13 +135,13 @@ namespace AlvoDex.Game
                 
                 // Moving toward lower x raises the section index. The index is kept within 0..4
                 // here.
-                if (left && WorldTouch.WorldIndex1 < 4)
+                if (left && WorldTouch.WorldIndex < 4)
                 {
-                    WorldTouch.WorldIndex1++;
+                    WorldTouch.WorldIndex++;
                 }
-                if (!left && WorldTouch.WorldIndex1 > 0)
+                if (!left && WorldTouch.WorldIndex > 0)
                 {
-                    WorldTouch.WorldIndex1--;
+                    WorldTouch.WorldIndex--;
                 }
             }
 
