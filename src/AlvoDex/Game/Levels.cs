@@ -47,7 +47,7 @@ namespace AlvoDex.Game
             {
                 nameText.text = "First Words!";
                 warningNote.transform.GetChild(0).GetComponent<Text>().text = "Cannot Reach Server, Please Try Again Later!";
-                warningNote.transform.GetChild(1).gameObject.transform.GetChild(0).gameObject.GetComponent<UPersian.Components.RtlText>().text = "OK!";
+                warningNote.transform.GetChild(1).GetChild(0).GetComponent<UPersian.Components.RtlText>().text = "OK!";
             }
             if (UpperLevelController.main.termKind == UpperLevelController.Term.Vocabulary)
             {
@@ -116,9 +116,9 @@ namespace AlvoDex.Game
         }
         private void CheckInternet()
         {
-            StartCoroutine(checkInternetConnection((bool myBool) =>
+            StartCoroutine(checkInternetConnection((bool connected) =>
             {
-                if (myBool)
+                if (connected)
                 {
                     isConnected = true;
                 }
@@ -183,7 +183,7 @@ namespace AlvoDex.Game
                     else
                     {
                         warningNote.transform.GetChild(0).GetComponent<Text>().text = "Cannot Reach Server, Please Try Again Later!";
-                        warningNote.transform.GetChild(1).gameObject.transform.GetChild(0).gameObject.GetComponent<UPersian.Components.RtlText>().text = "OK!";
+                        warningNote.transform.GetChild(1).GetChild(0).GetComponent<UPersian.Components.RtlText>().text = "OK!";
                     }
                     yield break;
                 }

@@ -30,8 +30,8 @@ namespace AlvoDex.Game
         void Start()
         {
             // The start position of the drops is saved so they can be put back after each shower.
-            defaultX = drops.gameObject.transform.localPosition.x;
-            defaultY = drops.gameObject.transform.localPosition.y;
+            defaultX = drops.transform.localPosition.x;
+            defaultY = drops.transform.localPosition.y;
             growingAnimator = growingFlowers.GetComponent<Animator>();
             flowers = growingFlowers.GetComponent<SpriteRenderer>();
             audioSource = GetComponent<AudioSource>();
@@ -52,12 +52,11 @@ namespace AlvoDex.Game
         {
             if (itsRaining && timeStamp <= rainTime)
             {
-                // counter counts the frames of the current shower. The sound at 393 plays only on
-                // the frame where it becomes 1, and resetting it to 0 lets the next shower play
-                // again.
+                // counter counts the frames of the current shower. The sound plays only on the frame
+                // where it becomes 1, and resetting it to 0 lets the next shower play again.
                 counter++;
                 timeStamp += Time.deltaTime;
-                drops.gameObject.transform.localPosition = new Vector3(drops.gameObject.transform.localPosition.x - Time.deltaTime * 1.8f * rainSpeed, drops.gameObject.transform.localPosition.y - Time.deltaTime * 10 * rainSpeed, drops.gameObject.transform.localPosition.z);
+                drops.transform.localPosition = new Vector3(drops.transform.localPosition.x - Time.deltaTime * 1.8f * rainSpeed, drops.transform.localPosition.y - Time.deltaTime * 10 * rainSpeed, drops.transform.localPosition.z);
                 if (timeStamp > rainTime)
                 {
                     counter = 0;
@@ -67,7 +66,7 @@ namespace AlvoDex.Game
                     }
                     itsRaining = false;
                     timeStamp = 0;
-                    drops.gameObject.transform.localPosition = new Vector3(defaultX, defaultY, drops.gameObject.transform.localPosition.z);
+                    drops.transform.localPosition = new Vector3(defaultX, defaultY, drops.transform.localPosition.z);
                     // The coroutine is started by its name as a string, so renaming startGrowing
                     // breaks this call without a compile error. A growth still running from the
                     // last shower is stopped first, so it cannot end the new one midway.

@@ -36,9 +36,9 @@ namespace AlvoDex.Utility {
         {
             // The int form of Random.Range excludes its upper bound, so this gives 0 to 3, a valid
             // index into the first half of DorObj.
-            int num = Random.Range(0, 4);
-            gamemanager.AnimationState = num;
-            DorSelect(num);
+            int door = Random.Range(0, 4);
+            gamemanager.AnimationState = door;
+            DorSelect(door);
             DorAnime.SetBool("Start", true);
             MaskUi.GetComponent<Image>().enabled = true;
         }
