@@ -258,10 +258,10 @@ namespace AlvoDex.Utility {
         /// </summary>
         public IEnumerator setBackMusicVolumeOnDialog(float dialogLength) {
             if (!mute) {
-                float tempVolume = MusicAudioSource().volume;
-                MusicAudioSource().volume = tempVolume / 2;
+                float savedVolume = MusicAudioSource().volume;
+                MusicAudioSource().volume = savedVolume / 2;
                 yield return new WaitForSeconds(dialogLength);
-                MusicAudioSource().volume = tempVolume;
+                MusicAudioSource().volume = savedVolume;
             }
         }
 

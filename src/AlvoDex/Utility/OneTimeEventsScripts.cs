@@ -228,7 +228,7 @@ namespace AlvoDex.Utility
 
         public void PlayClip()
         {
-            StartCoroutine(Helper());
+            StartCoroutine(PlayFirstClip());
             // clip2 plays at the same time as clip1 and has no overlap guard.
             if (clip2 != null)
             {
@@ -238,10 +238,10 @@ namespace AlvoDex.Utility
 
         public void playEngineSound()
         {
-            StartCoroutine(Helper());
+            StartCoroutine(PlayFirstClip());
         }
         
-        IEnumerator Helper()
+        IEnumerator PlayFirstClip()
         {
             if (!clip1Playing)
             {

@@ -54,7 +54,7 @@ namespace AlvoDex.Utility {
         /// Returns null when there is only one source. PlaySecondClip and StopSecondClip do not
         /// check for this.
         /// </summary>
-        public AudioSource SecondaryudioSource() {
+        public AudioSource SecondaryAudioSource() {
             if (audioSources.Length == 1) {
                 return null;
             }
@@ -62,34 +62,34 @@ namespace AlvoDex.Utility {
         }
 
         public void PauseAll() {
-            if (!AlvoDex.Utility.AudioManager.instance.mute) {
-                if (SecondaryudioSource() != null) {
-                    SecondaryudioSource().Pause();
+            if (!AudioManager.instance.mute) {
+                if (SecondaryAudioSource() != null) {
+                    SecondaryAudioSource().Pause();
                 }
                 SFXAudioSource().Pause();
             }
         }
         public void StopAll() {
-            if (!AlvoDex.Utility.AudioManager.instance.mute) {
-                if (SecondaryudioSource() != null) {
-                    SecondaryudioSource().Stop();
+            if (!AudioManager.instance.mute) {
+                if (SecondaryAudioSource() != null) {
+                    SecondaryAudioSource().Stop();
                 }
                 SFXAudioSource().Stop();
             }
             
         }
         public void UnPauseAll() {
-            if (!AlvoDex.Utility.AudioManager.instance.mute) {
-                if (SecondaryudioSource() != null) {
-                    SecondaryudioSource().UnPause();
+            if (!AudioManager.instance.mute) {
+                if (SecondaryAudioSource() != null) {
+                    SecondaryAudioSource().UnPause();
                 }
                 SFXAudioSource().UnPause();
             }
         }
         public void PlayAll() {
-            if (!AlvoDex.Utility.AudioManager.instance.mute) {
-                if (SecondaryudioSource() != null) {
-                    SecondaryudioSource().Play();
+            if (!AudioManager.instance.mute) {
+                if (SecondaryAudioSource() != null) {
+                    SecondaryAudioSource().Play();
                 }
                 SFXAudioSource().Play();
             }
@@ -112,14 +112,14 @@ namespace AlvoDex.Utility {
         public void PlaySecondClip()
         {
             if (!AudioManager.instance.mute) {
-                SecondaryudioSource().PlayOneShot(secondClip);
+                SecondaryAudioSource().PlayOneShot(secondClip);
             }
         }
 
         public void StopSecondClip()
         {
             if (!AudioManager.instance.mute) {
-                SecondaryudioSource().Stop();
+                SecondaryAudioSource().Stop();
             }
         }
     }
