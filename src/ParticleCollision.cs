@@ -18,9 +18,7 @@ public class ParticleCollision : MonoBehaviour
 
         for (int i = 0; i < numEnter; i++)
         {
-            ParticleSystem.Particle p = enter[i];
             puttingDown = true;
-            enter[i] = p;
         }
 
         ps.SetTriggerParticles(ParticleSystemTriggerEventType.Enter, enter);
@@ -33,10 +31,10 @@ public class ParticleCollision : MonoBehaviour
             timer += Time.deltaTime;
             // The Lerp factor grows with timer. With lerpSpeed 2, after 5 seconds each frame moves
             // the scale 1% toward zero.
-            fire.gameObject.transform.localScale = Vector3.Lerp(fire.gameObject.transform.localScale, Vector3.zero, timer * lerpSpeed / 1000);
+            fire.transform.localScale = Vector3.Lerp(fire.transform.localScale, Vector3.zero, timer * lerpSpeed / 1000);
 
             // Below 0.25 on x the shrink stops and fireEnd stays true from then on.
-            if (fire.gameObject.transform.localScale.x < 0.25)
+            if (fire.transform.localScale.x < 0.25)
             {
                 timer = 0;
                 puttingDown = false;

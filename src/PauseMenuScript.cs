@@ -27,16 +27,16 @@ public class PauseMenuScript : MonoBehaviour
         initiateDrags();
         if (showEnable)
         {
-            settingBtn.gameObject.SetActive(false);
-            pauseMenu.gameObject.SetActive(true);
+            settingBtn.SetActive(false);
+            pauseMenu.SetActive(true);
             Time.timeScale = 0;
             AudioManager.instance.PauseAll();
             disableAllDrags(false);
         }
         else
         {
-            settingBtn.gameObject.SetActive(true);
-            pauseMenu.gameObject.SetActive(false);
+            settingBtn.SetActive(true);
+            pauseMenu.SetActive(false);
             Time.timeScale = 1;
             AudioManager.instance.UnpauseAll();
             disableAllDrags(true);
@@ -45,8 +45,8 @@ public class PauseMenuScript : MonoBehaviour
 
     void disableAllDrags(bool isActive)
     {
-        foreach (DragParent dd in drags)
-            dd.enabled = isActive;
+        foreach (DragParent drag in drags)
+            drag.enabled = isActive;
     }
 
     /// <summary>
@@ -68,7 +68,7 @@ public class PauseMenuScript : MonoBehaviour
 
     void initiateDrags()
     {
-        drags.RemoveAll(dd => dd == null || dd.gameObject.activeInHierarchy);
+        drags.RemoveAll(drag => drag == null || drag.gameObject.activeInHierarchy);
         drags.AddRange(FindObjectsOfType<DragScriptInCat>());
         drags.AddRange(FindObjectsOfType<DragScriptInGoat>());
         drags.AddRange(FindObjectsOfType<DragScriptInDonkey>());

@@ -28,17 +28,17 @@ namespace AlvoDex.Utility
                 // Three bands: below 0.32 moves to 0, 0.32 up to 0.64 moves to 0.34, 0.64 up to 1
                 // moves to 0.67; each frame covers a quarter of the gap, and a value of exactly 1
                 // is left as it is.
-                if(myScrollBar.GetComponent<Scrollbar>().value < 0.32f)
+                if(myScrollBar.value < 0.32f)
                 {
-                    myScrollBar.GetComponent<Scrollbar>().value = Mathf.Lerp(myScrollBar.GetComponent<Scrollbar>().value, 0f, 0.25f);
+                    myScrollBar.value = Mathf.Lerp(myScrollBar.value, 0f, 0.25f);
                 }
-                else if(myScrollBar.GetComponent<Scrollbar>().value >= 0.32f && myScrollBar.GetComponent<Scrollbar>().value < 0.64f)
+                else if(myScrollBar.value >= 0.32f && myScrollBar.value < 0.64f)
                 {
-                    myScrollBar.GetComponent<Scrollbar>().value = Mathf.Lerp(myScrollBar.GetComponent<Scrollbar>().value, 0.34f, 0.25f);
+                    myScrollBar.value = Mathf.Lerp(myScrollBar.value, 0.34f, 0.25f);
                 }
-                else if (myScrollBar.GetComponent<Scrollbar>().value >= 0.64 && myScrollBar.GetComponent<Scrollbar>().value < 1)
+                else if (myScrollBar.value >= 0.64 && myScrollBar.value < 1)
                 {
-                    myScrollBar.GetComponent<Scrollbar>().value = Mathf.Lerp(myScrollBar.GetComponent<Scrollbar>().value, 0.67f, 0.25f);
+                    myScrollBar.value = Mathf.Lerp(myScrollBar.value, 0.67f, 0.25f);
                 }
                 
             }
