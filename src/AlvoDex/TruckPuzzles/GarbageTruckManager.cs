@@ -92,7 +92,7 @@ namespace AlvoDex.TruckPuzzles
             }
             if (act1 != null)
             {
-                act1.gameObject.SetActive(false);
+                act1.SetActive(false);
             }
             if (animTruck != null)
             {
@@ -104,9 +104,9 @@ namespace AlvoDex.TruckPuzzles
             if (woodPieces != null || woodPieces.Length != 0)
             {
                 
-                foreach(GameObject g in woodPieces)
+                foreach(GameObject wood in woodPieces)
                 {
-                    g.gameObject.SetActive(false);
+                    wood.SetActive(false);
                 }
             }
         }
@@ -125,7 +125,7 @@ namespace AlvoDex.TruckPuzzles
             }
             // scrollHeight is scaled once for some screen ratios, e.g. 1.5 becomes 0.85 of it.
             // Ratios outside the listed bands keep the inspector value.
-            float aspect = ((float)Screen.width / (float)Screen.height);
+            float aspect = (float)Screen.width / Screen.height;
             if (aspect >= 1.45 && aspect <= 1.55)
             {
                 scrollHeight *= 0.85f;
@@ -159,14 +159,14 @@ namespace AlvoDex.TruckPuzzles
         // Update is called once per frame
         void Update()
         {
-            foreach (GameObject truckPieces in truckPieces)
+            foreach (GameObject truckPiece in truckPieces)
             {
-                if (truckPieces.GetComponent<Utility.TruckDrag>().locked && truckPieces.GetComponent<Utility.TruckDrag>().hasCounted == false)
+                if (truckPiece.GetComponent<Utility.TruckDrag>().locked && truckPiece.GetComponent<Utility.TruckDrag>().hasCounted == false)
                 {
                     partCounter += 1;
                     totalCount += 1;
-                    truckPieces.GetComponent<Utility.TruckDrag>().hasCounted = true;
-                    truckPieces.transform.SetParent(truck.transform);
+                    truckPiece.GetComponent<Utility.TruckDrag>().hasCounted = true;
+                    truckPiece.transform.SetParent(truck.transform);
                 }
             }
             // The outer loop does not change the check, so a stage threshold can be crossed at
@@ -296,13 +296,13 @@ namespace AlvoDex.TruckPuzzles
             }
             if (emptyingState == emptyBinTypes.None)
             {
-                int _totalBinRightPlaceIndex = 0;
+                int totalBinRightPlaceIndex = 0;
                 emptyingIndex = -1;
                 // If several bins are flagged, the last flagged one in array order is the one
                 // emptied.
                 for (int i = 0; i < recyleBins.Length; i++)
                 {
-                    _totalBinRightPlaceIndex += recyleBins[i].GetComponent<binDrag>().rightPlaceIndex;
+                    totalBinRightPlaceIndex += recyleBins[i].GetComponent<binDrag>().rightPlaceIndex;
                     if (recyleBins[i].GetComponent<binDrag>().doEmpty && !recyleBins[i].GetComponent<binDrag>().logicEnd)
                     {
                         emptyingIndex = i;
@@ -315,9 +315,9 @@ namespace AlvoDex.TruckPuzzles
                 }
                 // The round ends when the rightPlaceIndex values add up to 6, e.g. three bins each
                 // at 2. This ties the finish to the number and values of the bins.
-                bool sum = _totalBinRightPlaceIndex == 6;
+                bool allBinsBack = totalBinRightPlaceIndex == 6;
                 // The state guards keep TruckGoHome from being started again on later frames.
-                if (sum && emptyingState != emptyBinTypes.Finish && emptyingState != emptyBinTypes.WaitForWindow)
+                if (allBinsBack && emptyingState != emptyBinTypes.Finish && emptyingState != emptyBinTypes.WaitForWindow)
                 {
                     emptyBin.SetActive(false);
                     emptyingState = emptyBinTypes.Finish;
@@ -341,16 +341,16 @@ namespace AlvoDex.TruckPuzzles
             switch (emptyingState)
             {
                 case emptyBinTypes.WaitForRed:
-                    redButtonHalo.gameObject.SetActive(true);
-                    greenButtonHalo.gameObject.SetActive(false);
+                    redButtonHalo.SetActive(true);
+                    greenButtonHalo.SetActive(false);
                     emptyBin.SetActive(false);
                     break;
                 case emptyBinTypes.GoingUp:
-                    redButtonHalo.gameObject.SetActive(false);
-                    greenButtonHalo.gameObject.SetActive(false);
+                    redButtonHalo.SetActive(false);
+                    greenButtonHalo.SetActive(false);
                     yield return StartCoroutine(playEmptyingAnimation(binIndex));
 
-                    greenButtonHalo.gameObject.SetActive(true);
+                    greenButtonHalo.SetActive(true);
                     emptyingState = emptyBinTypes.WaitForGreen;
                     if (!greenBtnSoundPlayed)
                     {
@@ -359,13 +359,13 @@ namespace AlvoDex.TruckPuzzles
                     }
                     break;
                 case emptyBinTypes.GoingDown:
-                    redButtonHalo.gameObject.SetActive(false);
-                    greenButtonHalo.gameObject.SetActive(false);
+                    redButtonHalo.SetActive(false);
+                    greenButtonHalo.SetActive(false);
                     yield return StartCoroutine(upDownBin(binIndex, false));
                     // The bin is unlocked through the emptyingIndex field, not binIndex, so the
                     // field must not change while the bin goes down.
                     recyleBins[emptyingIndex].GetComponent<binDrag>().unlockDrag();
-                    rightPlaceBins[emptyingIndex].gameObject.SetActive(true);
+                    rightPlaceBins[emptyingIndex].SetActive(true);
                     emptyingState = emptyBinTypes.binTowardrightPlace;
                     break;
 
@@ -378,7 +378,7 @@ namespace AlvoDex.TruckPuzzles
         IEnumerator playEmptyingAnimation(int binIndex)
         {
             yield return StartCoroutine(upDownBin(binIndex, true));
-            recyleBins[binIndex].gameObject.GetComponent<Animator>().enabled = true;
+            recyleBins[binIndex].GetComponent<Animator>().enabled = true;
             yield return new WaitForSeconds(4);
 
         }
@@ -396,9 +396,9 @@ namespace AlvoDex.TruckPuzzles
             }
             for (int i = 0; i < frameCount; i++)
             {
-                bin.gameObject.transform.localPosition = new Vector3(bin.gameObject.transform.localPosition.x,
-                     bin.gameObject.transform.localPosition.y + distance / frameCount * direction,
-                     bin.gameObject.transform.localPosition.z);
+                bin.transform.localPosition = new Vector3(bin.transform.localPosition.x,
+                     bin.transform.localPosition.y + distance / frameCount * direction,
+                     bin.transform.localPosition.z);
                 yield return new WaitForSeconds(3.5f / frameCount);
             }
             yield return new WaitForSeconds(1);
@@ -474,7 +474,7 @@ namespace AlvoDex.TruckPuzzles
             // the first unlocked piece.
             if (Time.time - lastFactorySetTime >= startHelpTime && hasSetCount != truckPieces.Length)
             {
-                tractorPartsPostions[toHelpIndex] = truckPieces[toHelpIndex].gameObject.transform.position;
+                tractorPartsPostions[toHelpIndex] = truckPieces[toHelpIndex].transform.position;
                 helpUserInFactory = true;
             }
         }
@@ -494,20 +494,20 @@ namespace AlvoDex.TruckPuzzles
             ChangeVolumeSetting(true);
             for (int i = 0; i < recyleBins.Length; i++)
             {
-                recyleBins[i].gameObject.SetActive(true);
+                recyleBins[i].SetActive(true);
             }
             for (int i = 0; i < rightPlaceBins.Length; i++)
             {
-                rightPlaceBins[i].gameObject.SetActive(false);
+                rightPlaceBins[i].SetActive(false);
             }
-            emptyBin.gameObject.SetActive(false);
+            emptyBin.SetActive(false);
             factory.SetActive(false);
             act1.SetActive(true);
 
             // The fade is lifted only after the Act 1 objects are swapped in behind it.
             blackArea.GetComponent<Animator>().SetBool("Off", true);
             yield return new WaitForSeconds(8);
-            emptyBin.gameObject.SetActive(true);
+            emptyBin.SetActive(true);
             yield return StartCoroutine(Utility.AudioManager.instance.playDialog(dialogues[4]));
             //Act1 Starts
         }
@@ -534,7 +534,7 @@ namespace AlvoDex.TruckPuzzles
         {
             for (int i = 0; i < woodPieces.Length; i++)
             {
-                tractorTruckCorrectPositions[i] = woodPieces[i].gameObject.transform.position;
+                tractorTruckCorrectPositions[i] = woodPieces[i].transform.position;
             }
         }
 
@@ -544,16 +544,15 @@ namespace AlvoDex.TruckPuzzles
             {
                 // The hand sits one unit left of and below the bin's target slot. Vector3.one
                 // means there is no hint target.
-                Vector3 v = new Vector3(rightPlaceBins[emptyingIndex].gameObject.transform.position.x -1, rightPlaceBins[emptyingIndex].gameObject.transform.position.y - 1, rightPlaceBins[emptyingIndex].gameObject.transform.position.z);
-                return v;
+                return new Vector3(rightPlaceBins[emptyingIndex].transform.position.x -1, rightPlaceBins[emptyingIndex].transform.position.y - 1, rightPlaceBins[emptyingIndex].transform.position.z);
             }
             if (emptyingState == emptyBinTypes.WaitForRed)
             {
-                return redButtonHalo.gameObject.transform.position;
+                return redButtonHalo.transform.position;
             }
             if (emptyingState == emptyBinTypes.WaitForGreen)
             {
-                return greenButtonHalo.gameObject.transform.position;
+                return greenButtonHalo.transform.position;
             }
             return Vector3.one;
         }

@@ -16,8 +16,8 @@ namespace AlvoDex.TruckPuzzles
         void Start()
         {
             // The last frame cannot be clicked or dragged until the second dialogue has finished.
-            frames[frames.Length - 1].gameObject.GetComponent<Collider2D>().enabled = false;
-            frames[frames.Length - 1].gameObject.GetComponent<Utility.TruckDrag>().enabled = false;
+            frames[frames.Length - 1].GetComponent<Collider2D>().enabled = false;
+            frames[frames.Length - 1].GetComponent<Utility.TruckDrag>().enabled = false;
         }
         void OnMouseDown()
         {
@@ -66,13 +66,13 @@ namespace AlvoDex.TruckPuzzles
                 // After the last prompt the bites stop taking clicks, and only the final frame can
                 // be dragged.
                 UpdateColliders(false, true);
-                frames[frames.Length - 1].gameObject.GetComponent<Utility.TruckDrag>().enabled = true;
+                frames[frames.Length - 1].GetComponent<Utility.TruckDrag>().enabled = true;
             }
         }
         void UpdateColliders(bool isActiveIcecream, bool isActiveLastFrame)
         {
             gameObject.GetComponent<Collider2D>().enabled = isActiveIcecream;
-            frames[frames.Length - 1].gameObject.GetComponent<Collider2D>().enabled = isActiveLastFrame;
+            frames[frames.Length - 1].GetComponent<Collider2D>().enabled = isActiveLastFrame;
         }
         public void resetIcecreamBites()
         {
@@ -84,7 +84,7 @@ namespace AlvoDex.TruckPuzzles
             // Puts the frames back to the first state and turns off dragging of the final frame
             // again.
             frames[frames.Length - 1].GetComponent<Utility.TruckDrag>().resetOnStart();
-            frames[frames.Length - 1].gameObject.GetComponent<Utility.TruckDrag>().enabled = false;
+            frames[frames.Length - 1].GetComponent<Utility.TruckDrag>().enabled = false;
         }
     }
 }

@@ -179,7 +179,7 @@ namespace AlvoDex.TruckPuzzles
             // hint turns on; it stays on until the next lock.
             if (Time.time - lastFactorySetTime >= startHelpTime && hasSetCount != icecreamTruckParts.Length)
             {
-                icecreamTruckPartsPostions[toHelpIndex] = icecreamTruckParts[toHelpIndex].gameObject.transform.position;
+                icecreamTruckPartsPostions[toHelpIndex] = icecreamTruckParts[toHelpIndex].transform.position;
                 helpUserInFactory = true;
             }
         }
@@ -227,16 +227,16 @@ namespace AlvoDex.TruckPuzzles
 
         private void setIcecreamsColliderEnabled(bool setToActive)
         {
-            Icecreams[0].gameObject.GetComponent<Collider2D>().enabled = setToActive;
-            Icecreams[0].gameObject.GetComponent<IcecreamBites>().enabled = setToActive;
-            Icecreams[1].gameObject.GetComponent<Collider2D>().enabled = setToActive;
-            Icecreams[1].gameObject.GetComponent<IcecreamBites>().enabled = setToActive;
+            Icecreams[0].GetComponent<Collider2D>().enabled = setToActive;
+            Icecreams[0].GetComponent<IcecreamBites>().enabled = setToActive;
+            Icecreams[1].GetComponent<Collider2D>().enabled = setToActive;
+            Icecreams[1].GetComponent<IcecreamBites>().enabled = setToActive;
         }
 
         private void setTableIcecreamsColliderEnabled(bool setToActive)
         {
-            tableIcecreams[0].gameObject.GetComponent<Collider2D>().enabled = setToActive;
-            tableIcecreams[1].gameObject.GetComponent<Collider2D>().enabled = setToActive;
+            tableIcecreams[0].GetComponent<Collider2D>().enabled = setToActive;
+            tableIcecreams[1].GetComponent<Collider2D>().enabled = setToActive;
         }
 
         void BackToShop()
@@ -276,7 +276,7 @@ namespace AlvoDex.TruckPuzzles
             }
             for (int i = 0; i < icecreamTruckParts.Length; i++)
             {
-                icecreamTruckCorrectPositions[i] = icecreamTruckCorrects[i].gameObject.transform.position;
+                icecreamTruckCorrectPositions[i] = icecreamTruckCorrects[i].transform.position;
             }
         }
     }

@@ -104,13 +104,13 @@ namespace AlvoDex.TruckPuzzles
             }
 			if(act1 != null)
 			{
-				act1.gameObject.SetActive(false);
+				act1.SetActive(false);
 			}
 			if(woodPieces != null && woodPieces.Length != 0)
 			{
-				foreach (var _piece in woodPieces) 
+				foreach (var piece in woodPieces) 
 				{
-					_piece.gameObject.SetActive(false);
+					piece.SetActive(false);
 				}
 			}
 			if(animTruck != null)
@@ -176,17 +176,17 @@ namespace AlvoDex.TruckPuzzles
 		// Update is called once per frame
 		void Update () 
 		{
-			foreach (var _truck in truckPieces)
+			foreach (var truckPiece in truckPieces)
 			{
-				TruckDrag _scrollDrag = _truck.GetComponent<TruckDrag>();
-				if (_scrollDrag.locked == true && _scrollDrag.hasCounted == false)
+				TruckDrag pieceDrag = truckPiece.GetComponent<TruckDrag>();
+				if (pieceDrag.locked == true && pieceDrag.hasCounted == false)
 				{
 					// Each newly locked piece moves under truck, so hiding truck in Act2 hides
 					// every placed piece.
 					partCounter += 1;
 					totalCount += 1;
-					_scrollDrag.hasCounted = true;
-					_truck.gameObject.transform.SetParent(truck.transform);
+					pieceDrag.hasCounted = true;
+					truckPiece.transform.SetParent(truck.transform);
 				}
 			}
 			
@@ -244,14 +244,14 @@ namespace AlvoDex.TruckPuzzles
 			if(moveScroll == true)
 			{
 				timer += Time.deltaTime;
-				Vector3 _scrollPosition = new Vector3(scrollPositon.x, scrollPositon.y - scrollHeight, scrollPositon.z);
+				Vector3 scrollTarget = new Vector3(scrollPositon.x, scrollPositon.y - scrollHeight, scrollPositon.z);
 				// The scroll moves down by scrollHeight. Lerp clamps t at 1, so with lerpVelocity
 				// 2 it arrives after 0.5 s, and the exact equality check then ends the move.
-				Scroll.transform.position = Vector3.Lerp(scrollPositon, _scrollPosition, timer * lerpVelocity);
-				if(Scroll.transform.position == _scrollPosition)
+				Scroll.transform.position = Vector3.Lerp(scrollPositon, scrollTarget, timer * lerpVelocity);
+				if(Scroll.transform.position == scrollTarget)
 				{
 					timer = 0;
-					scrollPositon = _scrollPosition;
+					scrollPositon = scrollTarget;
 					moveScroll = false;
 				}
 			}
@@ -289,7 +289,7 @@ namespace AlvoDex.TruckPuzzles
                 fireEnd = true;
                 yield return StartCoroutine(AudioManager.instance.playDialog(dialogues[7]));
                 engine.GetComponent<EngineOnScript>().trucktorGoHome();
-                fireTruckWhole.gameObject.GetComponent<Animator>().SetTrigger("Exit");
+                fireTruckWhole.GetComponent<Animator>().SetTrigger("Exit");
                 AudioManager.instance.PlaySFXClip(fireTruckSound, false);
                 yield return new WaitForSeconds(3f);
                 ChangeVolumeSetting(true);
@@ -323,7 +323,7 @@ namespace AlvoDex.TruckPuzzles
             }
             if (Time.time - lastFactorySetTime >= startHelpTime && hasSetCount != truckPieces.Length)
             {
-                fireTruckPartsPostions[toHelpIndex] = truckPieces[toHelpIndex].gameObject.transform.position;
+                fireTruckPartsPostions[toHelpIndex] = truckPieces[toHelpIndex].transform.position;
                 helpUserInFactory = true;
             }
         }
@@ -335,7 +335,7 @@ namespace AlvoDex.TruckPuzzles
             // is shown, with the table ice creams off during the dialogue.
             if(Time.time - timerForCakeIceHelpSound >= 10f)
             {
-                if(myIcecreamManager.gameObject.GetComponent<IcecreamManager>().Camera2.activeSelf == false)
+                if(myIcecreamManager.GetComponent<IcecreamManager>().Camera2.activeSelf == false)
                 {
                     setIcecreamColliders(false);
                     yield return StartCoroutine(AudioManager.instance.playDialog(dialogues[5]));
@@ -345,7 +345,7 @@ namespace AlvoDex.TruckPuzzles
             yield return new WaitForSeconds(0.5f);
             if (Time.time - timerForCakeIceHelpSound >= 10f)
             {
-                if (myIcecreamManager.gameObject.GetComponent<IcecreamManager>().Camera2.activeSelf == false)
+                if (myIcecreamManager.GetComponent<IcecreamManager>().Camera2.activeSelf == false)
                 {
                     setIcecreamColliders(false);
                     yield return StartCoroutine(AudioManager.instance.playDialog(dialogues[6]));
@@ -356,8 +356,8 @@ namespace AlvoDex.TruckPuzzles
 
         private void setIcecreamColliders(bool isActive)
         {
-            tableIcecreams[0].gameObject.GetComponent<Collider2D>().enabled = isActive;
-            tableIcecreams[1].gameObject.GetComponent<Collider2D>().enabled = isActive;
+            tableIcecreams[0].GetComponent<Collider2D>().enabled = isActive;
+            tableIcecreams[1].GetComponent<Collider2D>().enabled = isActive;
         }
 		
 		IEnumerator PlaySFX()
@@ -377,7 +377,7 @@ namespace AlvoDex.TruckPuzzles
             }
             if (truckKind == TruckKind.IcecreamTruck)
             {
-                myIcecreamManager.gameObject.SetActive(true);
+                myIcecreamManager.SetActive(true);
                 yield return StartCoroutine(AudioManager.instance.playDialog(dialogues[1]));
                 yield return StartCoroutine(AudioManager.instance.playDialog(dialogues[3]));
             }
@@ -418,7 +418,7 @@ namespace AlvoDex.TruckPuzzles
             // sized the array.
             for (int i = 0; i < woodPieces.Length; i++)
             {
-                fireTruckCorrectPositions[i] = woodPieces[i].gameObject.transform.position;
+                fireTruckCorrectPositions[i] = woodPieces[i].transform.position;
             }
         }
 	}

@@ -69,12 +69,12 @@ namespace AlvoDex.TruckPuzzles {
             }
 
             if (act1 != null) {
-                act1.gameObject.SetActive(false);
+                act1.SetActive(false);
             }
 
             if (woodPieces != null || woodPieces.Length != 0) {
                 foreach (GameObject wood in woodPieces) {
-                    wood.gameObject.SetActive(false);
+                    wood.SetActive(false);
                 }
             }
 
@@ -126,11 +126,11 @@ namespace AlvoDex.TruckPuzzles {
             // Each locked truck piece is counted once, guarded by hasCounted, and reparented under
             // the truck so the truck carries it once assembled.
             foreach (GameObject truckPart in truckPieces) {
-                var TD = truckPart.GetComponent<TruckDrag>();
-                if (TD.locked && !TD.hasCounted) {
+                var partDrag = truckPart.GetComponent<TruckDrag>();
+                if (partDrag.locked && !partDrag.hasCounted) {
                     partCounter++;
                     totalCount++;
-                    TD.hasCounted = true;
+                    partDrag.hasCounted = true;
                     truckPart.transform.SetParent(truck.transform);
                 }
             }
@@ -171,15 +171,15 @@ namespace AlvoDex.TruckPuzzles {
             // next phase.
             if (moveScroll) {
                 timer += Time.deltaTime;
-                Vector3 vector3 = new Vector3(scrollPositon.x, scrollPositon.y - scrollHeight, scrollPositon.z);
+                Vector3 scrollTarget = new Vector3(scrollPositon.x, scrollPositon.y - scrollHeight, scrollPositon.z);
                 // timer times lerpVelocity reaches 1 after 1/lerpVelocity seconds. With
                 // lerpVelocity 2 each move takes 0.5 s.
-                Scroll.transform.position = Vector3.Lerp(scrollPositon, vector3, timer * lerpVelocity);
+                Scroll.transform.position = Vector3.Lerp(scrollPositon, scrollTarget, timer * lerpVelocity);
 
-                if (Scroll.transform.position == vector3) {
+                if (Scroll.transform.position == scrollTarget) {
                     timer = 0;
                     moveScroll = false;
-                    scrollPositon = vector3;
+                    scrollPositon = scrollTarget;
                 }
             }
 
@@ -200,21 +200,21 @@ namespace AlvoDex.TruckPuzzles {
             // placeLimber is set by one limber and consumed in the same pass. The snap then
             // applies to whichever limber is being visited at that moment, and it uses the slot
             // for the current limberCount.
-            foreach (GameObject L in limbers) {
-                LimberDrag LD = L.GetComponent<LimberDrag>();
-                if (LD.locked && !LD.hasCounted) {
+            foreach (GameObject limber in limbers) {
+                LimberDrag limberDrag = limber.GetComponent<LimberDrag>();
+                if (limberDrag.locked && !limberDrag.hasCounted) {
                     limberCount++;
-                    LD.hasCounted = true;
+                    limberDrag.hasCounted = true;
                     placeLimber = true;
                 }
 
                 if (placeLimber) {
                     // Only x is snapped to the slot, so y and z keep the dropped position.
                     // limberCount is at least 1 here, which keeps the index in range.
-                    LD.gameObject.transform.position = new Vector3(limberRightPlaces[limberCount - 1].position.x,
-                        LD.gameObject.transform.position.y, LD.gameObject.transform.position.z);
-                    LD.gameObject.layer = 10;
-                    LD.gameObject.GetComponent<SpriteRenderer>().sortingOrder = 2;
+                    limberDrag.transform.position = new Vector3(limberRightPlaces[limberCount - 1].position.x,
+                        limberDrag.transform.position.y, limberDrag.transform.position.z);
+                    limberDrag.gameObject.layer = 10;
+                    limberDrag.GetComponent<SpriteRenderer>().sortingOrder = 2;
 
                     placeLimber = false;
                 }
@@ -231,20 +231,20 @@ namespace AlvoDex.TruckPuzzles {
             // start.
             if (resetLimbers) {
                 limberTimer += Time.deltaTime;
-                foreach (GameObject L in limbers) {
-                    LimberDrag LD = L.GetComponent<LimberDrag>();
-                    LD.gameObject.GetComponent<Rigidbody2D>().gravityScale = 0;
-                    LD.gameObject.layer = 8;
-                    LD.gameObject.GetComponent<SpriteRenderer>().sortingOrder = 8;
-                    LD.gameObject.transform.position = Vector3.Lerp(LD.gameObject.transform.position, LD.startPos,
+                foreach (GameObject limber in limbers) {
+                    LimberDrag limberDrag = limber.GetComponent<LimberDrag>();
+                    limberDrag.GetComponent<Rigidbody2D>().gravityScale = 0;
+                    limberDrag.gameObject.layer = 8;
+                    limberDrag.GetComponent<SpriteRenderer>().sortingOrder = 8;
+                    limberDrag.transform.position = Vector3.Lerp(limberDrag.transform.position, limberDrag.startPos,
                         limberTimer * 0.5f);
 
                     if (System.Array.TrueForAll(limbers, l => l.transform.position == l.GetComponent<LimberDrag>().startPos)) {
-                        foreach (GameObject L1 in limbers) {
-                            LimberDrag LD1 = L1.GetComponent<LimberDrag>();
+                        foreach (GameObject placedLimber in limbers) {
+                            LimberDrag placedDrag = placedLimber.GetComponent<LimberDrag>();
                             resetLimbers = false;
-                            LD1.locked = false;
-                            LD1.hasCounted = false;
+                            placedDrag.locked = false;
+                            placedDrag.hasCounted = false;
                             limberCount = 0;
                             limberTimer = 0;
                         }
@@ -262,8 +262,8 @@ namespace AlvoDex.TruckPuzzles {
             yield return StartCoroutine(AudioManager.instance.playDialog(dialogues[3]));
             yield return new WaitForSeconds(3f);
             for (int i = 0; i < limbers.Length; i++) {
-                limbers[i].gameObject.transform.parent = truckBody.gameObject.transform;
-                limbers[i].gameObject.transform.localScale = new Vector3(1, 1, 1);
+                limbers[i].transform.parent = truckBody.transform;
+                limbers[i].transform.localScale = new Vector3(1, 1, 1);
             }
             engine.GetComponent<EngineOnScript>().trucktorGoHome();
             yield return new WaitForSeconds(4.5f);
@@ -300,7 +300,7 @@ namespace AlvoDex.TruckPuzzles {
                 }
             }
             if (Time.time - lastFactorySetTime >= startHelpTime && hasSetCount != truckPieces.Length) {
-                tractorPartsPostions[toHelpIndex] = truckPieces[toHelpIndex].gameObject.transform.position;
+                tractorPartsPostions[toHelpIndex] = truckPieces[toHelpIndex].transform.position;
                 helpUserInFactory = true;
             }
         }
@@ -346,10 +346,9 @@ namespace AlvoDex.TruckPuzzles {
         }
 
         public void LoadHomeScene() {
-            string homeScene = homeSceneName;
-            if (!string.IsNullOrEmpty(homeScene)) {
+            if (!string.IsNullOrEmpty(homeSceneName)) {
                 ChangeVolumeSetting(true);
-                SceneManager.LoadScene(homeScene);
+                SceneManager.LoadScene(homeSceneName);
             }
         }
 
@@ -368,7 +367,7 @@ namespace AlvoDex.TruckPuzzles {
             // Correct positions are captured in Start, before any piece can move. The arrays hold
             // 13 entries, so woodPieces must not exceed 13.
             for (int i = 0; i < woodPieces.Length; i++) {
-                tractorTruckCorrectPositions[i] = woodPieces[i].gameObject.transform.position;
+                tractorTruckCorrectPositions[i] = woodPieces[i].transform.position;
             }
         }
     }
