@@ -45,19 +45,19 @@ public class bigIcecreamFraming : MonoBehaviour
         // For example, taps show frames 1 to 4 with sound. The tap at index 5 shows frame 5, hides
         // this object and enables the hood collider, without sound or advancing.
         if(sprIndex % eachFramesCount == 0){
-            BoxCollider2D boxColl2D = hoodGo.GetComponent<BoxCollider2D>();
+            BoxCollider2D hoodCollider = hoodGo.GetComponent<BoxCollider2D>();
             if(!isSetFalse){
                 
                 isSetFalse = true;
                 sprRenderer.sprite = icecreamFrames[sprIndex];
                 this.gameObject.SetActive(false);
-                boxColl2D.enabled = true;
+                hoodCollider.enabled = true;
                 }
             else{
                 
                 isSetFalse = false;                                
                 this.gameObject.SetActive(true);
-                boxColl2D.enabled = false;
+                hoodCollider.enabled = false;
 
             }
             

@@ -16,13 +16,13 @@ public class rabbitController : MonoBehaviour
         }
         if (bigIcecreamGo != null)
         {
-            bigIcecreamGo.gameObject.SetActive(true);
+            bigIcecreamGo.SetActive(true);
         }
         // Int Random.Range excludes 3, so the thanks dialog plays on about one tap in three.
         int rnd = Random.Range(0,3);
 
         if (rnd == 0 && tnxDialog != null) {
-            StartCoroutine(AlvoDex.Utility.AudioManager.instance.playDialog(tnxDialog));
+            StartCoroutine(AudioManager.instance.playDialog(tnxDialog));
         }
 
     }

@@ -16,8 +16,8 @@ public class rabbitIcecreamAudio : MonoBehaviour
             isOpen = true;
             // The frame index from bigIcecreamFraming picks the clip: 0 to 4 plays the yellow
             // line, 5 to 9 the blue one, and any other index plays nothing.
-            int ind = BigIceCreamGO.GetComponent<bigIcecreamFraming>().getFrameIndex();
-            StartCoroutine(playClip(ind));
+            int frameIndex = BigIceCreamGO.GetComponent<bigIcecreamFraming>().getFrameIndex();
+            StartCoroutine(playClip(frameIndex));
         }
         else
         {

@@ -99,15 +99,15 @@ namespace AlvoDex.TruckPuzzles
             //این بخش مربوط به نمایش کارت داخل شاپ می‌باشد
             if (trashes != null)
             {
-                foreach (var _trash in trashes)
+                foreach (var trash in trashes)
                 {
-                    var _scrollDrag = _trash.GetComponent<TruckDrag>();
+                    var trashDrag = trash.GetComponent<TruckDrag>();
                     // hasCounted makes each locked trash card trigger the return to the shop only
                     // once.
-                    if (_scrollDrag.locked == true && _scrollDrag.hasCounted == false)
+                    if (trashDrag.locked == true && trashDrag.hasCounted == false)
                     {
                         backToShop = true;
-                        _scrollDrag.hasCounted = true;
+                        trashDrag.hasCounted = true;
                     }
                 }
             }
@@ -184,13 +184,13 @@ namespace AlvoDex.TruckPuzzles
             }
         }
 
-        public void GoToTrash(int helper)
+        public void GoToTrash(int icecreamNumber)
         {
             // Moving lastTrashTime away from firstTrashSetTime permanently stops the
             // cake/ice-cream hint.
             lastTrashTime = Time.time;
             enableHelpUser = false;
-            whichIcecream = helper;
+            whichIcecream = icecreamNumber;
             setIcecreamsColliderEnabled(false);
             StartCoroutine(TrashHelper());
         }
