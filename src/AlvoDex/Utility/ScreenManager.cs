@@ -137,25 +137,25 @@ namespace AlvoDex.Utility
                 {
                     // The widest screens only nudge the pieces left and up. They get no rescale
                     // and no roller swap.
-                    foreach (var el in pieces)
+                    foreach (var piece in pieces)
                     {
-                        el.transform.position = new Vector3(el.transform.position.x - .55f, el.transform.position.y + .35f, el.transform.position.z);
+                        piece.transform.position = new Vector3(piece.transform.position.x - .55f, piece.transform.position.y + .35f, piece.transform.position.z);
                     }
                 }
                 else if (resolution >= 1.7f && resolution <= 1.8f)
                 {
-                    foreach (var el in pieces)
+                    foreach (var piece in pieces)
                     {
                         // At about 16:9 the pieces are raised 0.35 units without any horizontal
                         // shift.
-                        el.transform.position = new Vector3(el.transform.position.x, el.transform.position.y + .35f, el.transform.position.z);
+                        piece.transform.position = new Vector3(piece.transform.position.x, piece.transform.position.y + .35f, piece.transform.position.z);
                     }
                 }
                 else if (resolution >= 2f && resolution <= 2.1)
                 {
-                    foreach (var el in pieces)
+                    foreach (var piece in pieces)
                     {
-                        el.transform.position = new Vector3(el.transform.position.x -0.5f, el.transform.position.y + .35f, el.transform.position.z);
+                        piece.transform.position = new Vector3(piece.transform.position.x -0.5f, piece.transform.position.y + .35f, piece.transform.position.z);
                     }
                 }
             }
@@ -292,7 +292,7 @@ namespace AlvoDex.Utility
                 roller1.SetActive(false);
             }
             //factory start
-            factoryTruck.transform.position = factoryTruckRightPlace.transform.position;
+            factoryTruck.transform.position = factoryTruckRightPlace.position;
 
             // Trucktor stays exactly on factoryTruckRightPlace. Other kinds sit 0.75 world units
             // to its right.
@@ -301,7 +301,7 @@ namespace AlvoDex.Utility
                 factoryTruck.transform.position = new Vector3(factoryTruck.transform.position.x+.75f, factoryTruck.transform.position.y, factoryTruck.transform.position.z);
             }
 
-            factoryTruckWood.transform.position = factoryTruckRightPlace.transform.position;
+            factoryTruckWood.transform.position = factoryTruckRightPlace.position;
 
             if (manager.truckKind != TruckKind.Trucktor)
             {
@@ -399,8 +399,8 @@ namespace AlvoDex.Utility
         /// </summary>
         private void AlignGoat(float[] goatAct1Ind,float[] basketsInd, List<float[]> basketsAct3Ind)
         {
-            GoatAct1.gameObject.transform.localScale = new Vector3(GoatAct1.gameObject.transform.localScale.x* goatAct1Ind[0], GoatAct1.gameObject.transform.localScale.y * goatAct1Ind[0], GoatAct1.gameObject.transform.localScale.z);
-            GoatAct1.gameObject.transform.localPosition = new Vector3(GoatAct1.gameObject.transform.localPosition.x + goatAct1Ind[1], GoatAct1.gameObject.transform.localPosition.y + goatAct1Ind[2], GoatAct1.gameObject.transform.localPosition.z);
+            GoatAct1.transform.localScale = new Vector3(GoatAct1.transform.localScale.x* goatAct1Ind[0], GoatAct1.transform.localScale.y * goatAct1Ind[0], GoatAct1.transform.localScale.z);
+            GoatAct1.transform.localPosition = new Vector3(GoatAct1.transform.localPosition.x + goatAct1Ind[1], GoatAct1.transform.localPosition.y + goatAct1Ind[2], GoatAct1.transform.localPosition.z);
 
             for (int i = 0; i < 3; i++)
             {
@@ -449,14 +449,14 @@ namespace AlvoDex.Utility
         /// </summary>
         private void AlignDonkey(float[] donkeyInd, float[] sunInd, float[] utilsInd)
         {
-            Donkey.gameObject.transform.localScale = new Vector3(Donkey.gameObject.transform.localScale.x*donkeyInd[0], Donkey.gameObject.transform.localScale.y * donkeyInd[0], Donkey.gameObject.transform.localScale.z);
-            Donkey.gameObject.transform.localPosition = new Vector3(Donkey.gameObject.transform.localPosition.x + donkeyInd[1], Donkey.gameObject.transform.localPosition.y + donkeyInd[1], Donkey.gameObject.transform.localPosition.z);
+            Donkey.transform.localScale = new Vector3(Donkey.transform.localScale.x*donkeyInd[0], Donkey.transform.localScale.y * donkeyInd[0], Donkey.transform.localScale.z);
+            Donkey.transform.localPosition = new Vector3(Donkey.transform.localPosition.x + donkeyInd[1], Donkey.transform.localPosition.y + donkeyInd[1], Donkey.transform.localPosition.z);
 
-            Sun.gameObject.transform.localScale = new Vector3(Sun.gameObject.transform.localScale.x* sunInd[0], Sun.gameObject.transform.localScale.y * sunInd[0], Sun.gameObject.transform.localScale.z);
-            Sun.gameObject.transform.localPosition = new Vector3(Sun.gameObject.transform.localPosition.x + sunInd[1], Sun.gameObject.transform.localPosition.y + sunInd[1], Sun.gameObject.transform.localPosition.z);
+            Sun.transform.localScale = new Vector3(Sun.transform.localScale.x* sunInd[0], Sun.transform.localScale.y * sunInd[0], Sun.transform.localScale.z);
+            Sun.transform.localPosition = new Vector3(Sun.transform.localPosition.x + sunInd[1], Sun.transform.localPosition.y + sunInd[1], Sun.transform.localPosition.z);
 
-            Utils.gameObject.transform.localScale = new Vector3(Utils.gameObject.transform.localScale.x * utilsInd[0], Utils.gameObject.transform.localScale.y * utilsInd[0], Utils.gameObject.transform.localScale.z);
-            Utils.gameObject.transform.localPosition = new Vector3(Utils.gameObject.transform.localPosition.x + utilsInd[1], Utils.gameObject.transform.localPosition.y + utilsInd[1], Utils.gameObject.transform.localPosition.z);
+            Utils.transform.localScale = new Vector3(Utils.transform.localScale.x * utilsInd[0], Utils.transform.localScale.y * utilsInd[0], Utils.transform.localScale.z);
+            Utils.transform.localPosition = new Vector3(Utils.transform.localPosition.x + utilsInd[1], Utils.transform.localPosition.y + utilsInd[1], Utils.transform.localPosition.z);
 
         }
         #endregion
