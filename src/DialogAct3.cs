@@ -5,10 +5,10 @@ public class DialogAct3 : MonoBehaviour
     public float times=1;
     public SpriteRenderer sp;
     public GameObject dialog;
-    Color temp;
+    Color startColor;
     void Start()
     {
-        temp = sp.color;
+        startColor = sp.color;
     }
 
     // Update is called once per frame
@@ -18,13 +18,13 @@ public class DialogAct3 : MonoBehaviour
         // two seconds. The dialog shows only during the fade.
         if (times > 0)
         {
-            sp.color = new Color(temp.r, temp.g, temp.b, times);
+            sp.color = new Color(startColor.r, startColor.g, startColor.b, times);
             times -= Time.deltaTime/2;
             dialog.SetActive(true);
         }
         else
         {
-            dialog.gameObject.SetActive(false);
+            dialog.SetActive(false);
         }
     }
 }

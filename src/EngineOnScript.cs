@@ -74,22 +74,22 @@ public class EngineOnScript : MonoBehaviour
     IEnumerator turnOnLights()
     {
 
-        if (lights != null) foreach (GameObject x in lights)
+        if (lights != null) foreach (GameObject lamp in lights)
             {
-                x.gameObject.GetComponent<SpriteRenderer>().enabled = true;
+                lamp.GetComponent<SpriteRenderer>().enabled = true;
             }
         // Lights stay on for 7 seconds. The collider is then re-enabled so the truck can be tapped
         // again.
         yield return new WaitForSeconds(7);
-        if (lights != null ) foreach (GameObject x in lights)
+        if (lights != null ) foreach (GameObject lamp in lights)
             {
-                x.gameObject.GetComponent<SpriteRenderer>().enabled = false;
+                lamp.GetComponent<SpriteRenderer>().enabled = false;
             }
         m_Collider.enabled = true;
         AudioManager.instance.StopSFXClip();
 
     }
-    IEnumerator moveTruckToward(GameObject tempTarget)
+    IEnumerator moveTruckToward(GameObject target)
     {
         if (myType is EngineType.Trucktor && truck.GetComponent<Animator>() != null)
 
@@ -101,14 +101,14 @@ public class EngineOnScript : MonoBehaviour
         // Moves in 140 equal steps. Each position is target minus i steps, down to the target
         // itself. From x 0 to target 14, step is 0.1 and the truck stops at 14.
         float frameCount = 140;
-        float step = (tempTarget.gameObject.transform.localPosition.x - truck.gameObject.transform.localPosition.x) / frameCount;
+        float step = (target.transform.localPosition.x - truck.transform.localPosition.x) / frameCount;
 
 
 
         for (int i = (int)frameCount; i >= 0; i--)
         {
 
-            truck.gameObject.transform.localPosition = new Vector3(tempTarget.gameObject.transform.localPosition.x - i * step, truck.gameObject.transform.localPosition.y, truck.gameObject.transform.localPosition.z);
+            truck.transform.localPosition = new Vector3(target.transform.localPosition.x - i * step, truck.transform.localPosition.y, truck.transform.localPosition.z);
 
             // Each wait is TruckMoveTime/140, about 0.022 s at 3.1. A wait lasts at least one
             // frame, so below about 45 fps the drive takes longer than TruckMoveTime.

@@ -36,9 +36,9 @@ public class LimbersDragManager : MonoBehaviour
         // Logs stay unclickable for six seconds after the scene starts; then every click target is
         // shown and unlocked logs get their colliders back.
         yield return new WaitForSeconds(6.0f);
-        for (int cI = 0; cI < 4; cI++)
+        for (int i = 0; i < 4; i++)
         {
-            limberClick[cI].SetActive(true);
+            limberClick[i].SetActive(true);
         }
 
         SetColiderActive();
@@ -47,19 +47,19 @@ public class LimbersDragManager : MonoBehaviour
 
     public void SetColider(int index)
     {
-        for (int cI = 0; cI < limberes.Length; cI++)
+        for (int i = 0; i < limberes.Length; i++)
         {
-            limberes[cI].GetComponent<BoxCollider2D>().enabled = false;
+            limberes[i].GetComponent<BoxCollider2D>().enabled = false;
         }
         limberes[index].GetComponent<BoxCollider2D>().enabled = true;
     }
     public void SetColiderActive()
     {
-        for (int cI = 0; cI < limberes.Length; cI++)
+        for (int i = 0; i < limberes.Length; i++)
         {
-            if (limberes[cI].GetComponent<LimberDrag>().locked == false)
+            if (limberes[i].GetComponent<LimberDrag>().locked == false)
             {
-                limberes[cI].GetComponent<BoxCollider2D>().enabled = true;
+                limberes[i].GetComponent<BoxCollider2D>().enabled = true;
             }
         }
     }
@@ -68,10 +68,10 @@ public class LimbersDragManager : MonoBehaviour
     {
         // limberspos has four slots, so a count outside 0 to 3 leaves the log where it is.
         if (TRM.limberCount < 4 && TRM.limberCount > -1)
-            StartCoroutine(Falllimber(500, limberspos[TRM.limberCount].transform.position, limberes[index]));
+            StartCoroutine(FallLimber(500, limberspos[TRM.limberCount].transform.position, limberes[index]));
     }
 
-    IEnumerator Falllimber(float speed, Vector3 endPos, GameObject limber)
+    IEnumerator FallLimber(float speed, Vector3 endPos, GameObject limber)
     {
         //distance to be considered close enough
         float closeEnough = 2f;
@@ -101,41 +101,41 @@ public class LimbersDragManager : MonoBehaviour
         audioSource1.loop = true;
         Mask.GetComponent<Image>().enabled = true;
         limberClick[index].SetActive(false);
-        StartCoroutine(mashichinStart(index));
+        StartCoroutine(RunMachine(index));
     }
 
 
     #region mashin
-    IEnumerator mashichinStart(int index)
+    IEnumerator RunMachine(int index)
     {
         float movingTime = 1;
         // Subtracting a downward unit vector puts the machine one unit above the log.
-        Vector3 temp = Vector3.up * -1f;
+        Vector3 machineOffset = Vector3.up * -1f;
         limberes[index].GetComponent<SpriteRenderer>().sortingOrder = 18;
         audioSource1.Play();
-        yield return StartCoroutine(moveObjectTo(machin, limberes[index].transform.position - temp, movingTime));
-        machin.transform.position = limberes[index].transform.position - temp;
+        yield return StartCoroutine(moveObjectTo(machin, limberes[index].transform.position - machineOffset, movingTime));
+        machin.transform.position = limberes[index].transform.position - machineOffset;
         audioSource1.Stop();
-        temp = Vector3.up * -1.1f;
+        machineOffset = Vector3.up * -1.1f;
         // Parenting makes the log ride with the machine while it is lifted; it is reparented back
         // before the drop.
         limberes[index].transform.parent = machin.transform;
         // Hovers over the target slot's x at the fixed height of uppos.
-        Vector3 upposFix = new Vector3(limberspos[TRM.limberCount].transform.position.x, uppos.transform.position.y, uppos.transform.position.z);
+        Vector3 liftPosition = new Vector3(limberspos[TRM.limberCount].transform.position.x, uppos.transform.position.y, uppos.transform.position.z);
         // Toggles rather than sets, so the second toggle below returns the animator to its
         // previous state.
         machinAnime.SetBool("Start", !machinAnime.GetBool("Start"));
         audioSource1.Play();
         yield return new WaitForSeconds(1.5f);
-        yield return StartCoroutine(moveObjectTo(machin, upposFix - temp, movingTime));
-        machin.transform.position = upposFix - temp;
+        yield return StartCoroutine(moveObjectTo(machin, liftPosition - machineOffset, movingTime));
+        machin.transform.position = liftPosition - machineOffset;
         audioSource1.Stop();
         machinAnime.SetBool("Start", !machinAnime.GetBool("Start"));
         limberes[index].transform.parent = this.transform;
         yield return new WaitForSeconds(.5f);
         audioSource1.Play();
         // Not awaited, so the log falls while the machine drives back.
-        StartCoroutine(Falllimber(100, limberspos[TRM.limberCount].transform.position, limberes[index]));
+        StartCoroutine(FallLimber(100, limberspos[TRM.limberCount].transform.position, limberes[index]));
         // Locked logs are skipped when colliders are re-enabled.
         limberes[index].GetComponent<LimberDrag>().locked = true;
         limberes[index].GetComponent<LimberDrag>().spRenderer.sortingOrder = limberes[index].GetComponent<LimberDrag>().startSortingOrder;
@@ -147,14 +147,14 @@ public class LimbersDragManager : MonoBehaviour
         Mask.GetComponent<Image>().enabled = false;
     }
 
-    IEnumerator moveObjectTo(GameObject limber, Vector3 rightPosition, float movingTime)
+    IEnumerator moveObjectTo(GameObject movedObject, Vector3 targetPosition, float movingTime)
     {
         // The step is computed once, giving 30 equal moves. With movingTime 1 each wait is about
         // 0.033 s. Callers set the final position afterwards to remove drift.
-        Vector3 step = (rightPosition - limber.transform.position) / 30;
+        Vector3 step = (targetPosition - movedObject.transform.position) / 30;
         for (int i = 0; i < 30; i++)
         {
-            limber.transform.position += step;
+            movedObject.transform.position += step;
             yield return new WaitForSeconds(movingTime / 30);
         }
     }
@@ -165,10 +165,10 @@ public class LimbersDragManager : MonoBehaviour
     public void Reset()
     {
 
-        for (int cI = 0; cI < 4; cI++)
+        for (int i = 0; i < 4; i++)
         {
-            limberBoxObj[cI].SetActive(true);
-            limberClick[cI].SetActive(true);
+            limberBoxObj[i].SetActive(true);
+            limberClick[i].SetActive(true);
         }
     }
 

@@ -39,12 +39,12 @@ public class OnDragRotate : MonoBehaviour
 
         if (Input.touchCount > 0 && OnTouchRotate.Instance.rotated)
         {
-            float threshold = 0.09f;
-            var touchCoordinates = Input.GetTouch(0);
-            var touchWorldCoordinates = Camera.main.ScreenToWorldPoint(touchCoordinates.position);
+            float degreesPerPixel = 0.09f;
+            var touch = Input.GetTouch(0);
+            var touchWorldCoordinates = Camera.main.ScreenToWorldPoint(touch.position);
             touchWorldCoordinates.z = 0;
 
-            switch (touchCoordinates.phase)
+            switch (touch.phase)
             {
                 case TouchPhase.Began:
                     // Drag starts only if the first touch begins on this collider.
@@ -62,13 +62,13 @@ public class OnDragRotate : MonoBehaviour
                         // Each pixel of vertical drag turns 0.09 degrees, so 100 px gives 9
                         // degrees. The angle is mapped into -180 to 180 to compare with the
                         // limits.
-                        float expectedRotation = (localRotation.z + threshold * touchCoordinates.deltaPosition.y) % 360;
+                        float expectedRotation = (localRotation.z + degreesPerPixel * touch.deltaPosition.y) % 360;
                         if (expectedRotation > 180){
                             expectedRotation -= 360;
                         }
                         // A move that would leave the limits is dropped, not clamped.
                         if (expectedRotation < maxZ && expectedRotation > minZ){
-                            localRotation.z += threshold * touchCoordinates.deltaPosition.y;
+                            localRotation.z += degreesPerPixel * touch.deltaPosition.y;
                             this.gameObject.transform.localEulerAngles = localRotation;
                         }        
                     }                 

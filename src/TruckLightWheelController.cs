@@ -45,12 +45,12 @@ public class TruckLightWheelController : MonoBehaviour
     void initializeSprites()
     {
         if (lightHalo != null)
-            lightHalo.gameObject.GetComponent<SpriteRenderer>().enabled = false;
+            lightHalo.GetComponent<SpriteRenderer>().enabled = false;
         if (functionController == truckLightType.redLight && backLightHalo.Length != 0)
         {
             for (int i = 0; i < backLightHalo.Length; i++)
             {
-                backLightHalo[i].gameObject.GetComponent<SpriteRenderer>().enabled = false;
+                backLightHalo[i].GetComponent<SpriteRenderer>().enabled = false;
             }
         }
     }
@@ -127,12 +127,12 @@ public class TruckLightWheelController : MonoBehaviour
 
         if (lightState == 0)
         {
-            lightHalo.gameObject.GetComponent<SpriteRenderer>().enabled = true;
+            lightHalo.GetComponent<SpriteRenderer>().enabled = true;
             if (backLightHalo.Length != 0)
             {
                 for (int i = 0; i < backLightHalo.Length; i++)
                 {
-                    backLightHalo[i].gameObject.GetComponent<SpriteRenderer>().enabled = true;
+                    backLightHalo[i].GetComponent<SpriteRenderer>().enabled = true;
                 }
             }
         }
@@ -142,12 +142,12 @@ public class TruckLightWheelController : MonoBehaviour
             // started.
             for (int i = 0; i < 17; i++)
             {
-                lightHalo.gameObject.GetComponent<SpriteRenderer>().enabled = !lightHalo.gameObject.GetComponent<SpriteRenderer>().enabled;
+                lightHalo.GetComponent<SpriteRenderer>().enabled = !lightHalo.GetComponent<SpriteRenderer>().enabled;
                 if (backLightHalo.Length != 0)
                 {
                     for (int j = 0; j < backLightHalo.Length; j++)
                     {
-                        backLightHalo[j].gameObject.GetComponent<SpriteRenderer>().enabled = !backLightHalo[j].gameObject.GetComponent<SpriteRenderer>().enabled;
+                        backLightHalo[j].GetComponent<SpriteRenderer>().enabled = !backLightHalo[j].GetComponent<SpriteRenderer>().enabled;
                     }
 
                 }
@@ -156,12 +156,12 @@ public class TruckLightWheelController : MonoBehaviour
         }
         else
         {
-            lightHalo.gameObject.GetComponent<SpriteRenderer>().enabled = false;
+            lightHalo.GetComponent<SpriteRenderer>().enabled = false;
             if (backLightHalo.Length != 0)
             {
                 for (int i = 0; i < backLightHalo.Length; i++)
                 {
-                    backLightHalo[i].gameObject.GetComponent<SpriteRenderer>().enabled = false;
+                    backLightHalo[i].GetComponent<SpriteRenderer>().enabled = false;
                 }
 
             }

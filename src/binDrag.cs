@@ -106,14 +106,14 @@ public class binDrag : DragParent
                             rightPlaceIndex++;
                             // Hides the target just filled, which is at index - 1 after the
                             // increment.
-                            rightPlace[rightPlaceIndex-1].gameObject.SetActive(false);
+                            rightPlace[rightPlaceIndex-1].SetActive(false);
                             // After the first placement every bin, including this one, is locked
                             // until something calls unlockDrag.
                             if (rightPlaceIndex == 1)
                              {
                                
-                                 foreach (binDrag bD in drags)    
-                                    { bD.locked = true;
+                                 foreach (binDrag bin in drags)    
+                                    { bin.locked = true;
                                         
                                     }
                                  doEmpty = true;
@@ -123,9 +123,9 @@ public class binDrag : DragParent
                                 // locked because its index is now 2.
                                 if (rightPlaceIndex >= 2)
                                     {
-                                    foreach (binDrag bD in drags)
+                                    foreach (binDrag bin in drags)
                                         {
-                                            bD.unlockDrag();
+                                            bin.unlockDrag();
                                         }
                                    
                                     locked = true;

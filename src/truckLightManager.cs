@@ -75,7 +75,7 @@ public class truckLightManager : MonoBehaviour
     {
         if (lightState == 0)
         {
-            lightHalo.gameObject.SetActive(true);
+            lightHalo.SetActive(true);
         }
         else if (lightState == 1)
         {
@@ -85,14 +85,14 @@ public class truckLightManager : MonoBehaviour
             // An odd toggle count leaves the halo in the opposite state from where it started.
             for (int i = 0; i < 17; i++)
             {
-                lightHalo.gameObject.SetActive(!lightHalo.gameObject.activeSelf);
+                lightHalo.SetActive(!lightHalo.activeSelf);
                 yield return new WaitForSeconds(0.5f);
             }
             light_collider.enabled = true;
         }
         else
         {
-            lightHalo.gameObject.SetActive(false);
+            lightHalo.SetActive(false);
         }
 
         lightState += 1;

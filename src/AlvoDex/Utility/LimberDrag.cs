@@ -175,7 +175,7 @@ namespace AlvoDex.Utility
                                 else
                                 {
                                     // Returns at 500 units per second instead of jumping back.
-                                    StartCoroutine(Falllimber(500, startPos));
+                                    StartCoroutine(FallLimber(500, startPos));
                                     spRenderer.sortingOrder = startSortingOrder;
                                     playNoNoSound();
                                 }
@@ -194,7 +194,7 @@ namespace AlvoDex.Utility
         /// Moves toward endPos each frame and jumps to it once within 2 units, e.g. a piece 10
         /// units away at 500 units per second finishes in about one frame.
         /// </summary>
-        IEnumerator Falllimber(float speed, Vector3 endPos)
+        IEnumerator FallLimber(float speed, Vector3 endPos)
         {
             float closeEnough = 2.0f;
             // Calculate initial vector to travel (we will need this later)

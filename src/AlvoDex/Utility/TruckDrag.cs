@@ -293,12 +293,12 @@ namespace AlvoDex.Utility
             {
                 // Each slot needs a rightPlaceController; the first unlocked slot within the
                 // offsets is taken and locked so no other piece can fill it.
-                if (!multipleRightPlaces[i].gameObject.GetComponent<rightPlaceController>().locked && 
+                if (!multipleRightPlaces[i].GetComponent<rightPlaceController>().locked && 
                     Mathf.Abs(transform.position.x - multipleRightPlaces[i].transform.position.x) <= offsetX &&
                     Mathf.Abs(transform.position.y - multipleRightPlaces[i].transform.position.y) <= offsetY)
                 {
-                    multipleRightPlaces[i].gameObject.GetComponent<rightPlaceController>().locked = true;
-                    rightPosition = multipleRightPlaces[i].gameObject.transform.position;
+                    multipleRightPlaces[i].GetComponent<rightPlaceController>().locked = true;
+                    rightPosition = multipleRightPlaces[i].transform.position;
                     return true;
                 }
             }
