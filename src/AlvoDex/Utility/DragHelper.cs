@@ -34,7 +34,7 @@ namespace AlvoDex.Utility
             if (isBlinking) yield break;
             else isBlinking = true;
 
-            inRightPlace.gameObject.SetActive(true);
+            inRightPlace.SetActive(true);
             SpriteRenderer tmpSpr = inRightPlace.GetComponent<SpriteRenderer>();
             Color tmpColor = tmpSpr.GetComponent<SpriteRenderer>().color;
 
@@ -62,7 +62,7 @@ namespace AlvoDex.Utility
             {
                 tmpColor.a = 1f;
                 tmpSpr.GetComponent<SpriteRenderer>().color = tmpColor;
-                if (!this.gameObject.GetComponent<ColoringTurkey>().colored) inRightPlace.gameObject.SetActive(false);
+                if (!this.gameObject.GetComponent<ColoringTurkey>().colored) inRightPlace.SetActive(false);
             }
             isBlinking = false;
         }

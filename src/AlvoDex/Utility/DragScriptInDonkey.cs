@@ -58,7 +58,7 @@ namespace AlvoDex.Utility
             }
             else
             {
-                rightPosition = rightPlace.gameObject.transform.position;
+                rightPosition = rightPlace.transform.position;
             }
             rigidBody = GetComponent<Rigidbody2D>();
             if (rigidBody == null) rigidBody = this.gameObject.AddComponent<Rigidbody2D>();
@@ -162,19 +162,19 @@ namespace AlvoDex.Utility
             float SetYpos = 0f;
             // Both checks in an axis can pass; the later one wins, so when within 0.5 the result
             // is +0.3. Example: item 0.2 right of the head gets x +0.3.
-            if (transform.position.x - donkeyHead.gameObject.transform.position.x < 0.5f)
+            if (transform.position.x - donkeyHead.transform.position.x < 0.5f)
             {
                 SetXpos = -0.3f;
             }
-            if (donkeyHead.gameObject.transform.position.x - transform.position.x < 0.5f)
+            if (donkeyHead.transform.position.x - transform.position.x < 0.5f)
             {
                 SetXpos = 0.3f;
             }
-            if (transform.position.y - donkeyHead.gameObject.transform.position.y < 0.5f)
+            if (transform.position.y - donkeyHead.transform.position.y < 0.5f)
             {
                 SetYpos = -0.3f;
             }
-            if (donkeyHead.gameObject.transform.position.y - transform.position.y < 0.5f)
+            if (donkeyHead.transform.position.y - transform.position.y < 0.5f)
             {
                 SetYpos = 0.3f;
             }

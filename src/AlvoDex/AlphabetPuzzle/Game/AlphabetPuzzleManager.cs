@@ -312,14 +312,14 @@ namespace AlvoDex.AlphabetPuzzle.Game
                 m_Timer = 0;
                 m_Timer += Time.deltaTime;
 
-                Vector3 presentPosScentence = scentence.gameObject.transform.position;
-                Vector3 newPosScentence = new Vector3(scentence.gameObject.transform.position.x, -0.6f,scentence.gameObject.transform.position.z);
+                Vector3 presentPosScentence = scentence.transform.position;
+                Vector3 newPosScentence = new Vector3(scentence.transform.position.x, -0.6f,scentence.transform.position.z);
 
-                scentence.gameObject.transform.position = Vector3.Lerp(presentPosScentence, newPosScentence, m_Timer * lerpSpeed * 5);
+                scentence.transform.position = Vector3.Lerp(presentPosScentence, newPosScentence, m_Timer * lerpSpeed * 5);
 
                 // The move ends within 0.2 units of the target, because the fixed-fraction lerp
                 // only approaches y = -0.6 and would take very long to reach it exactly.
-                if (scentence.gameObject.transform.position.y >= newPosScentence.y - 0.2f)
+                if (scentence.transform.position.y >= newPosScentence.y - 0.2f)
                 {
                     moveScentence = false;
 
@@ -483,9 +483,9 @@ namespace AlvoDex.AlphabetPuzzle.Game
                 m_Timer += Time.deltaTime;
                 // Gravity is turned off so the revealed word does not fall while it fades in and
                 // is spoken.
-                CompleteWord.gameObject.GetComponent<Rigidbody2D>().gravityScale = 0;
+                CompleteWord.GetComponent<Rigidbody2D>().gravityScale = 0;
 
-                CompleteWord.gameObject.GetComponent<AlvoDex.Utility.DragScript>().enabled = false;
+                CompleteWord.GetComponent<AlvoDex.Utility.DragScript>().enabled = false;
 
                 CompleteWord.SetActive(true);
 
@@ -580,16 +580,16 @@ namespace AlvoDex.AlphabetPuzzle.Game
                     m_Timer = 0;
                     m_Timer += Time.deltaTime;
 
-                    Vector3 pastPos = scentence.gameObject.transform.position;
-                    Vector3 pastScale = scentence.gameObject.transform.localScale;
+                    Vector3 pastPos = scentence.transform.position;
+                    Vector3 pastScale = scentence.transform.localScale;
 
-                    Vector3 newPos = new Vector3(scentence.gameObject.transform.position.x, -4.74f, scentence.gameObject.transform.position.z);
+                    Vector3 newPos = new Vector3(scentence.transform.position.x, -4.74f, scentence.transform.position.z);
                     Vector3 newScale = new Vector3(0.6f, 0.6f, 0.6f);
 
-                    scentence.gameObject.transform.position = Vector3.Lerp(pastPos, newPos, m_Timer * lerpSpeed * 5);
-                    scentence.gameObject.transform.localScale = Vector3.Lerp(pastScale, newScale, m_Timer * lerpSpeed * 5);
+                    scentence.transform.position = Vector3.Lerp(pastPos, newPos, m_Timer * lerpSpeed * 5);
+                    scentence.transform.localScale = Vector3.Lerp(pastScale, newScale, m_Timer * lerpSpeed * 5);
 
-                    if (scentence.gameObject.transform.position.y <= newPos.y + 0.2f)
+                    if (scentence.transform.position.y <= newPos.y + 0.2f)
                     {
                         StartCoroutine(ReadTheScentence());
 
@@ -779,13 +779,13 @@ namespace AlvoDex.AlphabetPuzzle.Game
 
         void ActiveWords()
         {
-            CompleteWord.gameObject.GetComponent<AlvoDex.Utility.DragScript>().enabled = true;
+            CompleteWord.GetComponent<AlvoDex.Utility.DragScript>().enabled = true;
 
             if (otherWords.Length > 0)
             {
                foreach (GameObject word in otherWords)
                 {
-                    word.gameObject.GetComponent<AlvoDex.Utility.DragScript>().enabled = true;
+                    word.GetComponent<AlvoDex.Utility.DragScript>().enabled = true;
                 }
             }
             StartCoroutine(GetWordRightPlace());
@@ -953,7 +953,7 @@ namespace AlvoDex.AlphabetPuzzle.Game
 
             pauseMenu.SetActive(false);
 
-            pauseButton.gameObject.SetActive(false);
+            pauseButton.SetActive(false);
 
             starsPanel.SetActive(false);
 

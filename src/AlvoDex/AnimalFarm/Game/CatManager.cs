@@ -78,9 +78,9 @@ namespace AlvoDex.AnimalFarm.Game
         private void Awake()
         {
             if (act1 != null)
-                act1.gameObject.SetActive(true);
+                act1.SetActive(true);
             if (act2 != null)
-                act2.gameObject.SetActive(false);
+                act2.SetActive(false);
             completeMouse.SetActive(false);
             activePart = null;
             tryStartTime = Time.time;
@@ -103,14 +103,14 @@ namespace AlvoDex.AnimalFarm.Game
             for (var i = 0; i < yarn.Length; i++)
             {
                 yarn[i].SetActive(false);
-                firstPositions[i] = yarn[i].gameObject.transform.position;
+                firstPositions[i] = yarn[i].transform.position;
             }
             for (var i = 0; i < mouse.Length; i++)
             {
                 mouse[i].SetActive(false);
                 // Mice are offset by 3 so they follow the yarn. Seven mice reach slot 9, the last
                 // of the 10 slots, so an eighth mouse would throw IndexOutOfRange.
-                firstPositions[i + 3] = mouse[i].gameObject.transform.position;
+                firstPositions[i + 3] = mouse[i].transform.position;
             }
             SettingScript.Instance.Reset();
 
@@ -158,17 +158,17 @@ namespace AlvoDex.AnimalFarm.Game
                 UpdateActivePart(0);
                 // This needs both locked and hasCounted. The counting loop below sets hasCounted
                 // in the same frame, so the next part is revealed one frame after the lock.
-                if (yarn[0].gameObject.GetComponent<DragScriptInCat>().locked && yarn[0].gameObject.GetComponent<DragScriptInCat>().hasCounted)
+                if (yarn[0].GetComponent<DragScriptInCat>().locked && yarn[0].GetComponent<DragScriptInCat>().hasCounted)
                 {
                     yarn[1].SetActive(true);
                     // active part is yarn[1]
                     UpdateActivePart(1);
-                    if (yarn[1].gameObject.GetComponent<DragScriptInCat>().locked && yarn[1].gameObject.GetComponent<DragScriptInCat>().hasCounted)
+                    if (yarn[1].GetComponent<DragScriptInCat>().locked && yarn[1].GetComponent<DragScriptInCat>().hasCounted)
                     {
                         yarn[2].SetActive(true);
                         // active part is yarn[2]
                         UpdateActivePart(2);
-                        if (yarn[2].gameObject.GetComponent<DragScriptInCat>().locked && yarn[2].gameObject.GetComponent<DragScriptInCat>().hasCounted)
+                        if (yarn[2].GetComponent<DragScriptInCat>().locked && yarn[2].GetComponent<DragScriptInCat>().hasCounted)
                         {
                             // Clearing the flag stops the nested checks. Dropping the active part
                             // also stops the help hint once all yarn is placed.
@@ -184,37 +184,37 @@ namespace AlvoDex.AnimalFarm.Game
                 mouse[0].SetActive(true);
                 // active part is mouse[0]
                 UpdateActivePart(3);
-                if (mouse[0].gameObject.GetComponent<DragScriptInCat>().locked && mouse[0].gameObject.GetComponent<DragScriptInCat>().hasCounted)
+                if (mouse[0].GetComponent<DragScriptInCat>().locked && mouse[0].GetComponent<DragScriptInCat>().hasCounted)
                 {
                     mouse[1].SetActive(true);
                     // active part is mouse[1]
                     UpdateActivePart(4);
-                    if (mouse[1].gameObject.GetComponent<DragScriptInCat>().locked && mouse[1].gameObject.GetComponent<DragScriptInCat>().hasCounted)
+                    if (mouse[1].GetComponent<DragScriptInCat>().locked && mouse[1].GetComponent<DragScriptInCat>().hasCounted)
                     {
                         mouse[2].SetActive(true);
                         // active part is mouse[2]
                         UpdateActivePart(5);
-                        if (mouse[2].gameObject.GetComponent<DragScriptInCat>().locked && mouse[2].gameObject.GetComponent<DragScriptInCat>().hasCounted)
+                        if (mouse[2].GetComponent<DragScriptInCat>().locked && mouse[2].GetComponent<DragScriptInCat>().hasCounted)
                         {
                             mouse[3].SetActive(true);
                             // active part is mouse[3]
                             UpdateActivePart(6);
-                            if (mouse[3].gameObject.GetComponent<DragScriptInCat>().locked && mouse[3].gameObject.GetComponent<DragScriptInCat>().hasCounted)
+                            if (mouse[3].GetComponent<DragScriptInCat>().locked && mouse[3].GetComponent<DragScriptInCat>().hasCounted)
                             {
                                 mouse[4].SetActive(true);
                                 // active part is mouse[4]
                                 UpdateActivePart(7);
-                                if (mouse[4].gameObject.GetComponent<DragScriptInCat>().locked && mouse[4].gameObject.GetComponent<DragScriptInCat>().hasCounted)
+                                if (mouse[4].GetComponent<DragScriptInCat>().locked && mouse[4].GetComponent<DragScriptInCat>().hasCounted)
                                 {
                                     mouse[5].SetActive(true);
                                     // active part is mouse[5]
                                     UpdateActivePart(8);
-                                    if (mouse[5].gameObject.GetComponent<DragScriptInCat>().locked && mouse[5].gameObject.GetComponent<DragScriptInCat>().hasCounted)
+                                    if (mouse[5].GetComponent<DragScriptInCat>().locked && mouse[5].GetComponent<DragScriptInCat>().hasCounted)
                                     {
                                         mouse[6].SetActive(true);
                                         // active part is mouse[6]
                                         UpdateActivePart(9);
-                                        if (mouse[6].gameObject.GetComponent<DragScriptInCat>().locked && mouse[6].gameObject.GetComponent<DragScriptInCat>().hasCounted)
+                                        if (mouse[6].GetComponent<DragScriptInCat>().locked && mouse[6].GetComponent<DragScriptInCat>().hasCounted)
                                         {
                                             act3Begin = false;
                                             DisableActivePart();
@@ -288,7 +288,7 @@ namespace AlvoDex.AnimalFarm.Game
         {
             // Help turns on only while a part is active, still unlocked, and startHelpTime seconds
             // have passed since that part first appeared.
-            if (activePart != null && Time.time - tryStartTime >= startHelpTime && !activePart.gameObject.GetComponent<DragScriptInCat>().locked)
+            if (activePart != null && Time.time - tryStartTime >= startHelpTime && !activePart.GetComponent<DragScriptInCat>().locked)
             {
                 print("Help Enabled");
                 enableHelpUser = true;
@@ -372,7 +372,7 @@ namespace AlvoDex.AnimalFarm.Game
         {
             // disable act2 button
             act2Button.gameObject.SetActive(false);
-            catMouse.gameObject.SetActive(false);
+            catMouse.SetActive(false);
             // play curtains close animation
             curtains.GetComponent<Animator>().SetTrigger("Close");
             // wait a sec

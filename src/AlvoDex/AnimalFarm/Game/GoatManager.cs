@@ -90,9 +90,9 @@ namespace AlvoDex.AnimalFarm.Game
             // Set in Awake so other scripts can reach Instance from their own Start.
             instance = this;
 
-            if (act1 != null) { act1.gameObject.SetActive(true); }
+            if (act1 != null) { act1.SetActive(true); }
 
-            if (act2 != null) { act2.gameObject.SetActive(false); }
+            if (act2 != null) { act2.SetActive(false); }
 
             if (act2Button != null) { act2Button.gameObject.SetActive(false); }
             if (nextAnimalButton != null) { nextAnimalButton.gameObject.SetActive(false); }
@@ -226,8 +226,8 @@ namespace AlvoDex.AnimalFarm.Game
             // For example, 1920x1080 gives a ratio of about 1.78, which falls in the 1.6 to 2
             // band.
             float ratio = (float)Screen.width / (float)Screen.height;
-            Transform T1 = trees[0].gameObject.transform;
-            Transform T2 = trees[2].gameObject.transform;
+            Transform T1 = trees[0].transform;
+            Transform T2 = trees[2].transform;
 
             float t1 = T1.localPosition.x;
             float t2 = T2.localPosition.x;
@@ -411,7 +411,7 @@ namespace AlvoDex.AnimalFarm.Game
                 // The delay comes before each apple is hidden, so n apples take n times 0.7
                 // seconds, for example 5 apples take 3.5 seconds.
                 yield return new WaitForSeconds(0.7f);
-                applesToEat[i].gameObject.SetActive(false);
+                applesToEat[i].SetActive(false);
             }
         }
 
@@ -420,7 +420,7 @@ namespace AlvoDex.AnimalFarm.Game
         {
             for (int i = 0; i < applesToEat.Length; i++)
             {
-                applesToEat[i].gameObject.SetActive(true);
+                applesToEat[i].SetActive(true);
             }
         }
 

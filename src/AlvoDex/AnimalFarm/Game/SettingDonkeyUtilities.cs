@@ -41,7 +41,7 @@ namespace AlvoDex.AnimalFarm.Game
             else
             {
                 // The target is read only once here, so moving rightPlace later has no effect.
-                rightPosition = rightPlace.gameObject.transform.position;
+                rightPosition = rightPlace.transform.position;
             }
 
             m_Collider = gameObject.GetComponent<Collider2D>();

@@ -99,7 +99,7 @@ namespace AlvoDex.AnimalFarm.Game {
                 act2.SetActive(false);
             }
             if(act3 != null) {
-                act3.gameObject.SetActive(false);
+                act3.SetActive(false);
             }
             if(act1Button != null) {
                 act1Button.gameObject.SetActive(false);
@@ -108,13 +108,13 @@ namespace AlvoDex.AnimalFarm.Game {
                 nextAnimalButton.gameObject.SetActive(false);
             }
             if(turkeyNoColor != null) {
-                turkeyNoColor.gameObject.SetActive(false);
+                turkeyNoColor.SetActive(false);
             }
             if(shadow != null) {
-                shadow.gameObject.SetActive(false);
+                shadow.SetActive(false);
             }
             if(clouds != null) {
-                clouds.gameObject.SetActive(false);
+                clouds.SetActive(false);
             }
             if(rain != null) {
                 rain.enableEmission = false;
@@ -140,7 +140,7 @@ namespace AlvoDex.AnimalFarm.Game {
             // colorsPosition has a fixed length of 6, so more than six colour objects would
             // overrun it here.
             for(int i = 0; i < colorsObjects.Length; i++) {
-                colorsPosition[i] = colorsObjects[i].gameObject.transform.position;
+                colorsPosition[i] = colorsObjects[i].transform.position;
             }
             StartCoroutine(Act1Helper());
         }
@@ -190,7 +190,7 @@ namespace AlvoDex.AnimalFarm.Game {
             yield return StartCoroutine(AudioManager.instance.playDialog(secondDialogue));
 
             if(clouds != null) {
-                clouds.gameObject.SetActive(true);
+                clouds.SetActive(true);
                 clouds.GetComponent<Animator>().enabled = true;
                 yield return new WaitForSeconds(START_WAIT);
             }

@@ -174,7 +174,7 @@ namespace AlvoDex.FirstWords.Game
             instance = this;
             //make Act-1 enable
             if (act1 != null)
-                act1.gameObject.SetActive(true);
+                act1.SetActive(true);
 
             if (act2 != null)
                 act2.SetActive(false);
@@ -212,13 +212,13 @@ namespace AlvoDex.FirstWords.Game
             randomSelect = new int[sprites.Length];
             randomSelect2 = new int[boards.Length];
             randomSelect3 = new int[boards.Length];
-            int num = UnityEngine.Random.Range(0, 5);
+            int hatchPattern = UnityEngine.Random.Range(0, 5);
             // Requires at least 9 entries in HashurObj. A value of 4 reuses the first pattern
             // flipped vertically, giving five looks from four sprites.
             for (int i = 0; i < 9; i++)
             {
-                if (num != 4)
-                    HashurObj[i].GetComponent<SpriteRenderer>().sprite = HashurSp[num];
+                if (hatchPattern != 4)
+                    HashurObj[i].GetComponent<SpriteRenderer>().sprite = HashurSp[hatchPattern];
                 else
                 {
                     HashurObj[i].GetComponent<SpriteRenderer>().sprite = HashurSp[0];
@@ -230,16 +230,16 @@ namespace AlvoDex.FirstWords.Game
                 randomSelect[i] = i;
             }
 
-            int Num1 = 0;
+            int swapped = 0;
             // Random swaps of two positions, one per element. This gives a permutation with no
             // repeats, though some orders are likelier than others.
             for (int i = 0; i < randomSelect.Length; i++)
             {
-                int m = UnityEngine.Random.Range(0, randomSelect.Length);
-                int m2 = UnityEngine.Random.Range(0, randomSelect.Length);
-                Num1 = randomSelect[m];
-                randomSelect[m] = randomSelect[m2];
-                randomSelect[m2] = Num1;
+                int one = UnityEngine.Random.Range(0, randomSelect.Length);
+                int other = UnityEngine.Random.Range(0, randomSelect.Length);
+                swapped = randomSelect[one];
+                randomSelect[one] = randomSelect[other];
+                randomSelect[other] = swapped;
             }
             // Only the first boards.Length entries of the shuffled sprite order are used, so
             // sprites must hold at least as many entries as boards.
@@ -248,71 +248,71 @@ namespace AlvoDex.FirstWords.Game
                 randomSelect2[i] = randomSelect[i];
                 randomSelect3[i] = i;
             }
-            // randomSelect2 and randomSelect3 are swapped with the same m and m2, so the pairing
+            // randomSelect2 and randomSelect3 are swapped at the same two indexes, so the pairing
             // randomSelect2[k] == randomSelect[randomSelect3[k]] always holds. Card k shows that
             // sprite and targets board randomSelect3[k], which shows the same sprite, so every
             // card has exactly one matching board.
             for (int i = 0; i < randomSelect2.Length; i++)
             {
-                int m = UnityEngine.Random.Range(0, randomSelect2.Length);
-                int m2 = UnityEngine.Random.Range(0, randomSelect2.Length);
-                Num1 = randomSelect2[m];
-                randomSelect2[m] = randomSelect2[m2];
-                randomSelect2[m2] = Num1;
-                Num1 = randomSelect3[m];
-                randomSelect3[m] = randomSelect3[m2];
-                randomSelect3[m2] = Num1;
+                int one = UnityEngine.Random.Range(0, randomSelect2.Length);
+                int other = UnityEngine.Random.Range(0, randomSelect2.Length);
+                swapped = randomSelect2[one];
+                randomSelect2[one] = randomSelect2[other];
+                randomSelect2[other] = swapped;
+                swapped = randomSelect3[one];
+                randomSelect3[one] = randomSelect3[other];
+                randomSelect3[other] = swapped;
             }
             for (int i = 0; i < boards.Length; i++)
             {
-                GameObject Card_1_Box_1_1 = boards[i].gameObject.transform.GetChild(0).gameObject;
-                SpriteRenderer Card_1_Box_1_1_Image = Card_1_Box_1_1.AddComponent<SpriteRenderer>(); //   Add component
-                Card_1_Box_1_1_Image.sprite = sprites[randomSelect[i]];
-                Card_1_Box_1_1_Image.sortingOrder = 4;
+                GameObject boardPictureObj = boards[i].transform.GetChild(0).gameObject;
+                SpriteRenderer boardPicture = boardPictureObj.AddComponent<SpriteRenderer>(); //   Add component
+                boardPicture.sprite = sprites[randomSelect[i]];
+                boardPicture.sortingOrder = 4;
 
                 //Create GameObject Card 
-                GameObject Cards_obj = Instantiate(card, cards.gameObject.transform); //Instantiant Card UI / Prefab
+                GameObject newCard = Instantiate(card, cards.transform); //Instantiant Card UI / Prefab
                 // Each later card spawns cardShuffleX and cardShuffleY further down-left, so with
                 // 35 the third card starts 70 units off the first. The prefab itself stays put.
-                Cards_obj.transform.position = new Vector3(Cards_obj.transform.position.x - cardShuffleX * i, Cards_obj.transform.position.y - cardShuffleY * i, Cards_obj.transform.position.z);
+                newCard.transform.position = new Vector3(newCard.transform.position.x - cardShuffleX * i, newCard.transform.position.y - cardShuffleY * i, newCard.transform.position.z);
 
-                Cards_obj.transform.eulerAngles = new Vector3(Cards_obj.transform.eulerAngles.x, 0, UnityEngine.Random.Range(-10f, 10f));
-                cardList.Add(Cards_obj);  //Add Cards_obj  in list
-                Cards_obj.layer = 8;
+                newCard.transform.eulerAngles = new Vector3(newCard.transform.eulerAngles.x, 0, UnityEngine.Random.Range(-10f, 10f));
+                cardList.Add(newCard);  //Add newCard  in list
+                newCard.layer = 8;
                 // The stride of 1 + sprites.Length/5 per card keeps each card's picture (one above
                 // its base) under the next card's base. With 10 sprites, card 0 uses 5 and 6 and
                 // card 1 uses 8 and 9. With fewer than 5 sprites the stride is 1, and a picture
                 // and the next card's base share an order.
-                Cards_obj.GetComponent<SpriteRenderer>().sortingOrder = i + 5 + ((sprites.Length / 5) * i);
-                Cards_obj.GetComponent<SpriteRenderer>().enabled = true;
+                newCard.GetComponent<SpriteRenderer>().sortingOrder = i + 5 + ((sprites.Length / 5) * i);
+                newCard.GetComponent<SpriteRenderer>().enabled = true;
 
-                NoOrderDragScript NoOrderDragScript = Cards_obj.AddComponent<NoOrderDragScript>();
+                NoOrderDragScript cardDrag = newCard.AddComponent<NoOrderDragScript>();
                 if (firstDialogue != null)
-                    NoOrderDragScript.timeBeforeStart = firstDialogue.length;
+                    cardDrag.timeBeforeStart = firstDialogue.length;
                 else
-                    NoOrderDragScript.timeBeforeStart = 1f;
-                NoOrderDragScript.goodJobes = new AudioClip[goodJobes.Length];
-                NoOrderDragScript.BadJobes = new AudioClip[badJobes.Length];
+                    cardDrag.timeBeforeStart = 1f;
+                cardDrag.goodJobes = new AudioClip[goodJobes.Length];
+                cardDrag.BadJobes = new AudioClip[badJobes.Length];
                 for (int j = 0; j < goodJobes.Length; j++)
                 {
-                    NoOrderDragScript.goodJobes[j] = goodJobes[j];
+                    cardDrag.goodJobes[j] = goodJobes[j];
                 }
                 for (int j = 0; j < badJobes.Length; j++)
                 {
-                    NoOrderDragScript.BadJobes[j] = badJobes[j];
+                    cardDrag.BadJobes[j] = badJobes[j];
                 }
-                // cardList[i] is Cards_obj here, since it was just added as element i.
-                NoOrderDragScript.setlayer = cardList[i].GetComponent<SetLayer>();
-                NoOrderDragScript.rightPlace = boards[randomSelect3[i]];
+                // cardList[i] is newCard here, since it was just added as element i.
+                cardDrag.setlayer = cardList[i].GetComponent<SetLayer>();
+                cardDrag.rightPlace = boards[randomSelect3[i]];
                 // Kept disabled here; Update enables cards one at a time from the top of the pile.
-                NoOrderDragScript.enabled = false;
-                NoOrderDragScript.soundClip = Clipes[randomSelect2[i]];
+                cardDrag.enabled = false;
+                cardDrag.soundClip = Clipes[randomSelect2[i]];
 
 
-                GameObject Card_1_Box_1_2 = Cards_obj.gameObject.transform.GetChild(0).gameObject;
-                SpriteRenderer Card_1_Box_1_1_Image2 = Card_1_Box_1_2.AddComponent<SpriteRenderer>();
-                Card_1_Box_1_1_Image2.sprite = sprites[randomSelect2[i]];
-                Card_1_Box_1_1_Image2.sortingOrder = i + 6 + ((sprites.Length / 5) * i);
+                GameObject cardPictureObj = newCard.transform.GetChild(0).gameObject;
+                SpriteRenderer cardPicture = cardPictureObj.AddComponent<SpriteRenderer>();
+                cardPicture.sprite = sprites[randomSelect2[i]];
+                cardPicture.sortingOrder = i + 6 + ((sprites.Length / 5) * i);
                 shuffle = true;
             }
 
@@ -329,11 +329,11 @@ namespace AlvoDex.FirstWords.Game
 
             for (int i = 0; i < randomSelect4.Length; i++)
             {
-                int m = UnityEngine.Random.Range(0, randomSelect4.Length);
-                int m2 = UnityEngine.Random.Range(0, randomSelect4.Length);
-                Num1 = randomSelect4[m];
-                randomSelect4[m] = randomSelect4[m2];
-                randomSelect4[m2] = Num1;
+                int one = UnityEngine.Random.Range(0, randomSelect4.Length);
+                int other = UnityEngine.Random.Range(0, randomSelect4.Length);
+                swapped = randomSelect4[one];
+                randomSelect4[one] = randomSelect4[other];
+                randomSelect4[other] = swapped;
             }
             int[] randSelect6 = new int[3];
             for (int i = 0; i < 3; i++)
@@ -346,14 +346,14 @@ namespace AlvoDex.FirstWords.Game
             // randSelect6[k].
             for (int i = 0; i < 3; i++)
             {
-                int m = UnityEngine.Random.Range(0, randomSelect5.Length);
-                int m2 = UnityEngine.Random.Range(0, randomSelect5.Length);
-                Num1 = randomSelect5[m];
-                randomSelect5[m] = randomSelect5[m2];
-                randomSelect5[m2] = Num1;
-                Num1 = randSelect6[m];
-                randSelect6[m] = randSelect6[m2];
-                randSelect6[m2] = Num1;
+                int one = UnityEngine.Random.Range(0, randomSelect5.Length);
+                int other = UnityEngine.Random.Range(0, randomSelect5.Length);
+                swapped = randomSelect5[one];
+                randomSelect5[one] = randomSelect5[other];
+                randomSelect5[other] = swapped;
+                swapped = randSelect6[one];
+                randSelect6[one] = randSelect6[other];
+                randSelect6[other] = swapped;
             }
 
             // This inverts randSelect6, so randomSelect6[i] is the board holding half card i's
@@ -516,7 +516,7 @@ namespace AlvoDex.FirstWords.Game
         {
             // The half cards are filled in before act 2 is shown, while act1 is still active.
             counterAnim = 2;
-            int num = UnityEngine.Random.Range(0, 5);
+            int hatchPattern = UnityEngine.Random.Range(0, 5);
             for (int i = 0; i < 3; i++)
             {
                 halfCards[i].GetComponent<SpriteRenderer>().sprite = rightHalfsp[randomSelect4[i]];
@@ -525,8 +525,8 @@ namespace AlvoDex.FirstWords.Game
                 // rightPlaceObj[k] must be the drop target for boardesObj[k], or a right half is
                 // accepted at the wrong left half.
                 halfCards[i].GetComponent<NoOrderDragScript>().rightPlace = rightPlaceObj[randomSelect6[i]];
-                if (num != 4)
-                    HashurHalfobj[i].GetComponent<SpriteRenderer>().sprite = HashurSp[num];
+                if (hatchPattern != 4)
+                    HashurHalfobj[i].GetComponent<SpriteRenderer>().sprite = HashurSp[hatchPattern];
                 else
                 {
                     HashurHalfobj[i].GetComponent<SpriteRenderer>().sprite = HashurSp[0];
@@ -692,28 +692,28 @@ namespace AlvoDex.FirstWords.Game
         private int[] RandomiseAct3(int level)
         {
             int randomAct3;
-            int Num;
-            int[] num7 = new int[sprites.Length];
-            int[] num2 = new int[level];
-            for (int i = 0; i < num7.Length; i++)
+            int swapped;
+            int[] shuffled = new int[sprites.Length];
+            int[] chosen = new int[level];
+            for (int i = 0; i < shuffled.Length; i++)
             {
-                num7[i] = i;
+                shuffled[i] = i;
             }
 
-            for (int i = 0; i < num7.Length; i++)
+            for (int i = 0; i < shuffled.Length; i++)
             {
-                randomAct3 = UnityEngine.Random.Range(0, num7.Length);
-                int m2 = UnityEngine.Random.Range(0, num7.Length);
-                Num = num7[randomAct3];
-                num7[randomAct3] = num7[m2];
-                num7[m2] = Num;
+                randomAct3 = UnityEngine.Random.Range(0, shuffled.Length);
+                int other = UnityEngine.Random.Range(0, shuffled.Length);
+                swapped = shuffled[randomAct3];
+                shuffled[randomAct3] = shuffled[other];
+                shuffled[other] = swapped;
             }
-            for (int i = 0; i < num2.Length; i++)
+            for (int i = 0; i < chosen.Length; i++)
             {
-                num2[i] = num7[i];
+                chosen[i] = shuffled[i];
 
             }
-            return num2;
+            return chosen;
         }
 
         /// <summary>
