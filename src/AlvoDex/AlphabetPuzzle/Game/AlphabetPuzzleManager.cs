@@ -177,7 +177,7 @@ namespace AlvoDex.AlphabetPuzzle.Game
                 randomSelect[i] = i;
             }
 
-            int temp = 0;
+            int swapped = 0;
             // This does seven random pair swaps rather than a full Fisher-Yates shuffle, so some
             // orders come up more often than others and the identity order is possible.
             for (int i = 0; i < randomSelect.Length; i++)
@@ -186,10 +186,10 @@ namespace AlvoDex.AlphabetPuzzle.Game
 
                 int randomB = UnityEngine.Random.Range(0, randomSelect.Length);
 
-                temp = randomSelect[randomA];
+                swapped = randomSelect[randomA];
 
                 randomSelect[randomA] = randomSelect[randomB];
-                randomSelect[randomB] = temp;
+                randomSelect[randomB] = swapped;
             }
 
             for (int i = 0; i < lettersRandomPos.Count; i++)
@@ -886,9 +886,9 @@ namespace AlvoDex.AlphabetPuzzle.Game
 
             if (otherWords.Length > 0)
             {              
-                foreach (GameObject obj in otherWords)
+                foreach (GameObject otherWord in otherWords)
                 {
-                    obj.SetActive(false);
+                    otherWord.SetActive(false);
                 }
             }
             CompleteWord.SetActive(false);

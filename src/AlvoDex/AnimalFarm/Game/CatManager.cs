@@ -228,15 +228,15 @@ namespace AlvoDex.AnimalFarm.Game
             }
 
             //count for yarn
-            foreach (GameObject y in yarn)
+            foreach (GameObject yarnPiece in yarn)
             {
                 // Each locked part adds one to the count, once. hasCounted keeps a part from being
                 // counted again on later frames.
-                DragScriptInCat d = y.GetComponent<DragScriptInCat>();
-                if (d.locked && !d.hasCounted)
+                DragScriptInCat yarnDrag = yarnPiece.GetComponent<DragScriptInCat>();
+                if (yarnDrag.locked && !yarnDrag.hasCounted)
                 {
                     yarnCount++;
-                    d.hasCounted = true;
+                    yarnDrag.hasCounted = true;
                 }
             }
             // This fires once all yarn is locked. The count is reset right away so the coroutine
@@ -257,13 +257,13 @@ namespace AlvoDex.AnimalFarm.Game
             }
 
             //count for mouse
-            foreach (GameObject m in mouse)
+            foreach (GameObject mousePiece in mouse)
             {
-                DragScriptInCat d = m.GetComponent<DragScriptInCat>();
-                if (d.locked && !d.hasCounted)
+                DragScriptInCat mouseDrag = mousePiece.GetComponent<DragScriptInCat>();
+                if (mouseDrag.locked && !mouseDrag.hasCounted)
                 {
                     mouseCount++;
-                    d.hasCounted = true;
+                    mouseDrag.hasCounted = true;
                 }
             }
             // This works the same way as the yarn completion above, but for the mice, and leads to

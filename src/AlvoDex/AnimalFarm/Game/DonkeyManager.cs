@@ -238,16 +238,16 @@ namespace AlvoDex.AnimalFarm.Game
         {
             // Only tools dropped in their right place stay visible for the final look. hasStarted
             // is cleared so those shown tools begin fresh.
-            foreach (DragScriptInDonkey i in drags)
+            foreach (DragScriptInDonkey drag in drags)
             {
-                if (!i.itisInRightPlace)
+                if (!drag.itisInRightPlace)
                 {
-                    i.gameObject.SetActive(false);
+                    drag.gameObject.SetActive(false);
                 }
                 else
                 {
-                    i.gameObject.SetActive(true);
-                    i.hasStarted = false;
+                    drag.gameObject.SetActive(true);
+                    drag.hasStarted = false;
                 }
             }
         }

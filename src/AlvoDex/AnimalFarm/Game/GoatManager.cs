@@ -101,11 +101,11 @@ namespace AlvoDex.AnimalFarm.Game
 
             if (baskets != null)
             {
-                foreach (GameObject b in baskets)
+                foreach (GameObject basket in baskets)
                 {
                     // Baskets stay hidden until the eating act re-enables them; any null entry in
                     // the array throws here.
-                    b.SetActive(false);
+                    basket.SetActive(false);
                 }
             }
 
@@ -192,9 +192,9 @@ namespace AlvoDex.AnimalFarm.Game
                 // AddRange never clears the list, so each reset appends the fruit again and
                 // resetDragAndPositions runs more than once on the same object.
                 drags.AddRange(FindObjectsOfType<DragScriptInGoat>());
-                foreach (DragScriptInGoat d in drags)
+                foreach (DragScriptInGoat drag in drags)
                 {
-                    d.resetDragAndPositions();
+                    drag.resetDragAndPositions();
                 }
             }
 
@@ -225,43 +225,43 @@ namespace AlvoDex.AnimalFarm.Game
         {
             // For example, 1920x1080 gives a ratio of about 1.78, which falls in the 1.6 to 2
             // band.
-            float ratio = (float)Screen.width / (float)Screen.height;
-            Transform T1 = trees[0].transform;
-            Transform T2 = trees[2].transform;
+            float ratio = (float)Screen.width / Screen.height;
+            Transform leftTree = trees[0].transform;
+            Transform rightTree = trees[2].transform;
 
-            float t1 = T1.localPosition.x;
-            float t2 = T2.localPosition.x;
+            float leftX = leftTree.localPosition.x;
+            float rightX = rightTree.localPosition.x;
 
             // Exact float equality only matches screens whose width is exactly twice the height,
             // such as 2400x1200; ratios just off 2 fall into the neighbouring bands.
             if (ratio == 2f)
             {
-                t1 = -6.5f;
-                t2 = 8f;
+                leftX = -6.5f;
+                rightX = 8f;
             }
             else if (ratio > 2f)
             {
-                t1 = -6.96f;
-                t2 = 8.2f;
+                leftX = -6.96f;
+                rightX = 8.2f;
             }
             else if (ratio < 1.4)
             {
-                t1 = -5.73f;
-                t2 = 7.15f;
+                leftX = -5.73f;
+                rightX = 7.15f;
             }
             else if (ratio <= 1.6 && ratio >= 1.4)
             {
-                t1 = -5.62f;
-                t2 = 7.0f;
+                leftX = -5.62f;
+                rightX = 7.0f;
             }
             else if (ratio > 1.6 && ratio < 2f)
             {
-                t1 = -5.65f;
-                t2 = 6.93f;
+                leftX = -5.65f;
+                rightX = 6.93f;
             }
 
-            T1.localPosition = new Vector3(t1, T1.localPosition.y, T1.localPosition.z);
-            T2.localPosition = new Vector3(t2, T2.localPosition.y, T2.localPosition.z);
+            leftTree.localPosition = new Vector3(leftX, leftTree.localPosition.y, leftTree.localPosition.z);
+            rightTree.localPosition = new Vector3(rightX, rightTree.localPosition.y, rightTree.localPosition.z);
 
         }
         // Update is called once per frame
@@ -327,9 +327,9 @@ namespace AlvoDex.AnimalFarm.Game
 
             if (baskets != null)
             {
-                foreach (GameObject b in baskets)
+                foreach (GameObject basket in baskets)
                 {
-                    b.SetActive(true);
+                    basket.SetActive(true);
                 }
             }
             // Act 1 comes back for the eating scene, but the button that leads into act 2 stays

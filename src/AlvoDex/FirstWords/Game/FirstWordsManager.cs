@@ -418,15 +418,15 @@ namespace AlvoDex.FirstWords.Game
 
             foreach (var item in cardList)
             {
-                NoOrderDragScript b = item.GetComponent<NoOrderDragScript>();
+                NoOrderDragScript cardDrag = item.GetComponent<NoOrderDragScript>();
                 // hasCounted makes each locked card count once, so cardCounter can reach
                 // cardList.Count exactly once.
-                if (b.locked && !b.hasCounted)
+                if (cardDrag.locked && !cardDrag.hasCounted)
                 {
-                    b.gameObject.GetComponent<SpriteRenderer>().sortingOrder = 3;
-                    b.gameObject.transform.GetChild(0).gameObject.GetComponent<SpriteRenderer>().sortingOrder = 4;
+                    cardDrag.GetComponent<SpriteRenderer>().sortingOrder = 3;
+                    cardDrag.transform.GetChild(0).gameObject.GetComponent<SpriteRenderer>().sortingOrder = 4;
                     cardCounter++;
-                    b.hasCounted = true;
+                    cardDrag.hasCounted = true;
                 }
             }
             // Resetting to zero keeps Act2 from starting again on later frames, since the cards
@@ -493,12 +493,12 @@ namespace AlvoDex.FirstWords.Game
 
             foreach (var item in halfCards)
             {
-                NoOrderDragScript b = item.GetComponent<NoOrderDragScript>();
-                if (b.locked && !b.hasCounted)
+                NoOrderDragScript halfCardDrag = item.GetComponent<NoOrderDragScript>();
+                if (halfCardDrag.locked && !halfCardDrag.hasCounted)
                 {
-                    b.gameObject.GetComponent<SpriteRenderer>().sortingOrder = 3;
+                    halfCardDrag.GetComponent<SpriteRenderer>().sortingOrder = 3;
                     halfCardCounter++;
-                    b.hasCounted = true;
+                    halfCardDrag.hasCounted = true;
                     monkey.GetComponent<Animator>().SetTrigger("Jump");
                 }
             }
