@@ -35,24 +35,24 @@ namespace AlvoDex.Utility
             else isBlinking = true;
 
             inRightPlace.SetActive(true);
-            SpriteRenderer tmpSpr = inRightPlace.GetComponent<SpriteRenderer>();
-            Color tmpColor = tmpSpr.GetComponent<SpriteRenderer>().color;
+            SpriteRenderer blinkSprite = inRightPlace.GetComponent<SpriteRenderer>();
+            Color blinkColor = blinkSprite.color;
 
             for (int i = 0; i < 6; i++)
             {
-                tmpColor = tmpSpr.GetComponent<SpriteRenderer>().color;
+                blinkColor = blinkSprite.color;
                 // Alpha steps 0, 0.2, 0.4, 0.6, 0.8, 1.0 at 0.1 s each; the loop below fades back
                 // to 0, about 1.2 s per blink.
-                tmpColor.a = (i * 50f) / 250f;
-                tmpSpr.GetComponent<SpriteRenderer>().color = tmpColor;
+                blinkColor.a = (i * 50f) / 250f;
+                blinkSprite.color = blinkColor;
                 yield return new WaitForSeconds(0.1f);
             }
 
             for (int i = 5; i >= 0; i--)
             {
-                tmpColor = tmpSpr.GetComponent<SpriteRenderer>().color;
-                tmpColor.a = (i * 50f) / 250f;
-                tmpSpr.GetComponent<SpriteRenderer>().color = tmpColor;
+                blinkColor = blinkSprite.color;
+                blinkColor.a = (i * 50f) / 250f;
+                blinkSprite.color = blinkColor;
                 yield return new WaitForSeconds(0.1f);
             }
 
@@ -60,8 +60,8 @@ namespace AlvoDex.Utility
             // colored; cat spots stay active at alpha 0.
             if (functionalityType == HelperFunctionality.Turkey)
             {
-                tmpColor.a = 1f;
-                tmpSpr.GetComponent<SpriteRenderer>().color = tmpColor;
+                blinkColor.a = 1f;
+                blinkSprite.color = blinkColor;
                 if (!this.gameObject.GetComponent<ColoringTurkey>().colored) inRightPlace.SetActive(false);
             }
             isBlinking = false;

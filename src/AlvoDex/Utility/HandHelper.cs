@@ -88,7 +88,7 @@ namespace AlvoDex.Utility
             {
                 // This runs every frame while the hand is disabled. Rebind returns the animator to
                 // its default pose.
-                handEndPointng();
+                handEndPointing();
             }
         }
 
@@ -111,13 +111,13 @@ namespace AlvoDex.Utility
 
             handAnimator.enabled = false;
 
-            goSprite.enabled = false; ;
+            goSprite.enabled = false;
         }
 
         /// <summary>
         /// to end up the animation of the hand
         /// </summary>
-        private void handEndPointng()
+        private void handEndPointing()
         {
             handAnimator.enabled = false;
             handAnimator.Rebind();
